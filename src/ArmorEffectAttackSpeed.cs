@@ -1,0 +1,42 @@
+using UnityEngine;
+
+
+public class ArmorEffectAttackSpeed : ArmorEffect {
+
+    [Header("Hero defalt: 1.0")]
+    [Range(-3, 3f)]
+    [SerializeField]
+    private float deltaRate;
+
+    public float DeltaRate => MeetConditions() ? deltaRate : 0;
+
+    
+
+
+    public override void GenerateRandomizeValue(float variationPercentage)
+    {
+        base.GenerateRandomizeValue(variationPercentage);
+        deltaRate = deltaRate.variation(variationPercentage);
+    }
+
+    public override string GetFullDesc()
+    {
+        string text = "Attack SPD : " + deltaRate.ToString("+0.0%;-#.#%");
+
+
+        return base.GetFullDesc() + text;
+    }
+
+    public override void save(ES2Writer writer)
+    {
+        base.save(writer);
+        writer.Write(deltaRate);
+    }
+
+    public override void load(ES2Reader reader)
+    {
+        base.load(reader);
+        deltaRate = reader.Read<float>();
+    }
+
+}

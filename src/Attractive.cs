@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Attractive : MonoBehaviour {
+
+    [SerializeField]
+    [EnumFlag]
+    protected AttractType attractMask;
+
+    public bool CanAttract(Character ch) => !((this.attractMask & ch.AttractableType) == 0);
+
+}

@@ -1,0 +1,4 @@
+public class Build {
+	public static bool isEarlyAccess = true;
+	public static bool showDebugButton = false;
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class CameraZoomUI : MonoBehaviour 
+{
+	void Awake () 
+	{
+		CameraZoomLevel.OnZoomChanged += new CameraZoomLevel.OnZoomChangeDelegate(updateText);
+	}
+	
+	void OnDestroy () 
+	{
+		CameraZoomLevel.OnZoomChanged -= new CameraZoomLevel.OnZoomChangeDelegate(updateText);
+	}
+
+	void updateText(string zoomLevelName)
+	{
+		GetComponentInChildren<UnityEngine.UI.Text>().text = zoomLevelName;
+	}
+
+	void Start () 
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+	
+	}
+}

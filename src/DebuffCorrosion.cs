@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class DebuffCorrosion : BuffHP
+{
+	public DebuffCorrosion(Character _owner):base(_owner)
+	{
+		buffType = BuffType.CorrosionDebuff;
+	}
+
+	public override void onDestroy()
+	{
+		destroyFireEffect();
+	}
+
+	void destroyFireEffect()
+	{
+	}
+	
+	public override void apply()
+	{
+		base.apply ();
+		
+	}
+	
+	public override bool check()
+	{
+		if(base.check())
+		{
+			destroyFireEffect();
+			return true;
+		}
+		World.instance.effects.acidDamage(owner.transform);
+		
+		return false;
+	}
+}

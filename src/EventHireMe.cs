@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class EventHireMe : GameEvent {
+    public EventHireMe(  JSONObject json):base(json) {
+    }
+
+
+    public override bool trigger(Mob mob)
+    {
+        if (!base.trigger(mob))
+            return false;
+
+        Mob hirer = mob;
+        Hero hero = World.instance.getHero();
+        
+        return hirer.hireBy(hero);
+    }
+}

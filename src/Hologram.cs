@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class Hologram : Wand {
+
+	protected override void Awake () {
+		base.Awake ();
+		bulletKeepFlying = true;
+		bulletHitChar = true;
+		bulletHitObjs = false;
+	}
+
+	protected override void bulletHit(int cell) {
+		Actor ch = world.findActor (cell);
+		if (ch && ch is Mob && !(ch as Character).IsHologram) {
+			int aroundPos = world.getLevel ().findEmptyCellAround (cell, null);
+			Mob creation = world.createMob (ch.name, aroundPos, forceCreate: true);
+			creation.state = MobAiState.Hunting;
+			creation.makeHologramFrom (ch as Character);
+		}
+	}
+}

@@ -1,0 +1,27 @@
+/*
+ * Loads a text resource from Design/RandomNameGeneratorRes and splits it into lines for the name
+ * generators.
+ */
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+namespace RandomNameGeneratorLibrary {
+    public abstract class BaseNameGenerator {
+        public static string[] ReadResourceByLine(string resourceFileName) {
+
+            string path = Path.Combine("Design", Path.Combine("RandomNameGeneratorRes", resourceFileName));
+
+            Object resource = Resources.Load(path);
+            TextAsset t = resource as TextAsset;
+
+            string str = t.text;
+
+            // Splits on every line-break character; empty strings stay in the result, for example
+            // after a final line break.
+            string[] strArr = Regex.Split(str, "\n|\r|\r\n");
+
+            return strArr;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+using RL_RectUtils;
+
+namespace RogueLevel
+{
+
+    public class ExitRoom : StandardRoom
+    {
+        public override int minWidth()
+        {
+			if (Design.isBossLevel())
+			{
+				return Mathf.Max(base.minWidth(), 9);
+			}
+            return Mathf.Max(base.minWidth(), 5);
+        }
+
+        public override int minHeight()
+        {
+            if (Design.isBossLevel())
+            {
+                return Mathf.Max(base.minHeight(), 9);
+            }
+            return Mathf.Max(base.minHeight(), 5);
+        }
+
+        public override void paint(ILevelTheme level)
+        {
+
+            Painter.fill(level, this, 4);
+            Painter.fill(level, this, 1, 1);
+
+            foreach (Door d in connected.Values)
+            {
+                d.set(Door.DoorType.REGULAR);
+            }
+            level.setExit(level.point2Cell(random(2)));
+            Painter.set(level, level.getExit(), 8);
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace RogueLevel
+{
+    public abstract class PreDefinedRoom : SpecialRoom
+    {
+        protected abstract List<char> getData();
+
+        protected PreDefinedRoom()
+        {
+
+        }
+
+        protected int parseData(char d)
+        {
+            switch (d)
+            {
+                default:
+                    return 1;
+                case '.':
+                    return 1;
+                case '#':
+                    return 4;
+                case 'H':
+                    return 15;
+                case 'D':
+                    return 130;
+                case 'G':
+                    return 2;
+            }
+        }
+
+        protected virtual void placeMobs(ILevelTheme level)
+        {
+            
+        }
+
+        public override void paint(ILevelTheme level)
+        {
+            int __left = left, __top = top;
+            int __width = width(), __height = height();
+            int __right = __left + __width - 1;
+            int __bottom = __top + __height - 1;
+            List<char> specialData = getData();
+            if (specialData != null)
+            {
+                int counter = 0;
+                for (int y = __bottom; y >= __top; y--)
+                {
+                    for (int x = __left; x <= __right; x++)
+                    {
+                        int n = y * level.width();
+                        level.setCellType(x + n, parseData(specialData[counter]), false);
+                        counter++;
+                    }
+                }
+                Debug.Log("PreDefinedRoom tiles: " + counter);
+            }
+            
+            foreach (Door d in connected.Values)
+            {
+                d.set(Door.DoorType.REGULAR);
+            }
+            placeMobs(level);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrashSelf : MonoBehaviour
+{
+    public void SelfTrash()
+    {
+        TrashMan.despawn(gameObject);
+    }
+}
