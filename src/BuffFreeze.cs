@@ -23,7 +23,7 @@ public class BuffFreeze : Buff
 
 		this.duration = Mathf.RoundToInt((1- owner.getDebuffResistance()) * duration);
 
-		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("icebolt", is3D:false);
+		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("icebolt", false);
 
 
 		effectObj = World.instance.effects.freeze(owner.transform);

@@ -40,7 +40,7 @@ public class BuffHP : Buff
 		if (deltaHP < 0)
 		{
 			owner.damage(new Damage(-deltaHP, false, Damage.DamageType.Attack), null);
-			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("hit_byMob", is3D:false);
+			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("hit_byMob", false);
 		}
 		else if( deltaHP > 0)
 		{

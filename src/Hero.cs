@@ -188,7 +188,7 @@ public class Hero : Character
             return;
 
         Vector3 wp = Camera.main.ScreenToWorldPoint(mousePos);
-        int cell = world.worldPosToTile(wp);
+        int cell = world.worldPosToTile(wp, true);
         if (isMovingToTarget && curAction && cell != curAction.dst)
         {
             isMovingToTarget = false;

@@ -13,7 +13,7 @@ public class Hologram : Wand {
 		Actor ch = world.findActor (cell);
 		if (ch && ch is Mob && !(ch as Character).IsHologram) {
 			int aroundPos = world.getLevel ().findEmptyCellAround (cell, null);
-			Mob creation = world.createMob (ch.name, aroundPos, forceCreate: true);
+			Mob creation = world.createMob (ch.name, aroundPos);
 			creation.state = MobAiState.Hunting;
 			creation.makeHologramFrom (ch as Character);
 		}

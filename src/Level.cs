@@ -370,7 +370,7 @@ public abstract class Level : MonoBehaviour, RogueLevel.ILevelTheme
         return findEmptyCellAround(cell, centerObjToBeDestroy);
         
     }
-    public int findEmptyCellAround(int cell,BaseObject centerObjToBeDestroy)
+    public int findEmptyCellAround(int cell,BaseObject centerObjToBeDestroy = null)
     {
         //firs test if exist a neighbour8 passable cell.
         for (int j = 0; j < NEIGHBOURS8.Length; j++)

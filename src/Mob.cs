@@ -371,7 +371,7 @@ public class Mob : Character
 
     public override bool doTurn()
     {
-        charHUD.hideTipOnHead(CharHUD.TipsOnHead.Alarm);
+        charHUD.hideTipOnHead(CharHUD.TipsOnHead.Alarm, true);
         if (!base.doTurn()) {
             return false;
         }

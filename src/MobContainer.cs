@@ -42,7 +42,7 @@ public class MobContainer : MonoBehaviour, IComponentSaver {
         }
     }
 
-    public void addMob(string mobName, int amount) {
+    public void addMob(string mobName, int amount = 1) {
         ObjectDesc desc = new ObjectDesc();
         desc.name = mobName;
         desc.amount = amount;
@@ -76,7 +76,7 @@ public class ObjectDesc {
     public int amount;
 
     public ObjectDesc() {}
-    public ObjectDesc(string n, int a) {
+    public ObjectDesc(string n, int a = 1) {
         name = n;
         amount = a;
     }

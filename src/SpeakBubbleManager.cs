@@ -108,7 +108,7 @@ public class SpeakBubbleManager : MonoBehaviour
         clone.transform.SetParent(transform, false);
 
         SpeakBubble bubble = clone.GetComponent<SpeakBubble>();
-        bubble.setup(followTrans);
+        bubble.setup(followTrans, string.Empty);
 
         Sequence seq = DOTween.Sequence();
         seq.AppendCallback(() =>

@@ -73,6 +73,19 @@ public class Tiles
     public const int WATER_TILES = 48;
     public const int WATER = 63;
 
+    // the same ids under the names World uses
+    public const int HighGrass = HIGH_GRASS;
+    public const int SmallGrass = GRASS;
+    public const int CloseDoor = DOOR;
+    public const int OpenDoor = OPEN_DOOR;
+    public const int WaterFloor = WATER;
+    public const int ChasmFloor = CHASM;
+    public const int SlimePoolFloor = CORROSION_TRAP;
+    public const int AutoDoor = ELECTRIC_TRAP;
+    public const int FireDoor = FIRE_TRAP;
+    public const int InfectionDoor = SERUM_TRAP;
+    public const int CrateDoor = DEAD_BODIES;
+
     public const int PASSABLE = 1;
     public const int LOS_BLOCKING = 2;
     public const int FLAMABLE = 4;

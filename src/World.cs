@@ -730,7 +730,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 				if (UnityEngine.Random.Range(0, 1f) < 0.35f) {
 					Gold gold = createItemInCell("Gold", allChars[i].getPos()) as Gold;
 					gold.setAmountType(allChars[i], Gold.AmountType.small);
-					gold.dropAround(hero.getPos(), false, walkaround: true);
+					gold.dropAround(hero.getPos(), false, playAnim: true);
 					hero.pickUpPowerup(gold);
 				}
 
@@ -757,7 +757,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	public void debugHeroAddGold() {
 		hero.addGold(1000);
 	}
-	public void debugDrawFieldView(bool isHero) {
+	public void debugDrawFieldView(bool isHero = true) {
 		if (!enableDrawFieldViewDebug) return;
 		Color color = isHero ? Color.green : Color.red;
 		for (int i = 0; i < level.length(); ++i) {
@@ -987,7 +987,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public void assignQuest1007(Mob m)
     {
         RogueLevel.RegularLevel rl = (level as RogueLevel.RegularLevel);
-        RogueLevel.Vector2INT p = rl.getRandomDestinationInOtherRoom(level.cell2Point(m.getPos()));
+        RogueLevel.Vector2INT p = rl.getRandomDestinationInOtherRoom(level.cell2Point(m.getPos()), false);
         if (p == null)
         {
             Debug.LogWarning("can't find dest point for mob:" + m.displayName);
@@ -1199,7 +1199,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         // potion and scroll
 		List<ObjectDesc> saleList = new List<ObjectDesc>();
         if (RandomExt.Float() < 0.4f) {
-            string healthPotion = LevelItemGenerator.getHealthPotionDropList(Design.CurrentTire()).dropOne();
+            string healthPotion = LevelItemGenerator.getHealthPotionDropList(Design.CurrentTire()).dropOne(1f);
             saleList.Add(new ObjectDesc(healthPotion));
         }
         if (RandomExt.Float() < 0.3f) {
@@ -1410,7 +1410,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 				if (dropItem == null) {
 					Gold g = createItemInCell("Gold", item.getPos()) as Gold;
 					g.setAmountType(null, Gold.AmountType.small);
-					g.dropAround(item.getPos(), false, walkaround: true);
+					g.dropAround(item.getPos(), false, playAnim: true);
 				}
 				effects.smoke(item.transform.position);
 				removeItem(item);
@@ -1924,9 +1924,9 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		}
 		if (obj is Character) {
 			allChars.Add(obj as Character);
-			turnManager.addUnit(obj, isAddingNewUnit: ! isLoading);
+			turnManager.addUnit(obj, changeTime: ! isLoading);
 		} else if (obj is Element) {
-			turnManager.addUnit( obj, isAddingNewUnit: ! isLoading);
+			turnManager.addUnit( obj, changeTime: ! isLoading);
 		}
 
 		allBaseObjects.Add(obj);
@@ -2180,7 +2180,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             item.lose(number);
 		} else if (fromChar is Mob) {
 			Item item = createItemInCell(itemType, fromChar.getPos(), number); // temporarily put it in itemsOnGround list
-            item.dropAround(toChar.getPos(), false, walkaround: true);
+            item.dropAround(toChar.getPos(), false, playAnim: true);
         }
 		return true;
 	}
@@ -2255,7 +2255,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		int cellX = level.getCellX(center);
 		int cellY = level.getCellY(center);
 		List<int> cellIDs = new List<int>();
-		if (shape == Bomb.ExplodeShape.Cube) {
+		if (shape == Bomb.ExplodeShape.Square) {
 			for (int x=cellX - radius; x <= cellX + radius; ++x) {
 				for (int y = cellY - radius; y <= cellY + radius; ++y) {
 					// get all cell ids
@@ -2426,7 +2426,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		turnManager.pauseGame();
 
 		// reset saveData
-		Menu.clearSaveData();
+		Menu.clearSaveData(string.Empty);
 		StartCoroutine(ui.showGameOverMenu());
 	}
 

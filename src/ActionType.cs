@@ -1,0 +1,11 @@
+/*
+ * What the hero's current action does when he reaches its cell.
+ */
+public enum ActionType
+{
+    Move,
+    Attack,
+    Pickup,
+    Interact,
+    Throw,
+}

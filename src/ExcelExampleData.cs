@@ -1,0 +1,9 @@
+/*
+ * One row of the ExcelExample sheet.
+ */
+using System;
+
+[Serializable]
+public class ExcelExampleData
+{
+}

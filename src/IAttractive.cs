@@ -1,0 +1,6 @@
+/*
+ * Marks an object that draws every mob within reach.
+ */
+public interface IAttractive
+{
+}

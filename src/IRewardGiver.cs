@@ -1,0 +1,6 @@
+/*
+ * Marks who can give a quest reward.
+ */
+public interface IRewardGiver
+{
+}

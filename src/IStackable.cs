@@ -1,0 +1,6 @@
+/*
+ * Marks an item whose copies stack into one bag slot.
+ */
+public interface IStackable
+{
+}
