@@ -1,0 +1,97 @@
+// Stand-in for part of the Unity engine: Time (a simulated clock), Input (the pointer set by EngineHost.SetMouse;
+// no touches), Screen (a fixed 1280x720 screen) and Camera (an orthographic camera).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public class Time {
+		public static float time { get { return (float)Engine.now; } }
+		public static float deltaTime { get { return Engine.DeltaTime; } }
+	}
+
+	public class Input {
+		static Vector3 s_Position, s_NextPosition;
+		static bool s_Held, s_NextHeld, s_Down, s_Up;
+
+		public static Vector3 mousePosition { get { return s_Position; } }
+		public static int touchCount { get { return 0; } }
+
+		public static Touch GetTouch(int index) {
+			throw new ArgumentException("Index out of bounds.");
+		}
+
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
+
+		internal static void Set(Vector3 position, bool held) {
+			s_NextPosition = position;
+			s_NextHeld = held;
+		}
+
+		// At the start of each frame the pointer set by the host becomes the frame's input.
+		internal static void NextFrame() {
+			s_Position = s_NextPosition;
+			s_Down = s_NextHeld && !s_Held;
+			s_Up = !s_NextHeld && s_Held;
+			s_Held = s_NextHeld;
+		}
+
+		internal static void Reset() {
+			s_Position = s_NextPosition = Vector3.zero;
+			s_Held = s_NextHeld = s_Down = s_Up = false;
+		}
+	}
+
+	public struct Touch {
+		public TouchPhase phase { get; set; }
+		public Vector2 position { get; set; }
+		public int fingerId { get; set; }
+	}
+
+	public enum TouchPhase {
+		Moved = 1
+	}
+
+	public sealed class Screen {
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
+	}
+
+	// An orthographic camera looking along its forward axis; the screen's centre is the camera's position.
+	public sealed class Camera : Behaviour {
+		[SerializeField] float m_OrthographicSize = 5f;
+
+		public float orthographicSize {
+			get { return m_OrthographicSize; }
+			set { m_OrthographicSize = value; }
+		}
+
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		// The first enabled camera on an active object of the loaded scenes.
+		public static Camera main {
+			get {
+				foreach (Camera c in Engine.cameras) {
+					if (c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_Scene != null && c.m_GameObject.activeInHierarchy) return c;
+				}
+				return null;
+			}
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position) {
+			float halfH = m_OrthographicSize, halfW = halfH * pixelWidth / pixelHeight;
+			var local = new Vector3((position.x / pixelWidth * 2f - 1f) * halfW, (position.y / pixelHeight * 2f - 1f) * halfH, position.z);
+			return transform.position + transform.rotation.Rotate(local);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position) {
+			float halfH = m_OrthographicSize, halfW = halfH * pixelWidth / pixelHeight;
+			Vector3 local = transform.rotation.Inverse().Rotate(position - transform.position);
+			return new Vector3((local.x / halfW + 1f) * 0.5f * pixelWidth, (local.y / halfH + 1f) * 0.5f * pixelHeight, local.z);
+		}
+
+		internal override void Added() { Engine.cameras.Add(this); }
+		internal override void Removed() { Engine.cameras.Remove(this); }
+	}
+}
