@@ -22,14 +22,14 @@ namespace RogueLevel
 
             Painter.fill(level, this, 4);
             Painter.fill(level, this, 1, 1);
-            Door entrance = entrance();
+            Door entranceDoor = entrance();
             if (RandomExt.Float() < 0.6f)
             {
-                entrance.set(Door.DoorType.LOCKED);
+                entranceDoor.set(Door.DoorType.LOCKED);
                 level.addSpecialItemToSpawn("Key");
             } else
             {
-                entrance.set(Door.DoorType.REGULAR);
+                entranceDoor.set(Door.DoorType.REGULAR);
             }
             int iter = 2 + Utils.randomChoose(20, 40, 30, 10);
             int fakeIter = Utils.randomChoose(45, 40, 10, 5);

@@ -1,0 +1,42 @@
+using UnityEngine;
+using RL_RectUtils;
+
+namespace RogueLevel
+{
+
+    // A robot store: a Robot stands by a wall beside a few chips that can activate it.
+    public class ChipsRoom : SpecialRoom
+    {
+
+        public override void paint(ILevelTheme level)
+        {
+            Painter.fill(level, this, 4);
+            Painter.fill(level, this, 1, 1);
+            Door entranceDoor = entrance();
+            entranceDoor.set(Door.DoorType.REGULAR);
+
+            int tire = Design.CurrentTire();
+            int chips = RandomExt.IntRange(1, 3);
+            for (int i = 0; i < chips; i++)
+            {
+                int cell = randomFreeCell(level);
+                if (cell != -1)
+                {
+                    level.createItemInCell(LevelItemGenerator.dropChip(tire), cell, 1);
+                }
+            }
+
+            // the robot stays by a wall, away from the door
+            int maxTry = 100;
+            Vector2INT pos = randomBesideWall();
+            while ((Mathf.Abs(pos.x - entranceDoor.x) <= 1 && Mathf.Abs(pos.y - entranceDoor.y) <= 1 || level.hasBaseObj(level.point2Cell(pos))) && maxTry-- > 0)
+            {
+                pos = randomBesideWall();
+            }
+            if (maxTry > 0)
+            {
+                World.instance.createMob("Robot", level.point2Cell(pos), false);
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using RL_RectUtils;
+
+namespace RogueLevel
+{
+
+    // A workshop of Workers looking for a job: each offers to fix a weapon or to be hired (dialogue 1008).
+    public class JobsRoom : SpecialRoom
+    {
+
+        public override void paint(ILevelTheme level)
+        {
+            Painter.fill(level, this, 4);
+            Painter.fill(level, this, 1, 14);
+            entrance().set(Door.DoorType.REGULAR);
+
+            int workers = RandomExt.IntRange(2, 3);
+            for (int i = 0; i < workers; i++)
+            {
+                int cell = randomFreeCell(level);
+                if (cell != -1)
+                {
+                    World.instance.createMob("Worker", cell, false);
+                }
+            }
+        }
+    }
+}
