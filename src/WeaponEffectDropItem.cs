@@ -57,7 +57,7 @@ public class WeaponEffectDropItem : WeaponEffect
 
     void dropWeapon(int cell)
     {
-        Item i = World.instance.getLevel().createItemInCell(LevelItemGenerator.dropPowerupPotion(Design.CurrentTire()), cell, 1);
+        Item i = World.instance.getLevel().createItemInCell(LevelItemGenerator.dropWeapon(Design.CurrentTire(), Design.CurrentTire(), Design.CurrentTire() + 1), cell, 1);
         i.dropAround(cell, false, true);
     }
 
