@@ -130,19 +130,25 @@ public class LevelItemGenerator : MonoBehaviour
         return lists;
     }
 
+    static void createDropLists()
+    {
+        if (categoryDropLists != null)
+        {
+            return;
+        }
+        Design.Instance.init();
+        ItemDropList[][] lists = new ItemDropList[CategoryDrops.Length][];
+        for (int i = 0; i < CategoryDrops.Length; i++)
+        {
+            lists[i] = createTierLists(CategoryDrops[i]);
+        }
+        chipDropLists = createTierLists(ChipDrops);
+        categoryDropLists = lists;
+    }
+
     static ItemDropList[] getTierLists(ItemDropCategory category)
     {
-        if (categoryDropLists == null)
-        {
-            Design.Instance.init();
-            ItemDropList[][] lists = new ItemDropList[CategoryDrops.Length][];
-            for (int i = 0; i < CategoryDrops.Length; i++)
-            {
-                lists[i] = createTierLists(CategoryDrops[i]);
-            }
-            chipDropLists = createTierLists(ChipDrops);
-            categoryDropLists = lists;
-        }
+        createDropLists();
         return categoryDropLists[(int)category];
     }
 
@@ -188,7 +194,7 @@ public class LevelItemGenerator : MonoBehaviour
 
     public static string dropChip(int tier)
     {
-        getTierLists(ItemDropCategory.Armor);
+        createDropLists();
         return chipDropLists[Mathf.Clamp(tier, 0, Design.MaxTire)].dropOne(1f);
     }
 
