@@ -69,7 +69,7 @@ namespace UnityEngine {
 	}
 
 	internal static class Engine {
-		internal const float DeltaTime = 0.02f;
+		internal const float DeltaTime = 0.02f; // 50 frames a second
 
 		internal static long frameCount;
 		internal static double now;
@@ -358,7 +358,7 @@ namespace UnityEngine {
 			inFrame = true;
 			try {
 				frameCount++;
-				now = frameCount * (double)DeltaTime;
+				now = frameCount / 50.0;
 				Input.NextFrame();
 				Compact();
 				MonoBehaviour[] all = behaviours.ToArray();
@@ -503,7 +503,7 @@ namespace UnityEngine {
 
 		// Runs frames until that much simulated time has passed.
 		public static void RunFor(float seconds) {
-			long frames = (long)Math.Ceiling(seconds / (double)Engine.DeltaTime - 1e-6);
+			long frames = (long)Math.Ceiling(seconds * 50.0 - 1e-6);
 			for (long i = 0; i < frames; i++) Engine.Frame();
 		}
 

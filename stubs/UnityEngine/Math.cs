@@ -125,6 +125,29 @@ namespace UnityEngine {
 			return q;
 		}
 
+		// The angles (degrees, 0 to 360) that Euler turns back into this rotation.
+		public Vector3 eulerAngles {
+			get {
+				double sx = 2.0 * (w * x - y * z);
+				double ex, ey, ez;
+				if (Math.Abs(sx) > 0.9999) {
+					ex = Math.PI / 2 * Math.Sign(sx);
+					ey = Math.Atan2(2.0 * (w * y - x * z), 1.0 - 2.0 * (y * y + z * z));
+					ez = 0;
+				} else {
+					ex = Math.Asin(sx);
+					ey = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y));
+					ez = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
+				}
+				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+			}
+		}
+
+		static float Degrees(double radians) {
+			double d = radians * 180.0 / Math.PI % 360.0;
+			return (float)(d < 0 ? d + 360.0 : d);
+		}
+
 		// Shortest rotation from the z axis to f (LookRotation with up parallel to forward).
 		static Quaternion FromTo(Vector3 f) {
 			return f.z >= 0f ? identity : new Quaternion(0f, 1f, 0f, 0f);
@@ -179,12 +202,14 @@ namespace UnityEngine {
 	}
 
 	public struct Mathf {
+		public const float PI = 3.14159274f;
 		public const float Deg2Rad = 0.0174532924f;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Asin(float f) { return (float)Math.Asin(f); }
 		public static float Atan(float f) { return (float)Math.Atan(f); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
@@ -200,7 +225,7 @@ namespace UnityEngine {
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
-		internal static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
+		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 	}
 
 	public static class Random {
@@ -216,8 +241,10 @@ namespace UnityEngine {
 
 		// Both ends are included.
 		public static float Range(float min, float max) {
-			float t = rng.Next(0x1000001) / (float)0x1000000;
-			return min + (max - min) * t;
+			return min + (max - min) * value;
 		}
+
+		// From 0 to 1, both included.
+		public static float value { get { return rng.Next(0x1000001) / (float)0x1000000; } }
 	}
 }
