@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public int GetInstanceID() { return m_InstanceID; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public override bool Equals(object other) { return this == other as Object; }
+		public override bool Equals(object other) { return (other == null || other is Object) && this == (Object)other; }
 		public override int GetHashCode() { return m_InstanceID; }
 
 		static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }

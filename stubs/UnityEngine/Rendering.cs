@@ -84,7 +84,7 @@ namespace UnityEngine {
 namespace UnityEngine.Rendering {
 	// The start-up splash: it finishes a short simulated time after Begin.
 	public class SplashScreen {
-		const float Duration = 2f;
+		const float Duration = 1f;
 		static double s_BeginTime = -1;
 
 		public static bool isFinished { get { return s_BeginTime < 0 || Engine.now - s_BeginTime >= Duration; } }
