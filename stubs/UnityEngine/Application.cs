@@ -35,9 +35,9 @@ namespace UnityEngine {
 			get { return Environment.GetEnvironmentVariable("UNITY_DEBUG_BUILD") == "1"; }
 		}
 
-		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
+		public static void Log(object message) { Console.Out.WriteLine(message ?? "Null"); }
+		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + (message ?? "Null")); }
+		public static void LogError(object message) { Console.Out.WriteLine("Error: " + (message ?? "Null")); }
 	}
 
 	// Kept in memory and written to PlayerPrefs.txt (one "key<TAB>type<TAB>value" a line) by Save.

@@ -13,16 +13,11 @@ namespace UnityEngine {
 	public abstract class PropertyAttribute : Attribute { }
 
 	public class HeaderAttribute : PropertyAttribute {
-		public readonly string header;
-
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	public sealed class RangeAttribute : PropertyAttribute {
-		public readonly float min;
-		public readonly float max;
-
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
