@@ -1,0 +1,15 @@
+// The start program: loads the menu, then reads commands, one a line, from standard input.
+using System;
+
+namespace GameStart {
+	public static class Program {
+		public static void Main(string[] args) {
+			Boot.Init(Environment.TickCount);
+			string line;
+			while ((line = Console.ReadLine()) != null) {
+				if (!Commands.Run(line))
+					break;
+			}
+		}
+	}
+}
