@@ -1,0 +1,26 @@
+// Small helpers the scene and prefab builders share: a named object under a parent, and a button wired as the editor would.
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace GameStart {
+	public static class Build {
+		public static GameObject Go(string name, Transform parent = null) {
+			var go = new GameObject(name);
+			if (parent != null)
+				go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		public static T Add<T>(string name, Transform parent = null) where T : Component {
+			return Go(name, parent).AddComponent<T>();
+		}
+
+		public static Button Button(string name, Transform parent, UnityAction onClick = null) {
+			var button = Add<Button>(name, parent);
+			if (onClick != null)
+				button.onClick.AddListener(onClick);
+			return button;
+		}
+	}
+}
