@@ -19,10 +19,11 @@ namespace RogueLevel
             int chips = RandomExt.IntRange(1, 3);
             for (int i = 0; i < chips; i++)
             {
+                string chip = LevelItemGenerator.dropChip(tire);
                 int cell = randomFreeCell(level);
-                if (cell != -1)
+                if (chip != null && cell != -1)
                 {
-                    level.createItemInCell(LevelItemGenerator.dropChip(tire), cell, 1);
+                    level.createItemInCell(chip, cell, 1);
                 }
             }
 
