@@ -1,4 +1,10 @@
 // The typed commands: click NAME, tap X Y, wait [SECONDS], show [NAME], quit.
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace GameStart {
 	public static class Commands {
 		// Long enough for a step, an attack or a scene load to finish.
@@ -6,7 +12,91 @@ namespace GameStart {
 
 		// Runs one command line; false when the program should end.
 		public static bool Run(string line) {
-			return line.Trim() != "quit";
+			string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+				return true;
+			string arg = words.Length > 1 ? words[1].Trim() : null;
+			switch (words[0]) {
+			case "click":
+				Click(arg);
+				break;
+			case "tap":
+				Tap(arg);
+				break;
+			case "wait":
+				EngineHost.RunFor(arg == null ? StepSeconds : float.Parse(arg, CultureInfo.InvariantCulture));
+				return true;
+			case "show":
+				Console.Out.Write(Show(arg));
+				return true;
+			case "quit":
+				Quit();
+				return false;
+			default:
+				Console.Out.WriteLine("Unknown command: " + line.Trim());
+				return true;
+			}
+			EngineHost.RunFor(StepSeconds);
+			return true;
+		}
+
+		// The app leaves: the game saves on pause, then it quits.
+		public static void Quit() {
+			EngineHost.Quit();
+		}
+
+		static void Click(string name) {
+			foreach (Button button in UnityEngine.Object.FindObjectsOfType(typeof(Button))) {
+				if (button.gameObject.name == name && button.enabled && button.interactable) {
+					button.onClick.Invoke();
+					return;
+				}
+			}
+			Console.Out.WriteLine("No active button named " + name);
+		}
+
+		static void Tap(string arg) {
+			string[] xy = (arg ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (xy.Length != 2 || Camera.main == null) {
+				Console.Out.WriteLine("Cannot tap " + arg);
+				return;
+			}
+			Vector3 world = World.TileToWorldPos(int.Parse(xy[0]), int.Parse(xy[1]));
+			Vector3 screen = Camera.main.WorldToScreenPoint(world);
+			EngineHost.SetMouse(screen, true);
+			EngineHost.Frame();
+			EngineHost.SetMouse(screen, false);
+			EngineHost.Frame();
+		}
+
+		// The active hierarchy (or the part under NAME) as a plain renderer would draw it.
+		public static string Show(string name) {
+			var sb = new StringBuilder();
+			foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform))) {
+				if (name == null ? t.parent == null : t.gameObject.name == name)
+					Show(t, 0, sb);
+			}
+			return sb.ToString();
+		}
+
+		static void Show(Transform t, int depth, StringBuilder sb) {
+			if (!t.gameObject.activeInHierarchy)
+				return;
+			Vector3 p = t.position;
+			sb.Append(' ', depth * 2).Append(t.gameObject.name)
+				.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y));
+			SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
+			if (sr != null && sr.enabled && sr.sprite != null)
+				sb.Append(" sprite:").Append(sr.sprite.name);
+			Image image = t.GetComponent<Image>();
+			if (image != null && image.enabled && image.sprite != null)
+				sb.Append(" sprite:").Append(image.sprite.name);
+			Text text = t.GetComponent<Text>();
+			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+				sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+			sb.AppendLine();
+			foreach (Transform child in t)
+				Show(child, depth + 1, sb);
 		}
 	}
 }

@@ -8,8 +8,10 @@ namespace GameStart {
 			string line;
 			while ((line = Console.ReadLine()) != null) {
 				if (!Commands.Run(line))
-					break;
+					return;
 			}
+			// The end of input leaves the app as quit does.
+			Commands.Quit();
 		}
 	}
 }

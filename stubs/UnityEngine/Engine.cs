@@ -19,7 +19,8 @@ namespace UnityEngine {
 	internal sealed class Messages {
 		static readonly Dictionary<Type, Messages> s_Cache = new Dictionary<Type, Messages>();
 
-		internal Action<object> Awake, OnEnable, Update, LateUpdate, OnDisable, OnDestroy;
+		internal Action<object> Awake, OnEnable, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+		internal Action<object, bool> OnApplicationPause;
 		internal Func<object, object> Start;
 
 		internal static Messages For(Type type) {
@@ -33,6 +34,8 @@ namespace UnityEngine {
 						OnDisable = Action(type, "OnDisable"),
 						OnDestroy = Action(type, "OnDestroy"),
 						Start = Func(type, "Start"),
+						OnApplicationQuit = Action(type, "OnApplicationQuit"),
+						OnApplicationPause = BoolAction(type, "OnApplicationPause"),
 					};
 					s_Cache[type] = m;
 				}
@@ -40,9 +43,9 @@ namespace UnityEngine {
 			}
 		}
 
-		static MethodInfo Find(Type type, string name) {
+		static MethodInfo Find(Type type, string name, params Type[] parameters) {
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType) {
-				MethodInfo mi = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo mi = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
 				if (mi != null) return mi;
 			}
 			return null;
@@ -53,6 +56,13 @@ namespace UnityEngine {
 			if (mi == null) return null;
 			ParameterExpression p = Expression.Parameter(typeof(object));
 			return Expression.Lambda<Action<object>>(Expression.Call(Expression.Convert(p, mi.DeclaringType), mi), p).Compile();
+		}
+
+		static Action<object, bool> BoolAction(Type type, string name) {
+			MethodInfo mi = Find(type, name, typeof(bool));
+			if (mi == null) return null;
+			ParameterExpression p = Expression.Parameter(typeof(object)), b = Expression.Parameter(typeof(bool));
+			return Expression.Lambda<Action<object, bool>>(Expression.Call(Expression.Convert(p, mi.DeclaringType), mi, b), p, b).Compile();
 		}
 
 		// Start may return an IEnumerator, which then runs as a coroutine.
@@ -441,7 +451,23 @@ namespace UnityEngine {
 
 		// ---- host ----
 
+		// The application leaves: OnApplicationPause(true), then OnApplicationQuit, to the live enabled behaviours.
+		internal static void Quit() {
+			foreach (MonoBehaviour mb in behaviours.ToArray()) {
+				if (mb.m_EnabledState && !mb.m_Destroyed && mb.m_Messages.OnApplicationPause != null) {
+					try { mb.m_Messages.OnApplicationPause(mb, true); } catch (Exception e) { Debug.LogError(e); }
+				}
+			}
+			foreach (MonoBehaviour mb in behaviours.ToArray()) {
+				if (mb.m_EnabledState && !mb.m_Destroyed) Call(mb.m_Messages.OnApplicationQuit, mb);
+			}
+		}
+
 		internal static void Reset(int seed) {
+			// As the application quitting does: OnDisable and OnDestroy of every live object.
+			foreach (GameObject go in gameObjects.ToArray()) {
+				if (!go.m_Destroyed && go.m_Scene != null && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
+			}
 			foreach (GameObject go in gameObjects) MarkDestroyed(go);
 			foreach (GameObject go in assets) MarkDestroyed(go);
 			gameObjects.Clear();
@@ -513,7 +539,14 @@ namespace UnityEngine {
 			Input.Set(screenPosition, button0Held);
 		}
 
-		// Destroys every object and registration, sets the time to 0 and seeds Random.
+		// The application leaves, as a phone leaving the app and quitting would: OnApplicationPause(true), then
+		// OnApplicationQuit.
+		public static void Quit() {
+			Engine.Quit();
+		}
+
+		// Tears down as a quit does (OnDisable, OnDestroy), then destroys every object and registration, sets the time
+		// to 0 and seeds Random.
 		public static void Reset(int seed) {
 			Engine.Reset(seed);
 		}

@@ -1,0 +1,52 @@
+// A game session for a test: a fresh save folder, the start booted with a fixed seed, commands run through the
+// start's own Commands, and what the program prints captured.
+using System;
+using System.IO;
+using System.Linq;
+using GameStart;
+using UnityEngine;
+using Xunit;
+
+// The engine is static: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests {
+	public sealed class Session : IDisposable {
+		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		readonly TextWriter console = Console.Out;
+		readonly StringWriter output = new StringWriter();
+
+		public Session() {
+			Directory.CreateDirectory(dir);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+			Console.SetOut(output);
+			Boot.Init(1);
+		}
+
+		// Starts the program again on the same saves, as the player opening the app again.
+		public void Restart() {
+			Boot.Init(1);
+		}
+
+		// Runs the command lines; returns what they printed.
+		public string Run(params string[] lines) {
+			int from = output.GetStringBuilder().Length;
+			foreach (string line in lines)
+				Commands.Run(line);
+			return output.ToString().Substring(from);
+		}
+
+		// The active hierarchy, one "name (x, y) sprite "text"" line an object, without indentation.
+		public string[] Show(string name = null) {
+			return Run(name == null ? "show" : "show " + name).Split('\n').Select(l => l.Trim()).ToArray();
+		}
+
+		public string Output { get { return output.ToString(); } }
+
+		public void Dispose() {
+			EngineHost.Reset(0);
+			Console.SetOut(console);
+			Directory.Delete(dir, true);
+		}
+	}
+}
