@@ -396,13 +396,14 @@ namespace RogueLevel
                     bool buffed = false;
                     if (i < buff)
                     {
-                        // A chip from Design.CurrentTire() is created in the robot's cell, fixed,
+                        // A chip from Design.CurrentTire() is created (not dropped), fixed,
                         // and used to activate the robot on a random human or zombie mob. On
                         // success, the robot moves to an empty cell around that mob.
                         Mob toBuff = world.getRandomHumanZombieMob();
                         if (toBuff != null)
                         {
-							Item chip = world.createItemInCell(LevelItemGenerator.dropChip(Design.CurrentTire()), robot.getPos(), 1);
+							Item chip = world.initItem(LevelItemGenerator.dropChip(Design.CurrentTire()));
+							chip.Create();
 							(chip as Equipment).fix();
 							if (robot.Activate(toBuff, chip.GetComponent<ActivatorChip>()))
                             {
