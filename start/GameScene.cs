@@ -100,12 +100,12 @@ namespace GameStart {
 			Button portrait = Btn("Stats", canvas, ui.switchHeroStatistics);
 			ui.heroPortraitButton = Slid(portrait.gameObject);
 			ui.heroImageOnButton = Portrait("HeroImage", portrait.transform);
-			ui.heroPortraitHP = Prefabs.Bar("HeroHP", portrait.transform);
+			ui.heroPortraitHP = Prefabs.Bar<ValueBar>("HeroHP", portrait.transform);
 			ui.heroPortraiHPNum = Label("HeroHPNum", portrait.transform);
 			ui.heroPortraitLvl = Label("HeroLvl", portrait.transform);
 			ui.heroPortraitImageZombieBloodlust = Prefabs.Hidden<Image>("Bloodlust", portrait.transform);
-			ui.infectionBar = Prefabs.Bar("InfectionBar", canvas);
-			ui.infectionInverseBar = Prefabs.Bar("InfectionInverseBar", canvas);
+			ui.infectionBar = Prefabs.Bar<ValueBar>("InfectionBar", canvas);
+			ui.infectionInverseBar = Prefabs.Bar<ValueBar>("InfectionInverseBar", canvas);
 			ui.infectionPointArrow_1 = Add<Image>("InfectionArrow1", canvas);
 			ui.infectionPointArrow_2 = Add<Image>("InfectionArrow2", canvas);
 			ui.infectHeadIconPos = Rect("InfectHeadIconPos", canvas).GetComponent<RectTransform>();
@@ -177,7 +177,7 @@ namespace GameStart {
 			stats.ring2Slot = Slot("Ring2Slot", panel, null);
 			foreach (string stat in new[] { "str", "acc", "cri", "ac", "speed", "hp", "exp" }) {
 				Prefabs.Set(stats, stat + "Text", Label(stat + "Text", panel));
-				Prefabs.Set(stats, stat + "Bar", Prefabs.Bar(stat + "Bar", panel));
+				Prefabs.Set(stats, stat + "Bar", Prefabs.Bar<ValueBar>(stat + "Bar", panel));
 			}
 			stats.levelText = Label("LevelText", panel);
 			return stats;
