@@ -43,18 +43,18 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 3: Continue after leaving the app loads the floor the hero was on, and the log.
+		// Job 3: Continue after leaving the app loads the floor the hero was on: its mobs, the hero, the bag and the log.
 		[Fact]
 		public void ContinueLoadsTheSavedFloor() {
 			using (var s = new Session()) {
 				s.Run("click NewGame", "click Normal");
-				string[] floor = s.Show("level");
+				string[] game = s.Show("Mobs").Concat(s.Show("Hero")).Concat(s.Show("BagPanel")).ToArray();
 				s.Run("quit");
 
 				s.Restart();
 				Assert.DoesNotContain("You entered level", s.Run("click Continue"));
-				Assert.Equal(floor, s.Show("level"));
-				Assert.Contains("You entered level 1", s.Run("show"));
+				Assert.Equal(game, s.Show("Mobs").Concat(s.Show("Hero")).Concat(s.Show("BagPanel")));
+				Assert.Contains(s.Show("GameLog"), l => l.EndsWith("\"You entered level 1\""));
 			}
 		}
 
