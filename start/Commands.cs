@@ -24,7 +24,11 @@ namespace GameStart {
 				Tap(arg);
 				break;
 			case "wait":
-				EngineHost.RunFor(arg == null ? StepSeconds : float.Parse(arg, CultureInfo.InvariantCulture));
+				float seconds = StepSeconds;
+				if (arg == null || float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+					EngineHost.RunFor(seconds);
+				else
+					Console.Out.WriteLine("Cannot wait " + arg);
 				return true;
 			case "show":
 				Console.Out.Write(Show(arg));
@@ -57,11 +61,12 @@ namespace GameStart {
 
 		static void Tap(string arg) {
 			string[] xy = (arg ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (xy.Length != 2 || Camera.main == null) {
+			int x = 0, y = 0;
+			if (xy.Length != 2 || !int.TryParse(xy[0], out x) || !int.TryParse(xy[1], out y) || Camera.main == null) {
 				Console.Out.WriteLine("Cannot tap " + arg);
 				return;
 			}
-			Vector3 world = World.TileToWorldPos(int.Parse(xy[0]), int.Parse(xy[1]));
+			Vector3 world = World.TileToWorldPos(x, y);
 			Vector3 screen = Camera.main.WorldToScreenPoint(world);
 			EngineHost.SetMouse(screen, true);
 			EngineHost.Frame();
