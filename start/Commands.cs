@@ -49,14 +49,30 @@ namespace GameStart {
 			EngineHost.Quit();
 		}
 
+		// The button on the object named NAME, else the one whose label reads NAME (the buttons the game makes at run time).
 		static void Click(string name) {
+			Button found = null;
 			foreach (Button button in UnityEngine.Object.FindObjectsOfType(typeof(Button))) {
-				if (button.gameObject.name == name && button.enabled && button.interactable) {
-					button.onClick.Invoke();
-					return;
+				if (!button.enabled || !button.interactable)
+					continue;
+				if (button.gameObject.name == name) {
+					found = button;
+					break;
 				}
+				Text label = button.GetComponentInChildren<Text>();
+				if (found == null && label != null && label.text == name)
+					found = button;
 			}
-			Console.Out.WriteLine("No active button named " + name);
+			if (found == null) {
+				Console.Out.WriteLine("No active button named " + name);
+				return;
+			}
+			// As the engine does for its messages, a handler's exception is logged and the program goes on.
+			try {
+				found.onClick.Invoke();
+			} catch (Exception e) {
+				Debug.LogError(e);
+			}
 		}
 
 		static void Tap(string arg) {

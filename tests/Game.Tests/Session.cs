@@ -16,9 +16,11 @@ namespace Game.Tests {
 		readonly TextWriter console = Console.Out;
 		readonly StringWriter output = new StringWriter();
 
-		public Session() {
+		// debugBuild: as a development build (Debug.isDebugBuild), with the debug panel behind the Zoom button.
+		public Session(bool debugBuild = false) {
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", debugBuild ? "1" : null);
 			Console.SetOut(output);
 			Boot.Init(1);
 		}
@@ -34,6 +36,17 @@ namespace Game.Tests {
 			foreach (string line in lines)
 				Commands.Run(line);
 			return output.ToString().Substring(from);
+		}
+
+		// A new Normal game from the title menu; returns what it printed ("You entered level 1" …).
+		public string NewGame() {
+			return Run("click NewGame", "click Normal");
+		}
+
+		// Taps a map cell given by its index, as `tap X Y` does.
+		public string TapCell(int cell) {
+			int width = World.instance.getLevel().width();
+			return Run("tap " + cell % width + " " + cell / width);
 		}
 
 		// The active hierarchy, one "name (x, y) sprite "text"" line an object, without indentation.
