@@ -36,6 +36,7 @@ public class HeroStaticsUI : MonoBehaviour
     public void onPutOnEquipment(Equipment equipment, Character.BodyPart bodyPart)
     {
         ItemSlot slot = findSlot(bodyPart);
+        if (slot == null) return;
         slot.putEquipedEquipment(equipment);
     }
 
