@@ -115,6 +115,7 @@ public class UI : MonoBehaviour {
     // Use this for initialization
     void Start() {
         DialoguePanel.Instance().OnClosed += onModalPanelClosed;
+        shopUI.closeButton.onClick.AddListener(closeShopUI);
         clickBlockCount = 0;
         gameLogText.text = string.Empty;
         questLogText.text = string.Empty;
@@ -422,9 +423,6 @@ public class UI : MonoBehaviour {
 
         ClickBlockCount += 1;
         shopUI.Show(mob);
-        shopUI.closeButton.onClick.AddListener(() => {
-            closeShopUI();
-        });
 
 
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("popup_diag");
@@ -434,9 +432,6 @@ public class UI : MonoBehaviour {
 
         ClickBlockCount += 1;
         shopUI.Show(vendor);
-        shopUI.closeButton.onClick.AddListener(() => {
-            closeShopUI();
-        });
 
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("popup_diag");
     }

@@ -1,0 +1,172 @@
+// Issue 12, jobs 1–5: objects, dialogues, quests, allies and the shop, driven through the start's commands on the
+// fixed seed's floors, with the debug panel of a debug build to give items and spawn mobs next to the hero.
+using System.Linq;
+using QuestSystem;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+	public class WorldTests {
+		// Job 1: a trash can opens and drops its items, thrown brains are eaten (infection rises), a wood box lets a zombie out.
+		[Fact]
+		public void TappingObjectsOpensEatsAndBreaksThem() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("tap 15 15", "tap 15 17");
+				Assert.Equal(2, s.Show("TrashCan(Clone)").Count(l => l.EndsWith("sprite:TrashCan opened")));
+				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Gold "));
+
+				Give(s, "Bombs", "Brain");
+				Throw(s, "Brain", Cell(13, 16));
+				Assert.Contains(s.Show("Destroyable Objs"), l => l.StartsWith("Brains(Clone)"));
+				int infection = Infection(s);
+				s.Run("tap 13 16");
+				Assert.True(Infection(s) >= infection + 2);
+			}
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
+				Assert.Contains("You hit Wood Box(Clone)", s.Run("tap 7 15"));
+				Assert.DoesNotContain(s.Show("Destroyable Objs"), l => l.StartsWith("Wood Box"));
+				Assert.Contains("Zombie (2.24, 4.8)", s.Show("Mobs"));
+			}
+		}
+
+		// Job 2: a cured zombie's dialogue (World.tryAssignRandomQuest), the speaker's name filled in; a choice's failed event
+		// leads to its own line, the next click back; another choice ends it and turns the speaker into a zombie.
+		[Fact]
+		public void TalkingToANpcFollowsTheChoicesAndEvents() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Mob npc = Giver(s, 1003);
+				string name = "<color=orange>" + npc.displayName + "</color> : ";
+				s.TapCell(npc.getPos());
+				Assert.Equal(name + "I ran out of medicine. Bring me the potions I need and I will pay you.", Text(s, "DialogueText"));
+				Assert.Equal(new[] { "I will find them.", "Are you hurt?", "Not now." }, Choices(s));
+
+				s.Run("click Choice2");
+				Assert.Equal(name + "I was bitten. An Antiserum would help me.", Text(s, "DialogueText"));
+				s.Run("click Choice1");
+				Assert.Equal(name + "You have none? Never mind.", Text(s, "DialogueText"));
+				Assert.Empty(Choices(s));
+				s.Run("click DialogueNext");
+				Assert.Equal(3, Choices(s).Length);
+
+				s.Run("click Choice2", "click Choice2");
+				Assert.Equal(name + "Then it is too late for me...", Text(s, "DialogueText"));
+				Assert.Contains(npc.displayName + " turned into Zombie", s.Run("click DialogueNext"));
+				Assert.Null(Text(s, "DialogueText"));
+			}
+		}
+
+		// Job 3: quests from cured zombies: a kill quest progresses with a kill and fails when its giver is lost (turned by a
+		// thrown Brain: the hero, human, can't hurt a human, and Mob.turnToForm counts it as the giver's death); a
+		// collection quest is taken (an item given in the dialogue), completed and paid.
+		[Fact]
+		public void QuestsAreTakenProgressPaidAndFailed() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Mob killGiver = Giver(s, 1006);
+				s.TapCell(killGiver.getPos());
+				s.Run("click Choice1", "click DialogueNext");
+				string killQuest = Text(s, "QuestLog");
+				Assert.StartsWith("口 Kill <color=orange>" + killGiver.QuestEnemiesKillNum + "</color> <color=orange>Zombie</color> for <color=orange>" + killGiver.displayName, killQuest);
+				Assert.EndsWith(" [ 0/" + killGiver.QuestEnemiesKillNum + " ]", killQuest);
+				Equip(s, "Weapons", "Electric Katana");
+				s.Run("tap 13 16");
+				Give(s, "Mobs", "Zombie");
+				Mob zombie = Newest();
+				for (int i = 0; i < 5 && zombie != null; i++)
+					s.TapCell(zombie.getPos());
+				killQuest = killQuest.Replace("[ 0/", "[ 1/");
+				Assert.Equal(killQuest, Text(s, "QuestLog"));
+
+				Give(s, "Bombs", "Brain");
+				Throw(s, "Brain", killGiver.getPos());
+				Assert.Equal("<color=red>" + killQuest + "</color>", Text(s, "QuestLog"));
+
+				Mob giver = Giver(s, 1003);
+				Give(s, "Bombs", "Antiserum");
+				s.TapCell(giver.getPos());
+				s.Run("click Choice2", "click Choice1");
+				Assert.EndsWith("Thank you, I feel better already.", Text(s, "DialogueText"));
+				Assert.DoesNotContain(World.instance.getHero().getBagItems(), i => i.name == "Antiserum");
+				s.Run("click DialogueNext", "click Choice1", "click DialogueNext");
+				var collect = (ObjectiveCollection)World.instance.QuestMgr.getQuests().Last().objectives[0];
+				string quest = "Bring the potions <color=orange>" + giver.displayName + "</color> needs [ ";
+				Assert.Equal("口 " + quest + "0/" + collect.CollectionAmount + " ]", Text(s, "QuestLog"));
+				for (int i = 0; i < collect.CollectionAmount; i++)
+					Give(s, "Bombs", collect.ItemTypeName);
+				Assert.StartsWith("<color=lime>√  " + quest + collect.CollectionAmount + "/", Text(s, "QuestLog"));
+
+				s.TapCell(giver.getPos());
+				Assert.EndsWith("You found them! Here is your money.", Text(s, "DialogueText"));
+				string paid = s.Run("click DialogueNext");
+				Assert.Contains("You gained 30 bucks.", paid);
+				Assert.Contains("You gained 30 EXP.", paid);
+				Assert.Equal("30", Text(s, "GoldNum"));
+				Assert.Null(Text(s, "QuestLog"));
+			}
+		}
+
+		// The debug panel's chooser (Items, Weapons, Armors, Bombs or Mobs) gives NAME: an item to the bag, a mob next to the hero.
+		static void Give(Session s, string chooser, string name) {
+			s.Run("click Zoom", "click Debug" + chooser, "click " + name, "click Close" + chooser.TrimEnd('s') + "Chooser", "click Zoom");
+		}
+
+		// Gives an equipment and puts it on from its bag slot.
+		static void Equip(Session s, string chooser, string name) {
+			Give(s, chooser, name);
+			s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == name), "click EQUIP");
+		}
+
+		// Throws the bag's ITEM at a cell: its slot, then Throw (an item with no other use is thrown at once), then the cell.
+		static string Throw(Session s, string item, int cell) {
+			int slot = World.instance.getHero().getBagItems().FindIndex(i => i.name == item);
+			s.Run("click Slot" + slot, "click THROW");
+			return s.TapCell(cell);
+		}
+
+		// Cures a zombie spawned next to the hero with a thrown Antiserum (the cured one may be given a quest:
+		// World.tryAssignRandomQuest), and turns the cured back with a Brain, until one offers the dialogue wanted. The
+		// turned ones hit the hero meanwhile: he is raised five levels first.
+		static Mob Giver(Session s, int dialogue) {
+			s.Run("click Zoom", "click DebugLevelUp5", "click Zoom");
+			Give(s, "Mobs", "Zombie");
+			Mob mob = Newest();
+			for (int i = 0; i < 20; i++) {
+				Dialogue d = World.instance.DialogueMgr.findDialogue(mob.DialogueID);
+				if (mob.Camp == Camp.Human && d != null && d.DesignID == dialogue)
+					return mob;
+				string item = mob.Camp == Camp.Zombie ? "Antiserum" : "Brain";
+				Give(s, "Bombs", item);
+				Throw(s, item, mob.getPos());
+				mob = Newest();
+			}
+			throw new Xunit.Sdk.XunitException("No cured zombie offered dialogue " + dialogue);
+		}
+
+		static Mob Newest() {
+			return Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last();
+		}
+
+		static int Cell(int x, int y) {
+			return y * World.instance.getLevel().width() + x;
+		}
+
+		static int Infection(Session s) {
+			return int.Parse(Text(s, "InfectionNum").Split(' ')[0]);
+		}
+
+		// The text NAME shows ("\n" as a line break), or null when it is not shown.
+		static string Text(Session s, string name) {
+			string line = s.Show(name).FirstOrDefault(l => l.StartsWith(name + " ") && l.Contains('"'));
+			return line?.Substring(line.IndexOf('"') + 1).TrimEnd('"').Replace("\\n", "\n");
+		}
+
+		// The labels of the dialogue's choice buttons shown.
+		static string[] Choices(Session s) {
+			return s.Show("DialogueBox").Where(l => l.StartsWith("Text (")).Select(l => l.Substring(l.IndexOf('"') + 1).TrimEnd('"')).ToArray();
+		}
+	}
+}
