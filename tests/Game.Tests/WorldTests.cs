@@ -109,6 +109,74 @@ namespace Game.Tests {
 			}
 		}
 
+		// Job 4: a worker hired in his dialogue (for gold) follows the hero; he, a robot activated by a thrown chip and a
+		// thrown turret fight a zombie.
+		[Fact]
+		public void HiredAndActivatedAlliesFollowAndFight() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Give(s, "Mobs", "Worker");
+				Mob worker = Newest();
+				s.TapCell(worker.getPos());
+				s.Run("click Choice2");
+				Assert.EndsWith("You can't pay me enough.", Text(s, "DialogueText"));
+				s.Run("click DialogueNext", "click Zoom", "click DebugAddGold", "click Zoom");
+				s.TapCell(worker.getPos());
+				Assert.Contains("You spent $48.", s.Run("click Choice2"));
+				s.Run("click DialogueNext");
+				Assert.Equal("952", Text(s, "GoldNum"));
+				int hired = worker.getPos();
+				s.Run("tap 13 16", "tap 12 17");
+				Assert.NotEqual(hired, worker.getPos());
+				Assert.True(World.instance.getLevel().distance(worker.getPos(), World.instance.getHero().getPos()) <= 2);
+
+				Give(s, "Mobs", "Robot");
+				Give(s, "Armors", "Basic Chip");
+				Throw(s, "Basic Chip", Newest().getPos());
+				Give(s, "Items", "Turret γ");
+				Throw(s, "Turret γ", Cell(13, 18));
+				Give(s, "Mobs", "Zombie");
+				string fight = s.Run("click Rest", "click Rest", "click Rest");
+				Assert.Contains(worker.displayName + " hit Zombie", fight);
+				Assert.Contains("-GO hit Zombie", fight);
+				Assert.Contains("Turret γ hit Zombie", fight);
+			}
+		}
+
+		// Job 5: the shopkeeper (floor 1, seed 1: Peppa, reached in zombie makeup, worn off by resting) sells her items; a
+		// map tap while talking after two trades is still taken by the dialogue (the close button must count one click
+		// block off per close).
+		[Fact]
+		public void TradingWithTheShopkeeperSellsHerItems() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Give(s, "Items", "Zombie Makeup");
+				s.Run("click Zoom", "click DebugAddGold", "click Zoom", "click Slot0", "click USE");
+				s.Run("tap 12 14", "tap 17 11", "tap 18 11", "click Rest", "click Rest", "click Rest", "click Rest", "click Rest");
+				int peppa = World.instance.findCharByName("Peppa").getPos();
+				s.TapCell(peppa);
+				Assert.Equal("<color=orange>Peppa</color> : I have some things to trade. Want to take a look?", Text(s, "DialogueText"));
+				s.Run("click Choice1");
+				Assert.Equal("Peppa", Text(s, "ShopTitle"));
+				Assert.Equal("$1000", Text(s, "ShopGold"));
+				Assert.Equal(new[] { "Beer Bottle", "$5" }, s.Show("ShopItem(Clone)").Skip(2).Take(2).Select(l => l.Split('"')[1]));
+				Assert.Contains("You spent $5.", s.Run("click ShopItem(Clone)"));
+				Assert.Equal("$995", Text(s, "ShopGold"));
+				Assert.Equal("995", Text(s, "GoldNum"));
+				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Beer Bottle");
+				s.Run("click CloseShop");
+				Assert.Empty(s.Show("Shop").Where(l => l.Length > 0));
+
+				s.TapCell(peppa);
+				s.Run("click Choice1", "click CloseShop");
+				s.TapCell(peppa);
+				int hero = World.instance.getHero().getPos();
+				s.TapCell(hero - World.instance.getLevel().width());
+				Assert.Equal(hero, World.instance.getHero().getPos());
+				Assert.NotNull(Text(s, "DialogueText"));
+			}
+		}
+
 		// The debug panel's chooser (Items, Weapons, Armors, Bombs or Mobs) gives NAME: an item to the bag, a mob next to the hero.
 		static void Give(Session s, string chooser, string name) {
 			s.Run("click Zoom", "click Debug" + chooser, "click " + name, "click Close" + chooser.TrimEnd('s') + "Chooser", "click Zoom");
