@@ -101,7 +101,7 @@ public class WarFog : MonoBehaviour {
                     map[i-1].visited && 
                     map[i-(width-1)-1].visited
                 ){
-                    // do not change color
+                    color = visitedColor;
                 } else if (
                     map[i].mapped && 
                     map[i-(width-1)].mapped && 
