@@ -789,6 +789,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     {
         SingletonMonoBehaviour<AudioManager>.Instance.StopBGM();
         GameLogic.Instance.IsNewGame = false;
+        GameLogic.Instance.profilePostfix = ".simple";
         // use loading scene
         LoadingScene.targetSceneName = "game";
         UnityEngine.SceneManagement.SceneManager.LoadScene("loading");
