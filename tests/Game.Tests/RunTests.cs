@@ -1,0 +1,169 @@
+// Issue 13, jobs 1–6 of a run: fog, save and load, game over, winning, the hero's statistics and HUD, experience;
+// driven through the start's commands in a debug build, whose debug panel (behind Zoom) sets the situations up.
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests {
+	public class RunTests {
+		// A passable cell beside a cell (to step off the stairs and on again).
+		static int Beside(int cell) {
+			Level level = World.instance.getLevel();
+			int w = level.width();
+			return new[] { cell - 1, cell + 1, cell - w, cell + w }.First(c => level.map[c].passable);
+		}
+
+		// Spawns a Death Worm beside the hero and rests until it kills him; returns the log up to the game-over panel.
+		static string Die(Session s) {
+			string log = s.Run("click Zoom", "click DebugMobs", "click Death Worm", "click CloseMobChooser", "click Zoom");
+			for (int i = 0; i < 10 && !log.Contains("You were killed"); i++)
+				log += s.Run("click Rest");
+			return log + s.Run("wait");
+		}
+
+		// NAME's line shows TEXT.
+		static bool Shows(Session s, string name, string text) {
+			return s.Show(name).Any(l => l.StartsWith(name + " (") && l.EndsWith("\"" + text + "\""));
+		}
+
+		// Job 1: in view the fog is clear and things show; out of view they hide, and the visited cells stay half dark.
+		[Fact]
+		public void TheFogShowsWhatTheHeroSees() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Level level = World.instance.getLevel();
+				UnityEngine.Texture2D fog = World.instance.GetComponent<WarFog>().FogTexture;
+				Func<int, float> shade = c => fog.GetPixel(c % level.width(), c / level.width()).a;
+				int start = World.instance.getHero().getPos();
+				s.Run("click Zoom", "click DebugMobs", "click Larva", "click CloseMobChooser");
+				Assert.Equal(new[] { 0f, 1f }, new[] { shade(start), shade(level.exit) });
+				Assert.Contains(s.Show("Larva"), l => l.StartsWith("sprite (") && l.Contains("sprite:"));
+
+				s.Run("click DebugMoveHero");
+				Assert.Equal(new[] { 0.5f, 0f }, new[] { shade(start), shade(level.exit) });
+				Assert.Contains(s.Show("Larva"), l => l.StartsWith("sprite (") && !l.Contains("sprite:"));
+			}
+		}
+
+		// Job 2: going down saves the floor and going up loads it back; save and quit saves the run, Continue loads it.
+		[Fact]
+		public void GoingUpAndSaveAndQuitLoadTheRunBack() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click DebugLevelUp", "click DebugMoveHero", "click Zoom");
+				int exit = World.instance.getLevel().exit;
+				s.TapCell(Beside(exit));
+				Func<string[]> floor = () => s.Show("Mobs").Concat(s.Show("Items On Ground")).Where(l => !l.StartsWith("Tip")).ToArray();
+				string[] floor1 = floor();
+				Assert.Contains("You entered level 2", s.TapCell(exit));
+
+				// the new floor's items land (they fly in from the map's corner) before the hero goes up
+				int entrance = World.instance.getLevel().entrance;
+				s.Run("wait 5");
+				s.TapCell(Beside(entrance));
+				Assert.DoesNotContain("You entered level", s.TapCell(entrance));
+				Assert.Equal(floor1, floor());
+				Assert.True(Shows(s, "Floor", "1F"));
+				Assert.Contains(s.Show("GameLog"), l => l.Contains("You entered level 1") && !l.Contains("You entered level 2"));
+
+				string hero = s.Show("Hero")[0];
+				Assert.Contains("game saved", s.Run("click Options", "click SaveAndQuit"));
+				Assert.True(Shows(s, "InfoText", "Normal LVL:2 FLOOR:2"));
+				s.Run("click Continue");
+				Assert.Equal(hero, s.Show("Hero")[0]);
+				Assert.Equal(floor1, floor());
+				Assert.True(Shows(s, "HeroLvl", "LV2"));
+			}
+		}
+
+		// Job 3: the hero at 0 HP dies; the game-over panel restarts (a checkpoint in Simple mode) or goes to the title.
+		[Fact]
+		public void DeathEndsTheRunAndRestarts() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click DebugNextLevel", "click Zoom");
+				string death = Die(s);
+				Assert.Contains("You were killed by Death Worm", death);
+				Assert.Contains("Game Over", death);
+				Assert.Contains(s.Show("Tip"), l => l.Contains("\"TIP: "));
+				Assert.True(Shows(s, "Text", "Restart"));
+				s.Run("click ToMenu");
+				Assert.Contains(s.Show(), l => l.StartsWith("MenuMainPanel"));
+				Assert.DoesNotContain(s.Show(), l => l.StartsWith("Continue"));
+
+				s.Run("click NewGame", "click Simple", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
+				Die(s);
+				Assert.True(Shows(s, "Text", "Load from Checkpoint"));
+				s.Run("click RestartNoAssist");
+				Assert.True(Shows(s, "Floor", "4F"));
+				Assert.True(Shows(s, "HeroHPNum", "20"));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
+				Assert.Contains(s.Show("Hand1Slot"), l => l.Contains("sprite:cleaver"));
+			}
+		}
+
+		// Job 4: the stairs down on the last floor win; the win panel's button shows the statistics; the saves are gone.
+		[Fact]
+		public void TheStairsDownOnTheLastFloorWin() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
+				s.Run("click DebugKillMob", "click DebugItems", "click Zombie Key", "click CloseItemChooser", "click DebugMoveHero", "click Zoom");
+				int exit = World.instance.getLevel().exit;
+				s.TapCell(Beside(exit));
+				s.TapCell(exit); // unlocks it with the key
+				Assert.Contains("You Win!", s.TapCell(exit));
+				Assert.True(Shows(s, "WinText", "This is an early access version, please wait for the full version.\\n"));
+
+				s.Run("click WinStatistics");
+				string text = s.Show("StatisticsText")[0];
+				int[] statistics = text.Substring(text.IndexOf('"')).Trim('"').Split("\\n").Select(int.Parse).ToArray();
+				Assert.Equal(new[] { 0, 0, 1 }, statistics.Skip(1).Take(3)); // people saved, zombies created, enemies killed
+				Assert.Equal((int)Math.Round(5 * 200f * 6 / statistics[0]), statistics[4]);
+				s.Run("click WinToMenu");
+				Assert.DoesNotContain(s.Show(), l => l.StartsWith("Continue"));
+			}
+		}
+
+		// Job 5: the HUD shows HP, level, gold, keys, floor, turns and infection; Stats shows and hides the statistics.
+		[Fact]
+		public void TheHudAndTheStatisticsPanelShowTheHero() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Rest", "click Zoom", "click DebugAddGold", "click DebugItems", "click Key", "click CloseItemChooser", "click Zoom");
+				foreach (var hud in new[] { "HeroHPNum 20", "HeroLvl LV1", "GoldNum 1000", "Keys 1", "Floor 1F", "Turns 1", "InfectionNum 0 %" })
+					Assert.True(Shows(s, hud.Split(' ', 2)[0], hud.Split(' ', 2)[1]), hud);
+
+				string hidden = s.Show("HeroPanel")[0];
+				s.Run("click Stats");
+				Assert.NotEqual(hidden, s.Show("HeroPanel")[0]);
+				foreach (var stat in new[] { "strText 14", "accText 14", "criText 14", "acText 0", "speedText 100%", "hpText 20 / 20", "expText 0 / 180", "LevelText LEVEL 1" })
+					Assert.True(Shows(s, stat.Split(' ', 2)[0], stat.Split(' ', 2)[1]), stat);
+				Assert.Contains(s.Show("Hand1Slot"), l => l.Contains("sprite:beer_bottle"));
+				s.Run("click Stats");
+				Assert.Equal(hidden, s.Show("HeroPanel")[0]);
+			}
+		}
+
+		// Job 6: the experience of kills levels the hero up; the debug level buttons do the same.
+		[Fact]
+		public void ExperienceLevelsTheHeroUp() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				string log = s.Run("click Zoom", "click DebugMobs", "click Ultimate Form", "click CloseMobChooser");
+				for (int i = 0; i < 20 && !log.Contains("You upgraded"); i++)
+					log += s.Run("click DebugKillMob");
+				Assert.Contains("You upgraded to level 2", log);
+				Assert.Contains("Your HP, strength, hit points and critical points has increased.", log);
+				Assert.True(Shows(s, "HeroLvl", "LV2"));
+
+				Assert.Contains("You upgraded to level 3", s.Run("click DebugLevelUp"));
+				Assert.Contains("You down-graded to level 2", s.Run("click DebugLevelDown"));
+				Assert.Contains("You upgraded to level 7", s.Run("click DebugLevelUp5"));
+				Assert.True(Shows(s, "HeroLvl", "LV7"));
+			}
+		}
+	}
+}
