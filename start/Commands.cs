@@ -1,4 +1,4 @@
-// The typed commands: click NAME, tap X Y, wait [SECONDS], show [NAME], quit.
+// The typed commands: click NAME, slide NAME VALUE, tap X Y, wait [SECONDS], show [NAME], quit.
 using System;
 using System.Globalization;
 using System.Text;
@@ -19,6 +19,9 @@ namespace GameStart {
 			switch (words[0]) {
 			case "click":
 				Click(arg);
+				break;
+			case "slide":
+				Slide(arg);
 				break;
 			case "tap":
 				Tap(arg);
@@ -73,6 +76,21 @@ namespace GameStart {
 			} catch (Exception e) {
 				Debug.LogError(e);
 			}
+		}
+
+		// Drags the active slider named NAME to VALUE (0 to 1).
+		static void Slide(string arg) {
+			int space = (arg ?? "").LastIndexOf(' ');
+			float value = 0;
+			Slider found = null;
+			if (space > 0 && float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				foreach (Slider slider in UnityEngine.Object.FindObjectsOfType(typeof(Slider)))
+					if (slider.enabled && slider.interactable && slider.gameObject.name == arg.Substring(0, space))
+						found = slider;
+			if (found == null)
+				Console.Out.WriteLine("Cannot slide " + arg);
+			else
+				found.value = value;
 		}
 
 		static void Tap(string arg) {

@@ -90,6 +90,8 @@ namespace GameStart {
 			Btn("CloseOptions", options, ui.closeOptionsPanel);
 			Btn("FullLog", options, ui.showFullLogsPanel);
 			Btn("Sound", options, () => AudioManager.Instance.switchSound(!AudioManager.Instance.isPaused()));
+			Add<Slider>("MusicVolume", options).onValueChanged.AddListener(v => AudioManager.Instance.ChangeBgmVolume(v));
+			Add<Slider>("SoundVolume", options).onValueChanged.AddListener(v => AudioManager.Instance.ChangeSeVolume(v));
 			Btn("Share", options, ui.Share);
 			Btn("Rate", options, ui.Rate);
 			ui.fullLogsPanel = Panel("FullLogsPanel", canvas);

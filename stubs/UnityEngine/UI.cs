@@ -1,4 +1,4 @@
-// Stand-in for part of the Unity engine: UnityEngine.UI (Graphic, Image, Text, Selectable, Button, Toggle), plain
+// Stand-in for part of the Unity engine: UnityEngine.UI (Graphic, Image, Text, Selectable, Button, Toggle, Slider), plain
 // holders of what is set. A UI component puts its object on a RectTransform.
 using UnityEngine.Events;
 
@@ -44,6 +44,25 @@ namespace UnityEngine.UI {
 
 		public bool isOn { get { return m_IsOn; } set { m_IsOn = value; } }
 	}
+
+	public class Slider : Selectable {
+		[SerializeField] float m_Value;
+		SliderEvent m_OnValueChanged = new SliderEvent();
+
+		// From 0 to 1; a new value is sent to the listeners.
+		public float value {
+			get { return m_Value; }
+			set {
+				value = Mathf.Clamp01(value);
+				if (value == m_Value) return;
+				m_Value = value;
+				m_OnValueChanged.Invoke(value);
+			}
+		}
+		public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
+
+		public class SliderEvent : UnityEvent<float> { }
+	}
 }
 
 namespace UnityEngine.Events {
@@ -55,5 +74,14 @@ namespace UnityEngine.Events {
 		public void AddListener(UnityAction call) { m_Calls += call; }
 		public void RemoveAllListeners() { m_Calls = null; }
 		public void Invoke() { m_Calls?.Invoke(); }
+	}
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0> {
+		UnityAction<T0> m_Calls;
+
+		public void AddListener(UnityAction<T0> call) { m_Calls += call; }
+		public void Invoke(T0 arg0) { m_Calls?.Invoke(arg0); }
 	}
 }
