@@ -61,7 +61,8 @@ namespace Game.Tests {
 
 		// Job 3: quests from cured zombies: a kill quest progresses with a kill and fails when its giver is lost (turned by a
 		// thrown Brain: the hero, human, can't hurt a human, and Mob.turnToForm counts it as the giver's death); a
-		// collection quest is taken (an item given in the dialogue), completed and paid.
+		// collection quest is taken (an item given in the dialogue), completed and paid. Every quest id the cured ones were
+		// given resolved to a quest prefab (issue 9).
 		[Fact]
 		public void QuestsAreTakenProgressPaidAndFailed() {
 			using (var s = new Session(debugBuild: true)) {
@@ -106,6 +107,7 @@ namespace Game.Tests {
 				Assert.Contains("You gained 30 EXP.", paid);
 				Assert.Equal("30", Text(s, "GoldNum"));
 				Assert.Null(Text(s, "QuestLog"));
+				Assert.DoesNotContain("There is no quest for ID: 2", s.Output);
 			}
 		}
 
