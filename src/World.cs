@@ -725,11 +725,12 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	public void debugKillMob() {
 		for (int i = 0; i < allChars.Count; ++i) {
 			if (allChars[i] is Mob) {
-				allChars[i].die(hero);
+				Character mob = allChars[i];
+				mob.die(hero);
 
 				if (UnityEngine.Random.Range(0, 1f) < 0.35f) {
-					Gold gold = createItemInCell("Gold", allChars[i].getPos()) as Gold;
-					gold.setAmountType(allChars[i], Gold.AmountType.small);
+					Gold gold = createItemInCell("Gold", mob.getPos()) as Gold;
+					gold.setAmountType(mob, Gold.AmountType.small);
 					gold.dropAround(hero.getPos(), false, playAnim: true);
 					hero.pickUpPowerup(gold);
 				}
