@@ -21,10 +21,10 @@ public class BaseObject : TurnBasedUnit
     private string prefabName = string.Empty;
     private ObjectCollision objCollision;
 
-    // The name shown to the player; the object's name until one is given.
+    // The name shown to the player; until one is given, the prefab's name for an object made from one, else the object's name.
     public string displayName
     {
-        get { return string.IsNullOrEmpty(customDisplayName) ? name : customDisplayName; }
+        get { return !string.IsNullOrEmpty(customDisplayName) ? customDisplayName : string.IsNullOrEmpty(prefabName) ? name : prefabName; }
         set { customDisplayName = value; }
     }
 

@@ -26,7 +26,7 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
-				Assert.Contains("You hit Wood Box(Clone)", s.Run("tap 7 15"));
+				Assert.Contains("You hit Wood Box ", s.Run("tap 7 15"));
 				Assert.DoesNotContain(s.Show("Destroyable Objs"), l => l.StartsWith("Wood Box"));
 				Assert.Contains("Zombie (2.24, 4.8)", s.Show("Mobs"));
 			}
