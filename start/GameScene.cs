@@ -240,7 +240,6 @@ namespace GameStart {
 			ui.testDialogue = dialogue;
 		}
 
-		// Active at start: UI.Start fills them, and finds each entry's Text only on an active object.
 		// The World's own buttons: save and quit (options), to the title (win panel) and its debug helpers.
 		static void WireWorldButtons(World world) {
 			Btn("SaveAndQuit", world.ui.optionsPanel.transform, world.saveAndToMenu);
@@ -262,7 +261,16 @@ namespace GameStart {
 			chooser.contentViewTrans = Rect("Content", panel.transform).transform;
 			chooser.itemButtonPrefab = Prefabs.DebugItem;
 			Btn("Close" + kind + "Chooser", panel.transform, chooser.closeSelf);
+			panel.AddComponent<ClosedAfterStart>();
 			return chooser;
+		}
+
+		// A debug chooser is active until UI.Start has filled it (it finds each entry's Text only on an active object),
+		// then closed as its close button does: its Debug* button opens it.
+		class ClosedAfterStart : MonoBehaviour {
+			void Start() {
+				GetComponent<DebugObjNameChooser>().closeSelf();
+			}
 		}
 
 		// The dialogue panel sits at the bottom of the screen; its object stays active, its box shows when talking.

@@ -64,13 +64,14 @@ namespace UnityEngine {
 			return found.ToArray();
 		}
 
-		internal static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> found) {
-			if (!includeInactive && !go.activeInHierarchy) return;
+		// The object searched from is searched whatever its state; inactive children only with includeInactive.
+		internal static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> found, bool self = true) {
+			if (!includeInactive && !self && !go.activeInHierarchy) return;
 			foreach (Component c in go.m_Components) {
 				if (c is T t) found.Add(t);
 			}
 			foreach (Transform child in go.m_Transform.m_Children) {
-				CollectInChildren(child.m_GameObject, includeInactive, found);
+				CollectInChildren(child.m_GameObject, includeInactive, found, false);
 			}
 		}
 
