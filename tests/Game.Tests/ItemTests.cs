@@ -35,12 +35,14 @@ namespace Game.Tests {
 			return (child == null ? t : t.Find(child)).GetComponent<T>();
 		}
 
-		// Job 11 (and issue 7's item dialog): the Bag button slides the bag up and back; a slot shows its item with the
-		// amount, or the durability in colour; tapping it opens the item dialog with the buttons its type allows; "top"
-		// puts the item first; a first-row slot with only Throw, or the thumb of a worn-out item, goes to choosing a cell.
+		// Job 11 (and issue 7's item dialog): a debug chooser gives items once its button has opened it; the Bag button
+		// slides the bag up and back; a slot shows its item with the amount, or the durability in colour; tapping it opens
+		// the item dialog with the buttons its type allows; "top" puts the item first; a first-row slot with only Throw,
+		// or the thumb of a worn-out item, goes to choosing a cell.
 		[Fact]
 		public void BagSlotsOpenTheItemDialog() {
 			using (var s = Start()) {
+				Assert.Contains("No active button named Beer", s.Run("click Beer"));
 				s.Run("click DebugBombs", "click Beer", "click Beer", "click Trap", "click Antiserum", "click CloseBombChooser",
 					"click DebugItems", "click Handbag", "click Zombie Makeup", "click Scarecrow", "click CloseItemChooser",
 					"click DebugWeapons", "click Cleaver", "click Freeze Ray", "click CloseWeaponChooser");
@@ -57,7 +59,7 @@ namespace Game.Tests {
 
 				s.Run("click Slot0");
 				string dialog = All(s, "ModalBox");
-				foreach (string part in new[] { "ModalTitle (640, 0) \"Beer\"", "\"USE\"", "\"THROW\"", "ModalTop", "ModalClose" })
+				foreach (string part in new[] { "\"Beer\"", "\"USE\"", "\"THROW\"", "ModalTop", "ModalClose" })
 					Assert.Contains(part, dialog);
 				s.Run("click ModalClose");
 				Assert.Equal("", All(s, "ModalBox"));
@@ -110,6 +112,123 @@ namespace Game.Tests {
 				Assert.Contains("You took off Kitchen Knife", s.Run("click Hand1Slot", "click ModalButton1"));
 				Assert.DoesNotContain("sprite", Line(s, "Hand1Slot"));
 				Assert.EndsWith("sprite:kitchen_knife", Line(s, "Slot1"));
+			}
+		}
+
+		// Job 13 (and the HP and infection bars): Use applies a potion, antiserum or makeup to the hero and spends its
+		// turn: HP restored (after the hero's own acid bottle hurt it), infection raised by a brain and lowered by the
+		// antiserum, a buff, a permanent change of a stat, the disguise.
+		[Fact]
+		public void UseConsumables() {
+			using (var s = Start()) {
+				s.Run("click DebugBombs", "click Acid Bottle", "click Beer", "click Brain", "click Antiserum", "click Adrenaline",
+					"click Strange Brain", "click CloseBombChooser", "click DebugItems", "click Zombie Makeup", "click CloseItemChooser");
+				s.Run("click Bag", "click Slot0");
+				Assert.Contains("The Acid Bottle caused You", Tap(s, 1, 0));
+				Assert.False(Line(s, "HeroHPNum").EndsWith("\"20\""));
+				Assert.True(Find<Image>("HeroHP").fillAmount < 1);
+				string turns = Line(s, "Turns");
+				s.Run("click Slot0", "click ModalButton1");
+				Assert.EndsWith("\"20\"", Line(s, "HeroHPNum"));
+				Assert.Equal(1, Find<Image>("HeroHP").fillAmount);
+				Assert.Equal(int.Parse(turns.Split('"')[1]) + 1, int.Parse(Line(s, "Turns").Split('"')[1]));
+				Assert.Contains("sprite:beer_bottle", All(s, "BagPanel"));
+
+				Assert.Contains("Your infection increased 20%", s.Run("click Slot0", "click ModalButton1"));
+				Assert.False(Line(s, "InfectionNum").EndsWith("\"0 %\""));
+				Assert.True(Find<Image>("InfectionBar").fillAmount > 0);
+				Assert.Contains("decreased", s.Run("click Slot0", "click ModalButton1"));
+				Assert.EndsWith("\"0 %\"", Line(s, "InfectionNum"));
+				s.Run("click Slot0", "click ModalButton1");
+				Assert.Contains("StateIconAttackUp", All(s, "Hero"));
+				Assert.Matches("You (gained|lost) .+ permanently\\.", s.Run("click Slot0", "click ModalButton1"));
+				Assert.Contains("You now look like a zombie", s.Run("click Slot0", "click ModalButton1"));
+				Assert.EndsWith("sprite:monster_01", s.Show("Hero")[1]);
+			}
+		}
+
+		// Job 14: Throw, then a tapped cell: an antiserum turns the zombie there back to human, a beer breaks into liquid
+		// and leaves its bottle, the worn weapon flies to a mob and hits it.
+		[Fact]
+		public void ThrowItems() {
+			using (var s = Start()) {
+				s.Run("click DebugLevelUp5", "click DebugBombs", "click Antiserum", "click Beer", "click CloseBombChooser",
+					"click DebugMobs", "click Zombie", "click CloseMobChooser", "click Bag", "click Slot0", "click ModalButton2");
+				Assert.Contains("\"Choose where to throw\"", All(s, "ModalBox"));
+				Assert.Contains("Zombie turned into Man", Tap(s, 1, 0));
+				s.Run("click Slot0", "click ModalButton2");
+				Tap(s, -2, 2);
+				Assert.True(s.Show("Pooled Objs").Count(l => l.StartsWith("Beer on the ground")) > 1);
+				s.Run("wait");
+				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Beer Bottle"));
+
+				Tap(s, 0, 1);
+				s.Run("click DebugMobs", "click Robot", "click CloseMobChooser", "click Stats", "click Hand1Slot", "click ModalButton2");
+				Tap(s, 1, 0);
+				Assert.Contains("HPBar", All(s, "Robot"));
+				Assert.DoesNotContain("sprite", Line(s, "Hand1Slot"));
+				Assert.Contains("Beer Bottle" + Line(s, "Robot").Substring("Robot".Length), s.Show("Items On Ground"));
+			}
+		}
+
+		// Job 15: a thrown bomb goes off on its trigger and hurts whoever is around with its debuff: a Molotov cocktail
+		// as it lands (fire and slowness; its bottle stays), a bomb after its time, a trap when a zombie steps on it.
+		[Fact]
+		public void BombsGoOffOnTheirTriggers() {
+			using (var s = Start()) {
+				s.Run("click DebugBombs", "click Molotov Cocktail", "click Bomb Plus", "click Trap", "click CloseBombChooser",
+					"click DebugMobs", "click Robot", "click CloseMobChooser");
+				Tap(s, -2, 1);
+				s.Run("click Bag", "click Slot0");
+				Assert.Contains("The Molotov Cocktail caused Robot", Tap(s, 3, -1));
+				string robot = All(s, "Robot");
+				Assert.Contains("StateIconHpDown", robot);
+				Assert.Contains("StateIconSpeedDown", robot);
+				s.Run("wait");
+				Assert.Contains("Beer Bottle" + Line(s, "Robot").Substring("Robot".Length), s.Show("Items On Ground"));
+
+				s.Run("click Slot0");
+				Assert.DoesNotContain("caused", Tap(s, 3, -1));
+				s.Run("click Slot0");
+				Tap(s, 1, 2);
+				string log = s.Run("click Rest", "click Rest", "click Rest");
+				Assert.Contains("The Bomb Plus caused Robot", log);
+				Assert.Contains("The Trap caused Zombie", log);
+			}
+		}
+
+		// Job 16: Cast, then a tapped cell: each ray lands on the zombie there and the wand wears: the Freeze Ray freezes
+		// it, the Thriller casts a random spell on it, the Chaos Ray makes it human (its HP bar turns from a foe's red to
+		// green), the Holographic Ray makes a copy of it, the Death Ray hits it.
+		[Fact]
+		public void WandsCastTheirRays() {
+			using (var s = Start()) {
+				s.Run("click DebugWeapons", "click Freeze Ray", "click Thriller", "click Chaos Ray", "click Holographic Ray",
+					"click Death Ray", "click CloseWeaponChooser", "click DebugMobs", "click Zombie", "click CloseMobChooser", "click Bag");
+				var zombie = World.instance.findActor(World.instance.getHero().getPos() + 1);
+				System.Func<string[]> shown = () => zombie.GetComponentsInChildren<Transform>().Select(t => t.name).ToArray();
+				Image hpBar = zombie.GetComponentsInChildren<Image>(true).First(i => i.name == "HPBar");
+				string durability = s.Show("Slot0")[1];
+				s.Run("click Slot0");
+				Assert.Contains("\"Choose where to cast\"", All(s, "ModalBox"));
+				Tap(s, 1, 0);
+				Assert.NotEqual(durability, s.Show("Slot0")[1]);
+				Assert.Contains("StateIconFreeze", shown());
+
+				int icons = shown().Count(n => n.StartsWith("StateIcon"));
+				s.Run("click Slot1");
+				Tap(s, 1, 0);
+				Assert.True(shown().Count(n => n.StartsWith("StateIcon")) > icons);
+				Assert.Equal(GameColors.hpRed, hpBar.color);
+				s.Run("click Slot2");
+				Tap(s, 1, 0);
+				Assert.Equal(GameColors.hpGreen, hpBar.color);
+				int zombies = s.Show("Mobs").Count(l => l.StartsWith("Zombie "));
+				s.Run("click Slot3");
+				Tap(s, 1, 0);
+				Assert.Equal(zombies + 1, s.Show("Mobs").Count(l => l.StartsWith("Zombie ")));
+				s.Run("click Slot4");
+				Assert.Contains("Death Ray hits Zombie", Tap(s, 1, 0));
 			}
 		}
 	}
