@@ -166,11 +166,11 @@ namespace Game.Tests {
 
 				s.Run("click CloseItemChooser");
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("DebugItemChooser"));
-				s.Run("click DebugItems", "click Antiserum");
+				s.Run("click DebugBombs", "click Antiserum");
 				Assert.Contains(s.Show("Slot0"), l => l.EndsWith("sprite:antiserum"));
 				int next = World.instance.getHero().getPos() + 1, width = World.instance.getLevel().width();
 				Vector3 p = World.TileToWorldPos(next % width, next / width);
-				s.Run("click Zombie");
+				s.Run("click DebugMobs", "click Zombie");
 				Assert.Contains(s.Show("Mobs"), l => l.StartsWith(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Zombie ({0:0.##}, {1:0.##})", p.x, p.y)));
 
 				Assert.Contains("You upgraded to level 2", s.Run("click DebugLevelUp"));
