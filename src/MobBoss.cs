@@ -19,6 +19,7 @@ public class MobBoss : Mob {
         base.die(killer);
         SingletonMonoBehaviour<AudioManager>.Instance.StopBGM();
         world.ui.bossSlainEffect();
+        world.getLevel().unsealLevelExit();
     }
 
     protected override void popAiState() {

@@ -26,6 +26,7 @@ public class RangedMobBoss : RangedMob
         base.die(killer);
         SingletonMonoBehaviour<AudioManager>.Instance.StopBGM(-1f);
         world.ui.bossSlainEffect();
+        world.getLevel().unsealLevelExit();
     }
 
     protected override void OnFirstTimeSeeHero()
