@@ -110,10 +110,9 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
-				s.Run("click DebugKillMob", "click DebugItems", "click Zombie Key", "click CloseItemChooser", "click DebugMoveHero", "click Zoom");
+				s.Run("click DebugKillMob", "click DebugMoveHero", "click Zoom"); // the boss's death opens the exit
 				int exit = World.instance.getLevel().exit;
 				s.TapCell(Beside(exit));
-				s.TapCell(exit); // unlocks it with the key
 				Assert.Contains("You Win!", s.TapCell(exit));
 				Assert.True(Shows(s, "WinText", "This is an early access version, please wait for the full version.\\n"));
 
