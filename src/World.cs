@@ -1363,6 +1363,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		// append to array
 		if ( ! allItemsOnGround.Contains(item)) {
 			allItemsOnGround.Add(item);
+			objectOccupyCell(item);
 			item.transform.SetParent(sceneItemsOnGroundGroup.transform);
 		}
 

@@ -1,0 +1,263 @@
+// Jobs 5–10 of the game scene: new floors, stairs, moving, the turn loop, attacking and picking up, driven through
+// the start's commands on the fixed seed's floors.
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace Game.Tests {
+	public class FloorTests {
+		// Taps the next cell of the game's own path (World.findPath over the floor's walkable cells) until the hero
+		// stands on the target or the floor changes; returns what was printed.
+		static string WalkTo(Session s, int target) {
+			var printed = new StringBuilder();
+			World world = World.instance;
+			int depth = world.Depth;
+			for (int i = 0; i < 200 && world.Depth == depth && world.getHero().getPos() != target; i++) {
+				Level level = world.getLevel();
+				int step = world.findPath(world.getHero(), world.getHero().getPos(), target, Walkable(), level.map);
+				if (step < 0)
+					break;
+				printed.Append(s.TapCell(step));
+			}
+			return printed.ToString();
+		}
+
+		static bool[] Walkable() {
+			return World.instance.getLevel().map.Select(c => c.passable || c.avoid).ToArray();
+		}
+
+		// A cell next to the hero that he can step on.
+		static int FreeNeighbour() {
+			Level level = World.instance.getLevel();
+			int pos = World.instance.getHero().getPos();
+			return Level.NEIGHBOURS8.Select(d => pos + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
+		}
+
+		static string Text(Session s, string name) {
+			string line = s.Show(name)[0];
+			return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
+		}
+
+		// Job 5: a new game builds floor 1, and each floor down to the last one is built the same way, a boss on every
+		// third.
+		[Fact]
+		public void NewFloorsAreBuiltDownToTheLastOne() {
+			using (var s = new Session(debugBuild: true)) {
+				Assert.Contains("You entered level 1", s.NewGame());
+				Assert.Equal("I - The vestibule", Text(s, "LevelName"));
+				s.Run("click Zoom");
+				for (int depth = 1; depth <= 6; depth++) {
+					Assert.Equal(depth + "F", Text(s, "Floor"));
+					string[] floor = s.Show("level").Concat(s.Show("Mobs")).Concat(s.Show("Chests")).ToArray();
+					Assert.Contains(floor, l => l.EndsWith("sprite:entrance"));
+					Assert.Contains(floor, l => l.EndsWith("sprite:door_closed"));
+					Assert.Contains(floor, l => l.StartsWith("Zombie"));
+					if (depth % 3 == 0)
+						Assert.Contains(floor, l => l.StartsWith(depth == 3 ? "Assassin" : "Rocker"));
+					Assert.Contains(depth < 6 ? "You entered level " + (depth + 1) : "You Win!", s.Run("click DebugNextLevel"));
+				}
+			}
+		}
+
+		// Where the object is drawn: "(x, y)".
+		static string Where(Session s, string name) {
+			string line = s.Show(name)[0];
+			return line.Substring(line.IndexOf('('), line.IndexOf(')') - line.IndexOf('(') + 1);
+		}
+
+		// Job 6 (with the path the level generator must leave): at the top the entrance goes nowhere; walking onto the
+		// exit saves and builds floor 2; its entrance leads back to floor 1 at the exit, and the exit down again to
+		// floor 2 as it was left.
+		[Fact]
+		public void StairsLeadDownToNewFloorsAndBackToSavedOnes() {
+			using (var s = new Session()) {
+				s.NewGame();
+				int entrance = World.instance.getHero().getPos();
+				s.TapCell(FreeNeighbour());
+				Assert.Contains("You are at top level.", s.TapCell(entrance));
+
+				string down = WalkTo(s, World.instance.getLevel().exit);
+				Assert.Contains("game saved", down);
+				Assert.Contains("You entered level 2", down);
+				Assert.Equal("2F", Text(s, "Floor"));
+
+				entrance = World.instance.getHero().getPos();
+				s.TapCell(FreeNeighbour());
+				string[] floor2 = s.Show("Mobs");
+				Assert.Contains("game saved", s.TapCell(entrance));
+				Assert.Equal("1F", Text(s, "Floor"));
+				int exit = World.instance.getLevel().exit;
+				Assert.Equal(Where(s, "cell" + exit), Where(s, "Hero"));
+
+				s.TapCell(FreeNeighbour());
+				Assert.DoesNotContain("You entered level", s.TapCell(exit));
+				Assert.Equal("2F", Text(s, "Floor"));
+				Assert.Equal(floor2, s.Show("Mobs"));
+			}
+		}
+
+		// Job 6: Simple mode keeps a checkpoint of floors 1, 4, 7 …: after a death on floor 5 the title offers floor 4.
+		[Fact]
+		public void SimpleModeKeepsACheckpointEveryThirdFloor() {
+			using (var s = new Session(debugBuild: true)) {
+				s.Run("click NewGame", "click Simple", "click Zoom");
+				for (int i = 0; i < 4; i++)
+					s.Run("click DebugNextLevel");
+				Assert.Equal("5F", Text(s, "Floor"));
+				s.Run("click Soldier");
+				for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
+					s.Run("click Rest");
+				s.Run("click ToMenu");
+				Assert.Equal("Simple LVL:1 FLOOR:4", Text(s, "InfoText"));
+				s.Run("click Continue");
+				Assert.Equal("4F", Text(s, "Floor"));
+			}
+		}
+
+		// Dies to a Soldier of the debug panel, as a player overrun; the game over panel offers the restarts.
+		static void Die(Session s) {
+			s.Run("click Zoom", "click Soldier", "click Zoom");
+			for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
+				s.Run("click Rest");
+		}
+
+		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as
+		// `pistol "32%"`.
+		static string[] Bag(Session s) {
+			string[] lines = s.Show("BagPanel");
+			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
+				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
+		}
+
+		// Job 5, the starting kit: a new game gives a Beer Bottle; the game over restarts give a Cleaver and 2–4
+		// weapons, or a Beer Bottle and potions.
+		[Fact]
+		public void TheStartingKitFollowsTheAssistChosenAtGameOver() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				Assert.Empty(Bag(s));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
+				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
+				string[] weapons = Bag(s);
+				Assert.InRange(weapons.Length, 2, 4);
+				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				string[] potions = Bag(s);
+				Assert.InRange(potions.Length, 2, 7);
+				Assert.All(potions, t => Assert.DoesNotContain("%", t));
+			}
+		}
+
+		// The cells of the floor whose tile is of that type.
+		static int[] Cells(int type) {
+			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
+		}
+
+		// Jobs 7 and 8: a tap walks the hero a step a turn while the mobs take theirs; rest and a tap on the hero pass a
+		// turn; a door opens under him; a locked door wants the floor's Key; high grass is cut.
+		[Fact]
+		public void TappingWalksTheHeroThroughDoorsTurnByTurn() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				World world = World.instance;
+				int exit = world.getLevel().exit, pos = world.getHero().getPos();
+				int twoSteps = world.findPath(world.getHero(), world.findPath(world.getHero(), pos, exit, Walkable(), world.getLevel().map), exit, Walkable(), world.getLevel().map);
+				string[] mobs = s.Show("Mobs");
+				s.TapCell(twoSteps);
+				Assert.Equal(Where(s, "cell" + twoSteps), Where(s, "Hero"));
+				Assert.Equal("2", Text(s, "Turns"));
+				s.Run("click Rest");
+				s.TapCell(world.getHero().getPos());
+				Assert.Equal("4", Text(s, "Turns"));
+				Assert.NotEqual(mobs, s.Show("Mobs"));
+
+				s.Run("click Zoom", "click DebugLevelUp5", "click DebugLevelUp5", "click Zoom");
+				int door = Cells(Tiles.DOOR).OrderBy(c => world.getLevel().distance(c, world.getHero().getPos())).First();
+				string walked = WalkTo(s, door);
+				Assert.EndsWith("sprite:door_open", s.Show("cell" + door)[0]);
+				int locked = Cells(Tiles.LOCKED_DOOR)[0];
+				walked += WalkTo(s, locked);
+				Assert.Contains("You need a Key to unlock it.", s.TapCell(locked));
+				Assert.Contains("You picked up 1 Key", WalkTo(s, world.findItemsOnGround("Key")[0].getPos()));
+				Assert.Equal("1", Text(s, "Keys"));
+				walked += WalkTo(s, locked);
+				s.TapCell(locked);
+				Assert.Equal("0", Text(s, "Keys"));
+				s.TapCell(locked);
+				Assert.Equal(Where(s, "cell" + locked), Where(s, "Hero"));
+				Assert.Contains("Zombie hit You for", walked);
+
+				s.Run("click Zoom");
+				for (int i = 0; i < 5 && Cells(Tiles.HIGH_GRASS).Length == 0; i++)
+					s.Run("click DebugNextLevel");
+				int grass = Cells(Tiles.HIGH_GRASS)[0];
+				WalkTo(s, grass);
+				Assert.EndsWith("sprite:grass", s.Show("cell" + grass)[0]);
+			}
+		}
+
+		// Taps the mob until it is gone; returns what was printed.
+		static string Fight(Session s, Mob mob) {
+			string printed = "";
+			for (int i = 0; i < 20 && mob != null; i++)
+				printed += s.TapCell(mob.getPos());
+			return printed;
+		}
+
+		// Job 9: tapping a mob of the other camp attacks it, it strikes back, and killed it gives experience and drops;
+		// a ranged weapon shoots.
+		[Fact]
+		public void TappingAMobFightsItToTheDeath() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				int items = s.Show("Items On Ground").Length;
+				s.Run("click Zoom", "click Zombie");
+				string fight = Fight(s, World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob);
+				Assert.Contains("You hit Zombie for", fight);
+				Assert.Contains("Zombie hit You for", fight);
+				Assert.Equal("5 / 180", Text(s, "expText"));
+				Assert.True(s.Show("Items On Ground").Length > items || Text(s, "GoldNum") != "0");
+
+				s.Run("click Pistol", "click Slot0", "click ModalButton1", "click Zombie");
+				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
+				Assert.Contains("You shoot Zombie for", Fight(s, World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob));
+			}
+		}
+
+		// Job 10: ending a move on an item puts it in the bag, a stack with the same one; gold goes to the gold; a
+		// full bag leaves the item on the ground. The items come out of a container of the new floor.
+		[Fact]
+		public void WalkingOntoItemsPicksThemUp() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click Beer");
+				ItemContainer container = UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)).Cast<ItemContainer>()
+					.OrderBy(c => UnityEngine.Vector3.Distance(c.transform.position, World.instance.getHero().transform.position)).First();
+				int cell = container.GetComponent<BaseObject>().getPos();
+				WalkTo(s, cell);
+				s.TapCell(cell);
+				s.Run("wait 5");
+				World world = World.instance;
+				WalkTo(s, world.findItemsOnGround("Gold")[0].getPos());
+				Assert.NotEqual("0", Text(s, "GoldNum"));
+
+				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());
+				Assert.Equal(47, Bag(s).Length);
+				Assert.Contains("You picked up 1 Beer", WalkTo(s, world.findItemsOnGround("Beer")[0].getPos()));
+				Assert.Contains("beer \"2\"", Bag(s));
+
+				s.Run("click Pistol");
+				int pos = world.getHero().getPos();
+				s.TapCell(FreeNeighbour());
+				Assert.DoesNotContain("You picked up", s.TapCell(pos));
+				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Pistol"));
+			}
+		}
+	}
+}
