@@ -1,29 +1,29 @@
-// Jobs 5–10 of the game scene: new floors, stairs, moving, the turn loop, attacking and picking up, driven through
-// the start's commands on the fixed seed's floors.
+// Issue 10 (jobs 5–10 of the game scene): new floors, stairs, moving, the turn loop, attacking and picking up, driven
+// through the start's commands on the fixed seed's floors; a debug build's panel (behind Zoom) sets situations up.
+using System;
 using System.Linq;
 using System.Text;
 using Xunit;
 
 namespace Game.Tests {
 	public class FloorTests {
+		static bool[] Walkable() {
+			return World.instance.getLevel().map.Select(c => c.passable || c.avoid).ToArray();
+		}
+
 		// Taps the next cell of the game's own path (World.findPath over the floor's walkable cells) until the hero
-		// stands on the target or the floor changes; returns what was printed.
+		// stands on the target, is next to it when it can't be stood on, or the floor changes; returns the output.
 		static string WalkTo(Session s, int target) {
 			var printed = new StringBuilder();
 			World world = World.instance;
 			int depth = world.Depth;
 			for (int i = 0; i < 200 && world.Depth == depth && world.getHero().getPos() != target; i++) {
-				Level level = world.getLevel();
-				int step = world.findPath(world.getHero(), world.getHero().getPos(), target, Walkable(), level.map);
+				int step = world.findPath(world.getHero(), world.getHero().getPos(), target, Walkable(), world.getLevel().map);
 				if (step < 0)
 					break;
 				printed.Append(s.TapCell(step));
 			}
 			return printed.ToString();
-		}
-
-		static bool[] Walkable() {
-			return World.instance.getLevel().map.Select(c => c.passable || c.avoid).ToArray();
 		}
 
 		// A cell next to the hero that he can step on.
@@ -33,9 +33,41 @@ namespace Game.Tests {
 			return Level.NEIGHBOURS8.Select(d => pos + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
 		}
 
+		// The cells of the floor whose tile is of that type.
+		static int[] Cells(int type) {
+			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
+		}
+
+		// The text NAME shows.
 		static string Text(Session s, string name) {
 			string line = s.Show(name)[0];
 			return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
+		}
+
+		// Where NAME is drawn: "(x, y)".
+		static string Where(Session s, string name) {
+			string line = s.Show(name)[0];
+			return line.Substring(line.IndexOf('('), line.IndexOf(')') - line.IndexOf('(') + 1);
+		}
+
+		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
+		static string[] Bag(Session s) {
+			string[] lines = s.Show("BagPanel");
+			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
+				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
+		}
+
+		// The debug panel's mob chooser spawns the mob next to the hero.
+		static Mob Spawn(Session s, string mob) {
+			s.Run("click Zoom", "click DebugMobs", "click " + mob, "click CloseMobChooser", "click Zoom");
+			return World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob;
+		}
+
+		// A Soldier overruns the resting hero; the game over panel offers the restarts.
+		static void Die(Session s) {
+			Spawn(s, "Soldier");
+			for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
+				s.Run("click Rest");
 		}
 
 		// Job 5: a new game builds floor 1, and each floor down to the last one is built the same way, a boss on every
@@ -48,7 +80,7 @@ namespace Game.Tests {
 				s.Run("click Zoom");
 				for (int depth = 1; depth <= 6; depth++) {
 					Assert.Equal(depth + "F", Text(s, "Floor"));
-					string[] floor = s.Show("level").Concat(s.Show("Mobs")).Concat(s.Show("Chests")).ToArray();
+					string[] floor = s.Show("level").Concat(s.Show("Mobs")).ToArray();
 					Assert.Contains(floor, l => l.EndsWith("sprite:entrance"));
 					Assert.Contains(floor, l => l.EndsWith("sprite:door_closed"));
 					Assert.Contains(floor, l => l.StartsWith("Zombie"));
@@ -59,13 +91,32 @@ namespace Game.Tests {
 			}
 		}
 
-		// Where the object is drawn: "(x, y)".
-		static string Where(Session s, string name) {
-			string line = s.Show(name)[0];
-			return line.Substring(line.IndexOf('('), line.IndexOf(')') - line.IndexOf('(') + 1);
+		// Job 5, the starting kit: a new game gives a Beer Bottle; the game over restarts give a Cleaver and 2–4
+		// weapons, or a Beer Bottle and potions.
+		[Fact]
+		public void TheStartingKitFollowsTheAssistChosenAtGameOver() {
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				Assert.Empty(Bag(s));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
+				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
+				string[] weapons = Bag(s);
+				Assert.InRange(weapons.Length, 2, 4);
+				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				string[] potions = Bag(s);
+				Assert.InRange(potions.Length, 2, 7);
+				Assert.All(potions, t => Assert.DoesNotContain("%", t));
+			}
 		}
 
-		// Job 6 (with the path the level generator must leave): at the top the entrance goes nowhere; walking onto the
+		// Job 6, with the path the level generator must leave: at the top the entrance goes nowhere; walking onto the
 		// exit saves and builds floor 2; its entrance leads back to floor 1 at the exit, and the exit down again to
 		// floor 2 as it was left.
 		[Fact]
@@ -103,60 +154,14 @@ namespace Game.Tests {
 				s.Run("click NewGame", "click Simple", "click Zoom");
 				for (int i = 0; i < 4; i++)
 					s.Run("click DebugNextLevel");
+				s.Run("click Zoom");
 				Assert.Equal("5F", Text(s, "Floor"));
-				s.Run("click Soldier");
-				for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
-					s.Run("click Rest");
+				Die(s);
 				s.Run("click ToMenu");
 				Assert.Equal("Simple LVL:1 FLOOR:4", Text(s, "InfoText"));
 				s.Run("click Continue");
 				Assert.Equal("4F", Text(s, "Floor"));
 			}
-		}
-
-		// Dies to a Soldier of the debug panel, as a player overrun; the game over panel offers the restarts.
-		static void Die(Session s) {
-			s.Run("click Zoom", "click Soldier", "click Zoom");
-			for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
-				s.Run("click Rest");
-		}
-
-		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as
-		// `pistol "32%"`.
-		static string[] Bag(Session s) {
-			string[] lines = s.Show("BagPanel");
-			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
-				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
-		}
-
-		// Job 5, the starting kit: a new game gives a Beer Bottle; the game over restarts give a Cleaver and 2–4
-		// weapons, or a Beer Bottle and potions.
-		[Fact]
-		public void TheStartingKitFollowsTheAssistChosenAtGameOver() {
-			using (var s = new Session(debugBuild: true)) {
-				s.NewGame();
-				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
-				Assert.Empty(Bag(s));
-
-				Die(s);
-				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
-				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
-				string[] weapons = Bag(s);
-				Assert.InRange(weapons.Length, 2, 4);
-				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
-
-				Die(s);
-				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
-				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
-				string[] potions = Bag(s);
-				Assert.InRange(potions.Length, 2, 7);
-				Assert.All(potions, t => Assert.DoesNotContain("%", t));
-			}
-		}
-
-		// The cells of the floor whose tile is of that type.
-		static int[] Cells(int type) {
-			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
 		}
 
 		// Jobs 7 and 8: a tap walks the hero a step a turn while the mobs take theirs; rest and a tap on the hero pass a
@@ -166,8 +171,8 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				World world = World.instance;
-				int exit = world.getLevel().exit, pos = world.getHero().getPos();
-				int twoSteps = world.findPath(world.getHero(), world.findPath(world.getHero(), pos, exit, Walkable(), world.getLevel().map), exit, Walkable(), world.getLevel().map);
+				Func<int, int> next = from => world.findPath(world.getHero(), from, world.getLevel().exit, Walkable(), world.getLevel().map);
+				int twoSteps = next(next(world.getHero().getPos()));
 				string[] mobs = s.Show("Mobs");
 				s.TapCell(twoSteps);
 				Assert.Equal(Where(s, "cell" + twoSteps), Where(s, "Hero"));
@@ -177,6 +182,7 @@ namespace Game.Tests {
 				Assert.Equal("4", Text(s, "Turns"));
 				Assert.NotEqual(mobs, s.Show("Mobs"));
 
+				// stronger, to live through the zombies on the way
 				s.Run("click Zoom", "click DebugLevelUp5", "click DebugLevelUp5", "click Zoom");
 				int door = Cells(Tiles.DOOR).OrderBy(c => world.getLevel().distance(c, world.getHero().getPos())).First();
 				string walked = WalkTo(s, door);
@@ -202,7 +208,7 @@ namespace Game.Tests {
 			}
 		}
 
-		// Taps the mob until it is gone; returns what was printed.
+		// Taps the mob until it is gone; returns the output.
 		static string Fight(Session s, Mob mob) {
 			string printed = "";
 			for (int i = 0; i < 20 && mob != null; i++)
@@ -217,16 +223,16 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				int items = s.Show("Items On Ground").Length;
-				s.Run("click Zoom", "click Zombie");
-				string fight = Fight(s, World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob);
+				string fight = Fight(s, Spawn(s, "Zombie"));
 				Assert.Contains("You hit Zombie for", fight);
 				Assert.Contains("Zombie hit You for", fight);
 				Assert.Equal("5 / 180", Text(s, "expText"));
 				Assert.True(s.Show("Items On Ground").Length > items || Text(s, "GoldNum") != "0");
 
-				s.Run("click Pistol", "click Slot0", "click ModalButton1", "click Zombie");
+				s.Run("click Zoom", "click DebugWeapons", "click Pistol", "click CloseWeaponChooser", "click Zoom");
+				s.Run("click Slot0", "click ModalButton1");
 				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
-				Assert.Contains("You shoot Zombie for", Fight(s, World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob));
+				Assert.Contains("You shoot Zombie for", Fight(s, Spawn(s, "Zombie")));
 			}
 		}
 
@@ -236,17 +242,17 @@ namespace Game.Tests {
 		public void WalkingOntoItemsPicksThemUp() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				s.Run("click Zoom", "click Beer");
-				ItemContainer container = UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)).Cast<ItemContainer>()
-					.OrderBy(c => UnityEngine.Vector3.Distance(c.transform.position, World.instance.getHero().transform.position)).First();
-				int cell = container.GetComponent<BaseObject>().getPos();
-				WalkTo(s, cell);
-				s.TapCell(cell);
-				s.Run("wait 5");
 				World world = World.instance;
+				s.Run("click Zoom", "click DebugBombs", "click Beer", "click CloseBombChooser");
+				BaseObject container = UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)).Cast<ItemContainer>()
+					.Select(c => c.GetComponent<BaseObject>()).OrderBy(c => world.getLevel().distance(c.getPos(), world.getHero().getPos())).First();
+				WalkTo(s, container.getPos());
+				s.TapCell(container.getPos());
+				s.Run("wait 5");
 				WalkTo(s, world.findItemsOnGround("Gold")[0].getPos());
 				Assert.NotEqual("0", Text(s, "GoldNum"));
 
+				s.Run("click DebugWeapons");
 				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());
 				Assert.Equal(47, Bag(s).Length);
 				Assert.Contains("You picked up 1 Beer", WalkTo(s, world.findItemsOnGround("Beer")[0].getPos()));
