@@ -4,7 +4,8 @@ using System;
 namespace GameStart {
 	public static class Program {
 		public static void Main(string[] args) {
-			Boot.Init(Environment.TickCount);
+			// A seed given as the first argument makes the floors the same each run.
+			Boot.Init(args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount);
 			string line;
 			while ((line = Console.ReadLine()) != null) {
 				if (!Commands.Run(line))
