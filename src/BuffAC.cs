@@ -46,5 +46,7 @@ public class BuffAC : Buff
 		base.load(reader);
 
 		deltaAC = reader.Read<int>();
+		// apply() showed the icon before the delta was read back
+		owner.getHUD().showBuffIcon(this.buffType, (deltaAC>0));
 	}
 }

@@ -45,5 +45,7 @@ public class BuffAttack : Buff
 		base.load(reader);
 		
 		deltaAttackRate = reader.Read<float>();
+		// apply() showed the icon before the delta was read back
+		owner.getHUD().showBuffIcon(this.buffType, (deltaAttackRate>0));
 	}
 }

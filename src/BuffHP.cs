@@ -60,5 +60,7 @@ public class BuffHP : Buff
 		base.load(reader);
 			
 		this.deltaHP = reader.Read<float>();
+		// apply() showed the icon before the delta was read back
+		owner.getHUD().showBuffIcon(this.buffType, (deltaHP>0));
 	}
 }

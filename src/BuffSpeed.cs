@@ -46,5 +46,7 @@ public class BuffSpeed : Buff
 		base.load(reader);
 		
 		deltaSpeedRate = reader.Read<float>();
+		// apply() showed the icon before the delta was read back
+		owner.getHUD().showBuffIcon(this.buffType, (deltaSpeedRate>0));
 	}
 }
