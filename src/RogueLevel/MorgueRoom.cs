@@ -22,14 +22,14 @@ namespace RogueLevel
 
             Painter.fill(level, this, 4);
             Painter.fill(level, this, 1, 1);
-            Door entranceDoor = entrance();
+            Door entrance = this.entrance();
             if (RandomExt.Float() < 0.6f)
             {
-                entranceDoor.set(Door.DoorType.LOCKED);
+                entrance.set(Door.DoorType.LOCKED);
                 level.addSpecialItemToSpawn("Key");
             } else
             {
-                entranceDoor.set(Door.DoorType.REGULAR);
+                entrance.set(Door.DoorType.REGULAR);
             }
             int iter = 2 + Utils.randomChoose(20, 40, 30, 10);
             int fakeIter = Utils.randomChoose(45, 40, 10, 5);

@@ -10,7 +10,7 @@ namespace RogueLevel
         {
             Painter.fill(level, this, 4);
             Painter.fill(level, this, 1, 1);
-            Door entranceDoor = entrance();
+            Door entrance = this.entrance();
             Mob rocker = World.instance.createMob("Rocker", level.point2Cell(random(1)), false);
             rocker.rarity = Mob.Rarity.Regular;
             int maxPowerups = RandomExt.IntRange(5, 8);
@@ -23,7 +23,7 @@ namespace RogueLevel
                 } while (level.getCellType(cell) != 1 || level.hasItem(cell));
                 level.createItemInCell(LevelItemGenerator.dropPowerupPotion(Design.CurrentTire()), cell, 1);
             }
-            entranceDoor.set(Door.DoorType.LOCKED);
+            entrance.set(Door.DoorType.LOCKED);
             level.addSpecialItemToSpawn("Key");
         }
 

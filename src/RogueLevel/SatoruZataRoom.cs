@@ -14,8 +14,8 @@ namespace RogueLevel
             Vector2INT c = new Vector2INT((left + right) / 2, (top + bottom) / 2);
             int pos = level.point2Cell(c);
             World.instance.createMob("Satoru Zata", pos, false);
-            Door entranceDoor = entrance();
-            entranceDoor.set(Door.DoorType.LOCKED);
+            Door entrance = this.entrance();
+            entrance.set(Door.DoorType.LOCKED);
             level.addSpecialItemToSpawn("Key");
         }
 	}

@@ -23,7 +23,7 @@ namespace RogueLevel
             Painter.fill(level, this, 4);
             Painter.fill(level, this, 1, 14);
 
-            Door entranceDoor = entrance();
+            Door entrance = this.entrance();
 
             Vector2INT center = new Vector2INT((left + right) / 2, (top + bottom) / 2);
             int n = level.point2Cell(center);
@@ -51,7 +51,7 @@ namespace RogueLevel
                 points.RemoveAt(pos);
                 RandomExt.shuffle(points);
             }
-            entranceDoor.set(Door.DoorType.LOCKED);
+            entrance.set(Door.DoorType.LOCKED);
             level.addSpecialItemToSpawn("Key");
         }
     }

@@ -11,36 +11,36 @@ namespace RogueLevel
         {
             Painter.fill(level, this, 4);
             Painter.fill(level, this, 1, 1);
-            Door entranceDoor = entrance();
-            entranceDoor.set(Door.DoorType.REGULAR);
+            Door entrance = this.entrance();
+            entrance.set(Door.DoorType.REGULAR);
             MyRect right_ = null;
             Vector2INT human_ = null;
             Vector2INT sign_ = null;
             int cx = (left + right) / 2;
             int cy = (top + bottom) / 2;
-            if (entranceDoor.x == left)
+            if (entrance.x == left)
             {
-                sign_ = new Vector2INT(left + 1, entranceDoor.y);
-                human_ = new Vector2INT(left + 2, entranceDoor.y);
-                right_ = new MyRect(right - 1, 2 * cy - entranceDoor.y, right - 1, 2 * cy - entranceDoor.y);
+                sign_ = new Vector2INT(left + 1, entrance.y);
+                human_ = new Vector2INT(left + 2, entrance.y);
+                right_ = new MyRect(right - 1, 2 * cy - entrance.y, right - 1, 2 * cy - entrance.y);
             }
-            else if (entranceDoor.x == right)
+            else if (entrance.x == right)
             {
-                sign_ = new Vector2INT(right - 1, entranceDoor.y);
-                human_ = new Vector2INT(right - 2, entranceDoor.y);
-                right_ = new MyRect(left + 1, 2 * cy - entranceDoor.y, left + 1, 2 * cy - entranceDoor.y);
+                sign_ = new Vector2INT(right - 1, entrance.y);
+                human_ = new Vector2INT(right - 2, entrance.y);
+                right_ = new MyRect(left + 1, 2 * cy - entrance.y, left + 1, 2 * cy - entrance.y);
             }
-            else if (entranceDoor.y == top)
+            else if (entrance.y == top)
             {
-                sign_ = new Vector2INT(entranceDoor.x, top + 1);
-                human_ = new Vector2INT(entranceDoor.x, top + 2);
-                right_ = new MyRect(2 * cx - entranceDoor.x, bottom - 1, 2 * cx - entranceDoor.x, bottom - 1);
+                sign_ = new Vector2INT(entrance.x, top + 1);
+                human_ = new Vector2INT(entrance.x, top + 2);
+                right_ = new MyRect(2 * cx - entrance.x, bottom - 1, 2 * cx - entrance.x, bottom - 1);
             }
-            else if (entranceDoor.y == bottom)
+            else if (entrance.y == bottom)
             {
-                sign_ = new Vector2INT(entranceDoor.x, bottom - 1);
-                human_ = new Vector2INT(entranceDoor.x, bottom - 2);
-                right_ = new MyRect(2 * cx - entranceDoor.x, top + 1, 2 * cx - entranceDoor.x, top + 1);
+                sign_ = new Vector2INT(entrance.x, bottom - 1);
+                human_ = new Vector2INT(entrance.x, bottom - 2);
+                right_ = new MyRect(2 * cx - entrance.x, top + 1, 2 * cx - entrance.x, top + 1);
             }
             World.instance.createItemInCell("Antiserum", World.instance.getLevel().point2Cell(human_), 1);
             for (int i = right_.left; i <= right_.right; i++)

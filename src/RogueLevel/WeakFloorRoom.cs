@@ -12,30 +12,30 @@ namespace RogueLevel
             Painter.fill(level, this, 4);
             Painter.fill(level, this, 1, 0);
 
-            Door entranceDoor = entrance();
-            entranceDoor.set(Door.DoorType.REGULAR);
-            if (entranceDoor.x == left)
+            Door entrance = this.entrance();
+            entrance.set(Door.DoorType.REGULAR);
+            if (entrance.x == left)
             {
                 for (int i = top + 1; i < bottom; i++)
                 {
                     Painter.drawInside(level, this, new Vector2INT(left, i), RandomExt.IntRange(1, width() - 3), 14);
                 }
             }
-            else if (entranceDoor.x == right)
+            else if (entrance.x == right)
             {
                 for (int i = top + 1; i < bottom; i++)
                 {
                     Painter.drawInside(level, this, new Vector2INT(right, i), RandomExt.IntRange(1, width() - 3), 14);
                 }
             }
-            else if (entranceDoor.y == top)
+            else if (entrance.y == top)
             {
                 for (int i = left + 1; i < right; i++)
                 {
                     Painter.drawInside(level, this, new Vector2INT(i, top), RandomExt.IntRange(1, height() - 3), 14);
                 }
             }
-            else if (entranceDoor.y == bottom)
+            else if (entrance.y == bottom)
             {
                 for (int i = left + 1; i < right; i++)
                 {
