@@ -55,19 +55,5 @@ namespace RogueLevel
                 Painter.drawLine(level, turn, c, 1);
             }
         }
-
-        /// <summary>
-        /// Lays a few eggs on the tunnel's floor.
-        /// </summary>
-        public void fillAsEggsRoom(RegularLevel level)
-        {
-            int eggs = RandomExt.IntRange(1, 3);
-            for (int i = 0; i < eggs; i++)
-            {
-                int cell = randomFreeCell(level);
-                if (cell != -1)
-                    level.createItemInCell(Design.ItemEggName, cell, 1);
-            }
-        }
     }
 }

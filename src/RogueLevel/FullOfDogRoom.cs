@@ -28,15 +28,7 @@ namespace RogueLevel
             World.instance.createChestECS(level.point2Cell(c), ChestSize.Mid);
 
             string dog = RandomExt.Int(100) < World.instance.zombieCampChance() ? "Cerberus" : "Dog";
-            int dogs = RandomExt.IntRange(3, 3 + (width() - 2) * (height() - 2) / 8);
-            for (int i = 0; i < dogs; i++)
-            {
-                int cell = randomFreeCell(level);
-                if (cell != -1)
-                {
-                    World.instance.createMob(dog, cell, false);
-                }
-            }
+            spawnGroup(level, dog, RandomExt.IntRange(3, 3 + (width() - 2) * (height() - 2) / 8));
         }
     }
 }

@@ -14,15 +14,7 @@ namespace RogueLevel
             Painter.fill(level, this, 1, 14);
             entrance().set(Door.DoorType.REGULAR);
 
-            int workers = RandomExt.IntRange(2, 3);
-            for (int i = 0; i < workers; i++)
-            {
-                int cell = randomFreeCell(level);
-                if (cell != -1)
-                {
-                    World.instance.createMob("Worker", cell, false);
-                }
-            }
+            spawnGroup(level, "Worker", RandomExt.IntRange(2, 3));
         }
     }
 }

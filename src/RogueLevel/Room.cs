@@ -230,6 +230,33 @@ namespace RogueLevel
             return -1;
         }
 
+        // Puts n mobs called mobName on free cells of the room; true when at least one was placed.
+        protected bool spawnGroup(ILevelTheme level, string mobName, int n)
+        {
+            bool placed = false;
+            for (int i = 0; i < n; i++)
+            {
+                int cell = randomFreeCell(level);
+                if (cell != -1 && World.instance.createMob(mobName, cell, false) != null)
+                    placed = true;
+            }
+            return placed;
+        }
+
+        /// <summary>
+        /// Lays a few eggs on the room's floor.
+        /// </summary>
+        public void fillAsEggsRoom(ILevelTheme level)
+        {
+            int eggs = RandomExt.IntRange(1, 3);
+            for (int i = 0; i < eggs; i++)
+            {
+                int cell = randomFreeCell(level);
+                if (cell != -1)
+                    level.createItemInCell(Design.ItemEggName, cell, 1);
+            }
+        }
+
         /// <summary>
         /// Writes the rectangle, the Id, the neighbours' Ids and, for each connection, the other room's
         /// Id and its door's cell. The level saves the doors themselves.

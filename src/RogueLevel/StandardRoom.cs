@@ -106,27 +106,8 @@ namespace RogueLevel
         {
             if (!spawnGroup(level, "Queen", 1))
                 return false;
-            int eggs = RandomExt.IntRange(1, 3);
-            for (int i = 0; i < eggs; i++)
-            {
-                int cell = randomFreeCell(level);
-                if (cell != -1)
-                    level.createItemInCell(Design.ItemEggName, cell, 1);
-            }
+            fillAsEggsRoom(level);
             return true;
-        }
-
-        // Puts n mobs called mobName on free cells of the room; true when at least one was placed.
-        private bool spawnGroup(RegularLevel level, string mobName, int n)
-        {
-            bool placed = false;
-            for (int i = 0; i < n; i++)
-            {
-                int cell = randomFreeCell(level);
-                if (cell != -1 && World.instance.createMob(mobName, cell, false) != null)
-                    placed = true;
-            }
-            return placed;
         }
 
         public override void save(ES2Writer writer)
