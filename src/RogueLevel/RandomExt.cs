@@ -61,32 +61,11 @@ namespace RogueLevel
 
         /// <summary>
         /// Picks an index with a probability proportional to its weight. Weights that are not positive
-        /// are never picked; when none is positive the result is -1.
+        /// are never picked; when none is positive the result is -1. The game's RandomExt draws it.
         /// </summary>
         public static int chances(params float[] chances)
         {
-            float sum = 0;
-            for (int i = 0; i < chances.Length; i++)
-            {
-                if (chances[i] > 0)
-                    sum += chances[i];
-            }
-            if (sum <= 0)
-                return -1;
-
-            float value = Float() * sum;
-            int last = -1;
-            sum = 0;
-            for (int i = 0; i < chances.Length; i++)
-            {
-                if (chances[i] <= 0)
-                    continue;
-                sum += chances[i];
-                last = i;
-                if (value < sum)
-                    return i;
-            }
-            return last;
+            return global::RandomExt.chances(chances);
         }
 
         /// <summary>
