@@ -273,10 +273,7 @@ public class LevelItemGenerator : MonoBehaviour
     public void mobDropRandomItems(int quality, int tier, int cell, float chance, BaseObject exclude)
     {
         float[] chances = ContainerCategoryChances[(int)ItemContainerType.BigChest];
-        for (int i = 0; i < Design.GlobalItemDropPerMob; i++)
-        {
-            dropDropper(takeDropper(chances), cell, exclude);
-        }
+        chestDropFromGloalList(chances, tier, Design.GlobalItemDropPerMob, cell, exclude);
         if (RandomExt.Float() < chance)
         {
             dropRandomItem(chances, tier + quality, cell, exclude);
@@ -319,7 +316,6 @@ public class LevelItemGenerator : MonoBehaviour
         int tier = Design.getLevelTire(levelIndex);
         int itemNum = Mathf.Min(GlobalItemsPerLevel[Mathf.Clamp(levelIndex, 0, GlobalItemsPerLevel.Length - 1)], addedDroppers.Count);
         RandomExt.shuffle(addedDroppers);
-        droppers.Clear();
         for (int i = 0; i < addedDroppers.Count; i++)
         {
             string itemName = i < itemNum ? getDropList(addedDroppers[i], tier).dropOne(1f) : null;
