@@ -2,13 +2,9 @@
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics {
-	public enum AnalyticsResult {
-		Ok = 0
-	}
-
 	public static class Analytics {
-		public static AnalyticsResult CustomEvent(string customEventName) { return AnalyticsResult.Ok; }
+		public static void CustomEvent(string customEventName) { }
 
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) { return AnalyticsResult.Ok; }
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) { }
 	}
 }

@@ -83,9 +83,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done;
@@ -96,7 +94,7 @@ namespace UnityEngine {
 		internal Coroutine(MonoBehaviour owner) { m_Owner = owner; }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float m_Seconds;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }

@@ -522,7 +522,7 @@ namespace UnityEngine {
 			Resources.Register(resourcesPath, asset);
 		}
 
-		// Runs one frame: Time.time advances by Time.deltaTime (0.02 s).
+		// Runs one frame: the simulated clock advances by Time.deltaTime (0.02 s).
 		public static void Frame() {
 			Engine.Frame();
 		}

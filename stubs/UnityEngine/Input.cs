@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Time {
-		public static float time { get { return (float)Engine.now; } }
 		public static float deltaTime { get { return Engine.DeltaTime; } }
 	}
 
@@ -43,9 +42,9 @@ namespace UnityEngine {
 	}
 
 	public struct Touch {
-		public TouchPhase phase { get; set; }
-		public Vector2 position { get; set; }
-		public int fingerId { get; set; }
+		public TouchPhase phase { get; }
+		public Vector2 position { get; }
+		public int fingerId { get; }
 	}
 
 	public enum TouchPhase {

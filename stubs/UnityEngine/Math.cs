@@ -15,9 +15,6 @@ namespace UnityEngine {
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		// Unity compares vectors approximately.
-		public static bool operator ==(Vector2 lhs, Vector2 rhs) { float dx = lhs.x - rhs.x, dy = lhs.y - rhs.y; return dx * dx + dy * dy < 9.99999944E-11f; }
-		public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
@@ -77,7 +74,7 @@ namespace UnityEngine {
 		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
-	public struct Quaternion : IEquatable<Quaternion> {
+	public struct Quaternion {
 		public float x;
 		public float y;
 		public float z;
@@ -173,10 +170,6 @@ namespace UnityEngine {
 				lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
 				lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
 		}
-
-		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-		public override bool Equals(object other) { return other is Quaternion q && Equals(q); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 	}
 
 	public struct Color : IEquatable<Color> {

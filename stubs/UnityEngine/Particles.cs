@@ -45,8 +45,8 @@ namespace UnityEngine {
 		public struct Particle {
 			public Vector3 position { get; set; }
 			public Vector3 velocity { get; set; }
-			public float remainingLifetime { get; set; }
-			public float startLifetime { get; set; }
+			public float remainingLifetime { get; }
+			public float startLifetime { get; }
 		}
 
 		public struct EmissionModule {

@@ -74,9 +74,7 @@ namespace UnityEngine {
 
 	public sealed class TrailRenderer : Renderer { }
 
-	public class Collider2D : Behaviour { }
-
-	public sealed class BoxCollider2D : Collider2D { }
+	public sealed class BoxCollider2D : Behaviour { }
 
 	public sealed class Canvas : Behaviour { }
 }

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine {
 	// A background scene load: progress rises over a few frames and stops at 0.9 until allowSceneActivation.
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		internal readonly string m_SceneName;
 		internal readonly SceneData m_Scene;
 		int m_Steps;
