@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 
@@ -27,15 +28,15 @@ namespace UnityEngine {
 			lock (s_Cache) {
 				if (!s_Cache.TryGetValue(type, out Messages m)) {
 					m = new Messages {
-						Awake = Action(type, "Awake"),
-						OnEnable = Action(type, "OnEnable"),
-						Update = Action(type, "Update"),
-						LateUpdate = Action(type, "LateUpdate"),
-						OnDisable = Action(type, "OnDisable"),
-						OnDestroy = Action(type, "OnDestroy"),
-						Start = Func(type, "Start"),
-						OnApplicationQuit = Action(type, "OnApplicationQuit"),
-						OnApplicationPause = BoolAction(type, "OnApplicationPause"),
+						Awake = Compile<Action<object>>(type, "Awake"),
+						OnEnable = Compile<Action<object>>(type, "OnEnable"),
+						Update = Compile<Action<object>>(type, "Update"),
+						LateUpdate = Compile<Action<object>>(type, "LateUpdate"),
+						OnDisable = Compile<Action<object>>(type, "OnDisable"),
+						OnDestroy = Compile<Action<object>>(type, "OnDestroy"),
+						Start = Compile<Func<object, object>>(type, "Start"),
+						OnApplicationQuit = Compile<Action<object>>(type, "OnApplicationQuit"),
+						OnApplicationPause = Compile<Action<object, bool>>(type, "OnApplicationPause", typeof(bool)),
 					};
 					s_Cache[type] = m;
 				}
@@ -51,30 +52,18 @@ namespace UnityEngine {
 			return null;
 		}
 
-		static Action<object> Action(Type type, string name) {
-			MethodInfo mi = Find(type, name);
+		// The message as a delegate taking its target as object, then its parameters. Start may return an IEnumerator,
+		// which then runs as a coroutine: Start's delegate returns what it returns (null for void).
+		static T Compile<T>(Type type, string name, params Type[] parameters) where T : Delegate {
+			MethodInfo mi = Find(type, name, parameters);
 			if (mi == null) return null;
-			ParameterExpression p = Expression.Parameter(typeof(object));
-			return Expression.Lambda<Action<object>>(Expression.Call(Expression.Convert(p, mi.DeclaringType), mi), p).Compile();
-		}
-
-		static Action<object, bool> BoolAction(Type type, string name) {
-			MethodInfo mi = Find(type, name, typeof(bool));
-			if (mi == null) return null;
-			ParameterExpression p = Expression.Parameter(typeof(object)), b = Expression.Parameter(typeof(bool));
-			return Expression.Lambda<Action<object, bool>>(Expression.Call(Expression.Convert(p, mi.DeclaringType), mi, b), p, b).Compile();
-		}
-
-		// Start may return an IEnumerator, which then runs as a coroutine.
-		static Func<object, object> Func(Type type, string name) {
-			MethodInfo mi = Find(type, name);
-			if (mi == null) return null;
-			ParameterExpression p = Expression.Parameter(typeof(object));
-			Expression call = Expression.Call(Expression.Convert(p, mi.DeclaringType), mi);
-			Expression body = mi.ReturnType == typeof(void)
-				? Expression.Block(call, Expression.Constant(null))
-				: (Expression)Expression.Convert(call, typeof(object));
-			return Expression.Lambda<Func<object, object>>(body, p).Compile();
+			ParameterExpression target = Expression.Parameter(typeof(object));
+			ParameterExpression[] args = Array.ConvertAll(parameters, Expression.Parameter);
+			Expression call = Expression.Call(Expression.Convert(target, mi.DeclaringType), mi, args);
+			if (typeof(T) == typeof(Func<object, object>)) {
+				call = mi.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : Expression.Convert(call, typeof(object));
+			}
+			return Expression.Lambda<T>(call, new[] { target }.Concat(args)).Compile();
 		}
 	}
 
