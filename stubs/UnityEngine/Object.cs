@@ -2,6 +2,7 @@
 // Instantiate, Find) and ScriptableObject.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine {
 	public class Object {
@@ -55,28 +56,19 @@ namespace UnityEngine {
 			return (T)Cloner.Clone(original, position, rotation);
 		}
 
-		// Components (or GameObjects) of active objects in the loaded scenes, base classes and interfaces included.
-		public static Object[] FindObjectsOfType(Type type) {
-			var found = new List<Object>();
-			foreach (GameObject go in Engine.LiveGameObjects()) {
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (Component c in go.m_Components) {
-					if (type.IsInstanceOfType(c)) found.Add(c);
-				}
-			}
-			return found.ToArray();
-		}
+		public static Object[] FindObjectsOfType(Type type) { return Found(type).ToArray(); }
 
-		public static Object FindObjectOfType(Type type) {
+		public static Object FindObjectOfType(Type type) { return Found(type).FirstOrDefault(); }
+
+		// Components (or GameObjects) of active objects in the loaded scenes, base classes and interfaces included.
+		internal static IEnumerable<Object> Found(Type type) {
 			foreach (GameObject go in Engine.LiveGameObjects()) {
 				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) return go;
+				if (type.IsInstanceOfType(go)) yield return go;
 				foreach (Component c in go.m_Components) {
-					if (type.IsInstanceOfType(c)) return c;
+					if (type.IsInstanceOfType(c)) yield return c;
 				}
 			}
-			return null;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object {
