@@ -29,10 +29,6 @@ namespace UnityEngine {
 			GameObject.CollectInChildren(m_GameObject, false, found);
 			return found.FindAll(c => t.IsInstanceOfType(c)).ToArray();
 		}
-
-		// Hooks for the engine's own lists (cameras, event systems).
-		internal virtual void Added() { }
-		internal virtual void Removed() { }
 	}
 
 	public class Behaviour : Component {

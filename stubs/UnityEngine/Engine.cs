@@ -79,7 +79,6 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		internal static readonly List<GameObject> assets = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly List<Camera> cameras = new List<Camera>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static bool s_ListsDirty;
@@ -127,7 +126,6 @@ namespace UnityEngine {
 				go.m_Components.Add(c);
 			}
 			if (c is MonoBehaviour mb && go.m_Scene != null) behaviours.Add(mb);
-			c.Added();
 		}
 
 		internal static Component AddComponent(GameObject go, Type type) {
@@ -258,7 +256,6 @@ namespace UnityEngine {
 				}
 				c.m_GameObject.m_Components.Remove(c);
 				c.m_Destroyed = true;
-				c.Removed();
 				s_ListsDirty = true;
 			} else if (o is ScriptableObject so) {
 				Messages m = Messages.For(so.GetType());
@@ -284,10 +281,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (GameObject g in all) {
-				foreach (Component c in g.m_Components) {
-					c.m_Destroyed = true;
-					c.Removed();
-				}
+				foreach (Component c in g.m_Components) c.m_Destroyed = true;
 				g.m_Destroyed = true;
 			}
 			go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
@@ -462,7 +456,6 @@ namespace UnityEngine {
 			gameObjects.Clear();
 			assets.Clear();
 			behaviours.Clear();
-			cameras.Clear();
 			coroutines.Clear();
 			s_DestroyQueue.Clear();
 			s_ListsDirty = false;

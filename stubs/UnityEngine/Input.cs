@@ -71,8 +71,8 @@ namespace UnityEngine {
 		// The first enabled camera on an active object of the loaded scenes.
 		public static Camera main {
 			get {
-				foreach (Camera c in Engine.cameras) {
-					if (c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_Scene != null && c.m_GameObject.activeInHierarchy) return c;
+				foreach (Camera c in Found(typeof(Camera))) {
+					if (c.m_Enabled) return c;
 				}
 				return null;
 			}
@@ -89,8 +89,5 @@ namespace UnityEngine {
 			Vector3 local = transform.rotation.Inverse().Rotate(position - transform.position);
 			return new Vector3((local.x / halfW + 1f) * 0.5f * pixelWidth, (local.y / halfH + 1f) * 0.5f * pixelHeight, local.z);
 		}
-
-		internal override void Added() { Engine.cameras.Add(this); }
-		internal override void Removed() { Engine.cameras.Remove(this); }
 	}
 }
