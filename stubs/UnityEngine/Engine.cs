@@ -288,6 +288,13 @@ namespace UnityEngine {
 			s_ListsDirty = true;
 		}
 
+		// At once, the root objects (and so their children) of the scenes `which` picks.
+		static void DestroyRoots(Predicate<SceneData> which) {
+			foreach (GameObject go in gameObjects.ToArray()) {
+				if (!go.m_Destroyed && go.m_Scene != null && (object)go.m_Transform.m_Parent == null && which(go.m_Scene)) DestroyGameObject(go);
+			}
+		}
+
 		static void CollectTree(GameObject go, List<GameObject> all) {
 			all.Add(go);
 			foreach (Transform child in go.m_Transform.m_Children) CollectTree(child.m_GameObject, all);
@@ -399,9 +406,7 @@ namespace UnityEngine {
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
 				return;
 			}
-			foreach (GameObject go in gameObjects.ToArray()) {
-				if (!go.m_Destroyed && go.m_Scene != null && go.m_Scene != ddolScene && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
-			}
+			DestroyRoots(s => s != ddolScene);
 			foreach (SceneData s in loadedScenes) s.isLoaded = false;
 			loadedScenes.Clear();
 			scene = scene ?? new SceneData(name);
@@ -424,9 +429,7 @@ namespace UnityEngine {
 		}
 
 		internal static void UnloadScene(SceneData scene) {
-			foreach (GameObject go in gameObjects.ToArray()) {
-				if (!go.m_Destroyed && go.m_Scene == scene && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
-			}
+			DestroyRoots(s => s == scene);
 			scene.isLoaded = false;
 			loadedScenes.Remove(scene);
 			if (activeScene == scene && loadedScenes.Count > 0) activeScene = loadedScenes[0];
@@ -448,9 +451,7 @@ namespace UnityEngine {
 
 		internal static void Reset(int seed) {
 			// As the application quitting does: OnDisable and OnDestroy of every live object.
-			foreach (GameObject go in gameObjects.ToArray()) {
-				if (!go.m_Destroyed && go.m_Scene != null && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
-			}
+			DestroyRoots(s => true);
 			foreach (GameObject go in gameObjects) MarkDestroyed(go);
 			foreach (GameObject go in assets) MarkDestroyed(go);
 			gameObjects.Clear();
