@@ -172,19 +172,18 @@ namespace UnityEngine {
 		// The object went inactive (or is being destroyed): OnDisable, and its coroutines stop.
 		static void Sleep(MonoBehaviour mb) {
 			StopCoroutines(mb);
-			if (mb.m_EnabledState) {
-				mb.m_EnabledState = false;
-				Call(mb.m_Messages.OnDisable, mb);
-			}
+			Disable(mb);
+		}
+
+		static void Disable(MonoBehaviour mb) {
+			if (!mb.m_EnabledState) return;
+			mb.m_EnabledState = false;
+			Call(mb.m_Messages.OnDisable, mb);
 		}
 
 		internal static void EnabledChanged(MonoBehaviour mb) {
-			if (mb.m_Enabled) {
-				if (mb.m_Awoken && mb.m_GameObject.m_Scene != null && mb.m_GameObject.activeInHierarchy) Wake(mb);
-			} else if (mb.m_EnabledState) {
-				mb.m_EnabledState = false;
-				Call(mb.m_Messages.OnDisable, mb);
-			}
+			if (!mb.m_Enabled) Disable(mb);
+			else if (mb.m_Awoken && mb.m_GameObject.m_Scene != null && mb.m_GameObject.activeInHierarchy) Wake(mb);
 		}
 
 		// go's activeInHierarchy became `active`: messages for it and the children that follow it.
