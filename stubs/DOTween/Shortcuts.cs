@@ -16,7 +16,7 @@ namespace DG.Tweening
 				() => from = target.position, f => target.position = from + (endValue - from) * f);
 		}
 
-		public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+		public static TweenerCore<Vector3, Vector3, VectorOptions> DOMoveY(this Transform target, float endValue, float duration)
 		{
 			float from = 0;
 			return new TweenerCore<Vector3, Vector3, VectorOptions>(target, duration, () => from = target.position.y, f => {
@@ -99,9 +99,9 @@ namespace DG.Tweening
 				f => target.localScale = from + amount * Swing(f, vibrato, fadeOut)).SetEase(Ease.Linear);
 		}
 
-		public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90, int vibrato = 10, float randomness = 90, bool fadeOut = true)
+		public static Tweener DOShakeRotation(this Transform target, float duration, float strength = 90, int vibrato = 10, float randomness = 90)
 		{
-			return DOShakeRotation(target, duration, new Vector3(strength, strength, strength), vibrato, randomness, fadeOut);
+			return DOShakeRotation(target, duration, new Vector3(strength, strength, strength), vibrato, randomness, true);
 		}
 
 		public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
@@ -112,7 +112,7 @@ namespace DG.Tweening
 		}
 
 		// A Sequence (targeted at the transform) that moves to endValue while hopping numJumps times jumpPower high.
-		public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration, bool snapping = false)
+		public static Sequence DOLocalJump(this Transform target, Vector3 endValue, float jumpPower, int numJumps, float duration)
 		{
 			Vector3 from = default(Vector3);
 			Sequence s = DOTween.Sequence();
@@ -168,14 +168,14 @@ namespace DG.Tweening
 			});
 		}
 
-		public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+		public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
 		{
 			Vector2 from = default(Vector2);
 			return new TweenerCore<Vector2, Vector2, VectorOptions>(target, duration,
 				() => from = target.anchoredPosition, f => target.anchoredPosition = from + (endValue - from) * f);
 		}
 
-		public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+		public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosY(this RectTransform target, float endValue, float duration)
 		{
 			float from = 0;
 			return new TweenerCore<Vector2, Vector2, VectorOptions>(target, duration, () => from = target.anchoredPosition.y,

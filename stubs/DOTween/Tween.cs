@@ -217,9 +217,8 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		public static void Kill(this Tween t, bool complete = false)
+		public static void Kill(this Tween t)
 		{
-			if (complete && t.loops >= 0) t.Goto(t.FullLength, true);
 			t.active = false;
 		}
 	}
