@@ -33,7 +33,7 @@ public class TrashMan : MonoBehaviour
 		Instance.bins[recycleBin.prefab] = recycleBin;
 	}
 
-	public static GameObject spawn(GameObject go, Vector3? position = null, Quaternion? rotation = null)
+	public static GameObject spawn(GameObject go, Vector3? position = null)
 	{
 		TrashMan tm = Instance;
 		TrashManRecycleBin bin;
@@ -44,7 +44,6 @@ public class TrashMan : MonoBehaviour
 		GameObject obj = bin.Take();
 		tm.spawned[obj] = bin;
 		if (position.HasValue) obj.transform.position = position.Value;
-		if (rotation.HasValue) obj.transform.rotation = rotation.Value;
 		obj.SetActive(true);
 		return obj;
 	}
