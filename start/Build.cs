@@ -1,4 +1,5 @@
-// Small helpers the scene and prefab builders share: a named object under a parent, and a button wired as the editor would.
+// Small helpers the scene and prefab builders share: a named object under a parent, a text label, and a button wired as
+// the editor would.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -16,11 +17,20 @@ namespace GameStart {
 			return Go(name, parent).AddComponent<T>();
 		}
 
-		public static Button Button(string name, Transform parent, UnityAction onClick = null) {
+		// A labelled button shows its label on a "Text" child.
+		public static Button Button(string name, Transform parent, UnityAction onClick = null, string label = null) {
 			var button = Add<Button>(name, parent);
 			if (onClick != null)
 				button.onClick.AddListener(onClick);
+			if (label != null)
+				Label("Text", button.transform, label);
 			return button;
+		}
+
+		public static Text Label(string name, Transform parent, string text = "") {
+			var label = Add<Text>(name, parent);
+			label.text = text;
+			return label;
 		}
 	}
 }

@@ -324,18 +324,13 @@ namespace GameStart {
 			return GameStart.Build.Add<T>(name, parent);
 		}
 
-		static Text Label(string name, Transform parent, string text = "") {
-			var label = Add<Text>(name, parent);
-			label.text = text;
-			return label;
+		static Text Label(string name, Transform parent) {
+			return GameStart.Build.Label(name, parent);
 		}
 
 		// A button wired to a method (null: its listeners are added at run time), with a "Text" child if labelled.
 		static Button Btn(string name, Transform parent, UnityAction onClick, string label = null) {
-			Button button = GameStart.Build.Button(name, parent, onClick);
-			if (label != null)
-				Label("Text", button.transform, label);
-			return button;
+			return GameStart.Build.Button(name, parent, onClick, label);
 		}
 
 		static Text TextOf(Button button) {

@@ -8,7 +8,7 @@ namespace GameStart {
 			Transform canvas = GameStart.Build.Add<Canvas>("Canvas").transform;
 			var loading = GameStart.Build.Add<LoadingScene>("LoadingScene", canvas);
 			loading.bg = GameStart.Build.Add<Image>("Background", loading.transform);
-			GameStart.Build.Add<Text>("Text", loading.transform).text = "Loading...";
+			GameStart.Build.Label("Text", loading.transform, "Loading...");
 		}
 	}
 }

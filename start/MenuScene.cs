@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace GameStart {
 	public static class MenuScene {
@@ -16,37 +15,25 @@ namespace GameStart {
 
 			Transform canvas = GameStart.Build.Add<Canvas>("Canvas").transform;
 			var menu = GameStart.Build.Add<Menu>("Menu", canvas);
-			menu.earlyAccessText = Label("EarlyAccess", canvas, "Early Access");
-			Label("Version", canvas, "").gameObject.AddComponent<VersionDisplay>();
+			menu.earlyAccessText = GameStart.Build.Label("EarlyAccess", canvas, "Early Access");
+			GameStart.Build.Label("Version", canvas).gameObject.AddComponent<VersionDisplay>();
 
 			menu.menuMainPanel = GameStart.Build.Go("MenuMainPanel", canvas);
-			LabeledButton("NewGame", menu.menuMainPanel.transform, "New Game", menu.newGameChooseMode);
-			menu.loadButton = LabeledButton("Continue", menu.menuMainPanel.transform, "Continue", menu.loadGame);
-			menu.infoText = Label("InfoText", menu.menuMainPanel.transform, "");
+			GameStart.Build.Button("NewGame", menu.menuMainPanel.transform, menu.newGameChooseMode, "New Game");
+			menu.loadButton = GameStart.Build.Button("Continue", menu.menuMainPanel.transform, menu.loadGame, "Continue");
+			menu.infoText = GameStart.Build.Label("InfoText", menu.menuMainPanel.transform);
 
 			menu.menuModePanel = GameStart.Build.Go("MenuModePanel", canvas);
-			LabeledButton("Simple", menu.menuModePanel.transform, "Simple", menu.newSimpleGame);
-			LabeledButton("Normal", menu.menuModePanel.transform, "Normal", menu.newNormalGame);
+			GameStart.Build.Button("Simple", menu.menuModePanel.transform, menu.newSimpleGame, "Simple");
+			GameStart.Build.Button("Normal", menu.menuModePanel.transform, menu.newNormalGame, "Normal");
 			menu.menuModePanel.SetActive(false);
 
 			// Its yes and no listeners are added by Menu when it opens.
 			menu.confirmMenuGO = GameStart.Build.Go("ConfirmMenu", canvas);
-			menu.confirmMenuTitle = Label("Title", menu.confirmMenuGO.transform, "");
-			menu.confirmMenuContent = Label("Content", menu.confirmMenuGO.transform, "");
-			menu.confirmMenuYesButton = LabeledButton("Yes", menu.confirmMenuGO.transform, "Yes");
-			menu.confirmMenuNoButton = LabeledButton("No", menu.confirmMenuGO.transform, "No");
-		}
-
-		static Text Label(string name, Transform parent, string text) {
-			var label = GameStart.Build.Add<Text>(name, parent);
-			label.text = text;
-			return label;
-		}
-
-		static Button LabeledButton(string name, Transform parent, string text, UnityEngine.Events.UnityAction onClick = null) {
-			var button = GameStart.Build.Button(name, parent, onClick);
-			Label("Text", button.transform, text);
-			return button;
+			menu.confirmMenuTitle = GameStart.Build.Label("Title", menu.confirmMenuGO.transform);
+			menu.confirmMenuContent = GameStart.Build.Label("Content", menu.confirmMenuGO.transform);
+			menu.confirmMenuYesButton = GameStart.Build.Button("Yes", menu.confirmMenuGO.transform, null, "Yes");
+			menu.confirmMenuNoButton = GameStart.Build.Button("No", menu.confirmMenuGO.transform, null, "No");
 		}
 	}
 }
