@@ -344,9 +344,7 @@ namespace GameStart {
 		}
 
 		static GameObject Panel(string name, Transform parent) {
-			GameObject panel = Add<Image>(name, parent).gameObject;
-			panel.SetActive(false);
-			return panel;
+			return Prefabs.Hidden<Image>(name, parent).gameObject;
 		}
 
 		// UI slides it away and back: MyOriginal keeps where it was.
