@@ -1,7 +1,6 @@
 // What the scene "game" would hold: the World (with WarFog), the turn, quest and dialogue managers, the camera, the
 // effects, the soul particles and the canvas with the UI and its panels, with every field the scripts read set and
 // the buttons wired as the editor would have. Button names are listed in the README.
-using System.Reflection;
 using QuestSystem;
 using UnityEngine;
 using UnityEngine.Events;
@@ -30,9 +29,8 @@ namespace GameStart {
 
 			// Bubbles and floating texts are parented under the effects (a world-space canvas).
 			var effects = Add<Canvas>("Effects", null).gameObject.AddComponent<Effects>();
-			foreach (FieldInfo f in typeof(Effects).GetFields())
-				if (f.FieldType == typeof(GameObject))
-					f.SetValue(effects, Prefabs.Effects[f.Name]);
+			foreach (var effect in Prefabs.Effects)
+				Prefabs.Set(effects, effect.Key, effect.Value);
 			var bubbles = effects.gameObject.AddComponent<SpeakBubbleManager>();
 			bubbles.speakBubblePrefab = bubbles.turnFormBubble = Prefabs.SpeakBubble;
 			bubbles.equipmentBrokenBubble = Prefabs.EquipBrokenBubble;
