@@ -1,7 +1,6 @@
 // What the scene "game" would hold: the World (with WarFog), the turn, quest and dialogue managers, the camera, the
 // effects, the soul particles and the canvas with the UI and its panels, with every field the scripts read set and
 // the buttons wired as the editor would have. Button names are listed in the README.
-using System.Reflection;
 using QuestSystem;
 using UnityEngine;
 using UnityEngine.Events;
@@ -30,9 +29,8 @@ namespace GameStart {
 
 			// Bubbles and floating texts are parented under the effects (a world-space canvas).
 			var effects = Add<Canvas>("Effects", null).gameObject.AddComponent<Effects>();
-			foreach (FieldInfo f in typeof(Effects).GetFields())
-				if (f.FieldType == typeof(GameObject))
-					f.SetValue(effects, Prefabs.Effects[f.Name]);
+			foreach (var effect in Prefabs.Effects)
+				Prefabs.Set(effects, effect.Key, effect.Value);
 			var bubbles = effects.gameObject.AddComponent<SpeakBubbleManager>();
 			bubbles.speakBubblePrefab = bubbles.turnFormBubble = Prefabs.SpeakBubble;
 			bubbles.equipmentBrokenBubble = Prefabs.EquipBrokenBubble;
@@ -324,18 +322,13 @@ namespace GameStart {
 			return GameStart.Build.Add<T>(name, parent);
 		}
 
-		static Text Label(string name, Transform parent, string text = "") {
-			var label = Add<Text>(name, parent);
-			label.text = text;
-			return label;
+		static Text Label(string name, Transform parent) {
+			return GameStart.Build.Label(name, parent);
 		}
 
 		// A button wired to a method (null: its listeners are added at run time), with a "Text" child if labelled.
 		static Button Btn(string name, Transform parent, UnityAction onClick, string label = null) {
-			Button button = GameStart.Build.Button(name, parent, onClick);
-			if (label != null)
-				Label("Text", button.transform, label);
-			return button;
+			return GameStart.Build.Button(name, parent, onClick, label);
 		}
 
 		static Text TextOf(Button button) {
@@ -349,9 +342,7 @@ namespace GameStart {
 		}
 
 		static GameObject Panel(string name, Transform parent) {
-			GameObject panel = Add<Image>(name, parent).gameObject;
-			panel.SetActive(false);
-			return panel;
+			return Prefabs.Hidden<Image>(name, parent).gameObject;
 		}
 
 		// UI slides it away and back: MyOriginal keeps where it was.

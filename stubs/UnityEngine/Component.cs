@@ -29,10 +29,6 @@ namespace UnityEngine {
 			GameObject.CollectInChildren(m_GameObject, false, found);
 			return found.FindAll(c => t.IsInstanceOfType(c)).ToArray();
 		}
-
-		// Hooks for the engine's own lists (cameras, event systems).
-		internal virtual void Added() { }
-		internal virtual void Removed() { }
 	}
 
 	public class Behaviour : Component {
@@ -83,9 +79,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal readonly MonoBehaviour m_Owner;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done;
@@ -96,7 +90,7 @@ namespace UnityEngine {
 		internal Coroutine(MonoBehaviour owner) { m_Owner = owner; }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float m_Seconds;
 
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 
@@ -27,15 +28,15 @@ namespace UnityEngine {
 			lock (s_Cache) {
 				if (!s_Cache.TryGetValue(type, out Messages m)) {
 					m = new Messages {
-						Awake = Action(type, "Awake"),
-						OnEnable = Action(type, "OnEnable"),
-						Update = Action(type, "Update"),
-						LateUpdate = Action(type, "LateUpdate"),
-						OnDisable = Action(type, "OnDisable"),
-						OnDestroy = Action(type, "OnDestroy"),
-						Start = Func(type, "Start"),
-						OnApplicationQuit = Action(type, "OnApplicationQuit"),
-						OnApplicationPause = BoolAction(type, "OnApplicationPause"),
+						Awake = Compile<Action<object>>(type, "Awake"),
+						OnEnable = Compile<Action<object>>(type, "OnEnable"),
+						Update = Compile<Action<object>>(type, "Update"),
+						LateUpdate = Compile<Action<object>>(type, "LateUpdate"),
+						OnDisable = Compile<Action<object>>(type, "OnDisable"),
+						OnDestroy = Compile<Action<object>>(type, "OnDestroy"),
+						Start = Compile<Func<object, object>>(type, "Start"),
+						OnApplicationQuit = Compile<Action<object>>(type, "OnApplicationQuit"),
+						OnApplicationPause = Compile<Action<object, bool>>(type, "OnApplicationPause", typeof(bool)),
 					};
 					s_Cache[type] = m;
 				}
@@ -51,30 +52,18 @@ namespace UnityEngine {
 			return null;
 		}
 
-		static Action<object> Action(Type type, string name) {
-			MethodInfo mi = Find(type, name);
+		// The message as a delegate taking its target as object, then its parameters. Start may return an IEnumerator,
+		// which then runs as a coroutine: Start's delegate returns what it returns (null for void).
+		static T Compile<T>(Type type, string name, params Type[] parameters) where T : Delegate {
+			MethodInfo mi = Find(type, name, parameters);
 			if (mi == null) return null;
-			ParameterExpression p = Expression.Parameter(typeof(object));
-			return Expression.Lambda<Action<object>>(Expression.Call(Expression.Convert(p, mi.DeclaringType), mi), p).Compile();
-		}
-
-		static Action<object, bool> BoolAction(Type type, string name) {
-			MethodInfo mi = Find(type, name, typeof(bool));
-			if (mi == null) return null;
-			ParameterExpression p = Expression.Parameter(typeof(object)), b = Expression.Parameter(typeof(bool));
-			return Expression.Lambda<Action<object, bool>>(Expression.Call(Expression.Convert(p, mi.DeclaringType), mi, b), p, b).Compile();
-		}
-
-		// Start may return an IEnumerator, which then runs as a coroutine.
-		static Func<object, object> Func(Type type, string name) {
-			MethodInfo mi = Find(type, name);
-			if (mi == null) return null;
-			ParameterExpression p = Expression.Parameter(typeof(object));
-			Expression call = Expression.Call(Expression.Convert(p, mi.DeclaringType), mi);
-			Expression body = mi.ReturnType == typeof(void)
-				? Expression.Block(call, Expression.Constant(null))
-				: (Expression)Expression.Convert(call, typeof(object));
-			return Expression.Lambda<Func<object, object>>(body, p).Compile();
+			ParameterExpression target = Expression.Parameter(typeof(object));
+			ParameterExpression[] args = Array.ConvertAll(parameters, Expression.Parameter);
+			Expression call = Expression.Call(Expression.Convert(target, mi.DeclaringType), mi, args);
+			if (typeof(T) == typeof(Func<object, object>)) {
+				call = mi.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : Expression.Convert(call, typeof(object));
+			}
+			return Expression.Lambda<T>(call, new[] { target }.Concat(args)).Compile();
 		}
 	}
 
@@ -90,7 +79,6 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		internal static readonly List<GameObject> assets = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		internal static readonly List<Camera> cameras = new List<Camera>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static bool s_ListsDirty;
@@ -138,7 +126,6 @@ namespace UnityEngine {
 				go.m_Components.Add(c);
 			}
 			if (c is MonoBehaviour mb && go.m_Scene != null) behaviours.Add(mb);
-			c.Added();
 		}
 
 		internal static Component AddComponent(GameObject go, Type type) {
@@ -185,19 +172,18 @@ namespace UnityEngine {
 		// The object went inactive (or is being destroyed): OnDisable, and its coroutines stop.
 		static void Sleep(MonoBehaviour mb) {
 			StopCoroutines(mb);
-			if (mb.m_EnabledState) {
-				mb.m_EnabledState = false;
-				Call(mb.m_Messages.OnDisable, mb);
-			}
+			Disable(mb);
+		}
+
+		static void Disable(MonoBehaviour mb) {
+			if (!mb.m_EnabledState) return;
+			mb.m_EnabledState = false;
+			Call(mb.m_Messages.OnDisable, mb);
 		}
 
 		internal static void EnabledChanged(MonoBehaviour mb) {
-			if (mb.m_Enabled) {
-				if (mb.m_Awoken && mb.m_GameObject.m_Scene != null && mb.m_GameObject.activeInHierarchy) Wake(mb);
-			} else if (mb.m_EnabledState) {
-				mb.m_EnabledState = false;
-				Call(mb.m_Messages.OnDisable, mb);
-			}
+			if (!mb.m_Enabled) Disable(mb);
+			else if (mb.m_Awoken && mb.m_GameObject.m_Scene != null && mb.m_GameObject.activeInHierarchy) Wake(mb);
 		}
 
 		// go's activeInHierarchy became `active`: messages for it and the children that follow it.
@@ -269,7 +255,6 @@ namespace UnityEngine {
 				}
 				c.m_GameObject.m_Components.Remove(c);
 				c.m_Destroyed = true;
-				c.Removed();
 				s_ListsDirty = true;
 			} else if (o is ScriptableObject so) {
 				Messages m = Messages.For(so.GetType());
@@ -295,14 +280,18 @@ namespace UnityEngine {
 				}
 			}
 			foreach (GameObject g in all) {
-				foreach (Component c in g.m_Components) {
-					c.m_Destroyed = true;
-					c.Removed();
-				}
+				foreach (Component c in g.m_Components) c.m_Destroyed = true;
 				g.m_Destroyed = true;
 			}
 			go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
 			s_ListsDirty = true;
+		}
+
+		// At once, the root objects (and so their children) of the scenes `which` picks.
+		static void DestroyRoots(Predicate<SceneData> which) {
+			foreach (GameObject go in gameObjects.ToArray()) {
+				if (!go.m_Destroyed && go.m_Scene != null && (object)go.m_Transform.m_Parent == null && which(go.m_Scene)) DestroyGameObject(go);
+			}
 		}
 
 		static void CollectTree(GameObject go, List<GameObject> all) {
@@ -416,9 +405,7 @@ namespace UnityEngine {
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
 				return;
 			}
-			foreach (GameObject go in gameObjects.ToArray()) {
-				if (!go.m_Destroyed && go.m_Scene != null && go.m_Scene != ddolScene && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
-			}
+			DestroyRoots(s => s != ddolScene);
 			foreach (SceneData s in loadedScenes) s.isLoaded = false;
 			loadedScenes.Clear();
 			scene = scene ?? new SceneData(name);
@@ -441,9 +428,7 @@ namespace UnityEngine {
 		}
 
 		internal static void UnloadScene(SceneData scene) {
-			foreach (GameObject go in gameObjects.ToArray()) {
-				if (!go.m_Destroyed && go.m_Scene == scene && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
-			}
+			DestroyRoots(s => s == scene);
 			scene.isLoaded = false;
 			loadedScenes.Remove(scene);
 			if (activeScene == scene && loadedScenes.Count > 0) activeScene = loadedScenes[0];
@@ -465,15 +450,12 @@ namespace UnityEngine {
 
 		internal static void Reset(int seed) {
 			// As the application quitting does: OnDisable and OnDestroy of every live object.
-			foreach (GameObject go in gameObjects.ToArray()) {
-				if (!go.m_Destroyed && go.m_Scene != null && (object)go.m_Transform.m_Parent == null) DestroyGameObject(go);
-			}
+			DestroyRoots(s => true);
 			foreach (GameObject go in gameObjects) MarkDestroyed(go);
 			foreach (GameObject go in assets) MarkDestroyed(go);
 			gameObjects.Clear();
 			assets.Clear();
 			behaviours.Clear();
-			cameras.Clear();
 			coroutines.Clear();
 			s_DestroyQueue.Clear();
 			s_ListsDirty = false;
@@ -522,7 +504,7 @@ namespace UnityEngine {
 			Resources.Register(resourcesPath, asset);
 		}
 
-		// Runs one frame: Time.time advances by Time.deltaTime (0.02 s).
+		// Runs one frame: the simulated clock advances by Time.deltaTime (0.02 s).
 		public static void Frame() {
 			Engine.Frame();
 		}

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public class Time {
-		public static float time { get { return (float)Engine.now; } }
 		public static float deltaTime { get { return Engine.DeltaTime; } }
 	}
 
@@ -43,9 +42,9 @@ namespace UnityEngine {
 	}
 
 	public struct Touch {
-		public TouchPhase phase { get; set; }
-		public Vector2 position { get; set; }
-		public int fingerId { get; set; }
+		public TouchPhase phase { get; }
+		public Vector2 position { get; }
+		public int fingerId { get; }
 	}
 
 	public enum TouchPhase {
@@ -72,8 +71,8 @@ namespace UnityEngine {
 		// The first enabled camera on an active object of the loaded scenes.
 		public static Camera main {
 			get {
-				foreach (Camera c in Engine.cameras) {
-					if (c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_Scene != null && c.m_GameObject.activeInHierarchy) return c;
+				foreach (Camera c in Found(typeof(Camera))) {
+					if (c.m_Enabled) return c;
 				}
 				return null;
 			}
@@ -90,8 +89,5 @@ namespace UnityEngine {
 			Vector3 local = transform.rotation.Inverse().Rotate(position - transform.position);
 			return new Vector3((local.x / halfW + 1f) * 0.5f * pixelWidth, (local.y / halfH + 1f) * 0.5f * pixelHeight, local.z);
 		}
-
-		internal override void Added() { Engine.cameras.Add(this); }
-		internal override void Removed() { Engine.cameras.Remove(this); }
 	}
 }
