@@ -167,7 +167,7 @@ namespace Game.Tests {
 				Assert.Equal("995", Text(s, "GoldNum"));
 				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Beer Bottle");
 				s.Run("click CloseShop");
-				Assert.Empty(s.Show("Shop").Where(l => l.Length > 0));
+				Assert.DoesNotContain(s.Show("Shop"), l => l.Length > 0);
 
 				s.TapCell(peppa);
 				s.Run("click Choice1", "click CloseShop");
