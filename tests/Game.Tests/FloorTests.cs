@@ -38,18 +38,6 @@ namespace Game.Tests {
 			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
 		}
 
-		// The text NAME shows.
-		static string Text(Session s, string name) {
-			string line = s.Show(name)[0];
-			return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-		}
-
-		// Where NAME is drawn: "(x, y)".
-		static string Where(Session s, string name) {
-			string line = s.Show(name)[0];
-			return line.Substring(line.IndexOf('('), line.IndexOf(')') - line.IndexOf('(') + 1);
-		}
-
 		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
 		static string[] Bag(Session s) {
 			string[] lines = s.Show("BagPanel");
@@ -76,10 +64,10 @@ namespace Game.Tests {
 		public void NewFloorsAreBuiltDownToTheLastOne() {
 			using (var s = new Session(debugBuild: true)) {
 				Assert.Contains("You entered level 1", s.NewGame());
-				Assert.Equal("I - The vestibule", Text(s, "LevelName"));
+				Assert.Equal("I - The vestibule", s.Text("LevelName"));
 				s.Run("click Zoom");
 				for (int depth = 1; depth <= 6; depth++) {
-					Assert.Equal(depth + "F", Text(s, "Floor"));
+					Assert.Equal(depth + "F", s.Text("Floor"));
 					string[] floor = s.Show("level").Concat(s.Show("Mobs")).ToArray();
 					Assert.Contains(floor, l => l.EndsWith("sprite:entrance"));
 					Assert.Contains(floor, l => l.EndsWith("sprite:door_closed"));
@@ -130,19 +118,19 @@ namespace Game.Tests {
 				string down = WalkTo(s, World.instance.getLevel().exit);
 				Assert.Contains("game saved", down);
 				Assert.Contains("You entered level 2", down);
-				Assert.Equal("2F", Text(s, "Floor"));
+				Assert.Equal("2F", s.Text("Floor"));
 
 				entrance = World.instance.getHero().getPos();
 				s.TapCell(FreeNeighbour());
 				string[] floor2 = s.Show("Mobs");
 				Assert.Contains("game saved", s.TapCell(entrance));
-				Assert.Equal("1F", Text(s, "Floor"));
+				Assert.Equal("1F", s.Text("Floor"));
 				int exit = World.instance.getLevel().exit;
-				Assert.Equal(Where(s, "cell" + exit), Where(s, "Hero"));
+				Assert.Equal(s.Where("cell" + exit), s.Where("Hero"));
 
 				s.TapCell(FreeNeighbour());
 				Assert.DoesNotContain("You entered level", s.TapCell(exit));
-				Assert.Equal("2F", Text(s, "Floor"));
+				Assert.Equal("2F", s.Text("Floor"));
 				Assert.Equal(floor2, s.Show("Mobs"));
 			}
 		}
@@ -155,12 +143,12 @@ namespace Game.Tests {
 				for (int i = 0; i < 4; i++)
 					s.Run("click DebugNextLevel");
 				s.Run("click Zoom");
-				Assert.Equal("5F", Text(s, "Floor"));
+				Assert.Equal("5F", s.Text("Floor"));
 				Die(s);
 				s.Run("click ToMenu");
-				Assert.Equal("Simple LVL:1 FLOOR:4", Text(s, "InfoText"));
+				Assert.Equal("Simple LVL:1 FLOOR:4", s.Text("InfoText"));
 				s.Run("click Continue");
-				Assert.Equal("4F", Text(s, "Floor"));
+				Assert.Equal("4F", s.Text("Floor"));
 			}
 		}
 
@@ -175,11 +163,11 @@ namespace Game.Tests {
 				int twoSteps = next(next(world.getHero().getPos()));
 				string[] mobs = s.Show("Mobs");
 				s.TapCell(twoSteps);
-				Assert.Equal(Where(s, "cell" + twoSteps), Where(s, "Hero"));
-				Assert.Equal("2", Text(s, "Turns"));
+				Assert.Equal(s.Where("cell" + twoSteps), s.Where("Hero"));
+				Assert.Equal("2", s.Text("Turns"));
 				s.Run("click Rest");
 				s.TapCell(world.getHero().getPos());
-				Assert.Equal("4", Text(s, "Turns"));
+				Assert.Equal("4", s.Text("Turns"));
 				Assert.NotEqual(mobs, s.Show("Mobs"));
 
 				// stronger, to live through the zombies on the way
@@ -191,12 +179,12 @@ namespace Game.Tests {
 				walked += WalkTo(s, locked);
 				Assert.Contains("You need a Key to unlock it.", s.TapCell(locked));
 				Assert.Contains("You picked up 1 Key", WalkTo(s, world.findItemsOnGround("Key")[0].getPos()));
-				Assert.Equal("1", Text(s, "Keys"));
+				Assert.Equal("1", s.Text("Keys"));
 				walked += WalkTo(s, locked);
 				s.TapCell(locked);
-				Assert.Equal("0", Text(s, "Keys"));
+				Assert.Equal("0", s.Text("Keys"));
 				s.TapCell(locked);
-				Assert.Equal(Where(s, "cell" + locked), Where(s, "Hero"));
+				Assert.Equal(s.Where("cell" + locked), s.Where("Hero"));
 				Assert.Contains("Zombie hit You for", walked);
 
 				s.Run("click Zoom");
@@ -226,8 +214,8 @@ namespace Game.Tests {
 				string fight = Fight(s, Spawn(s, "Zombie"));
 				Assert.Contains("You hit Zombie for", fight);
 				Assert.Contains("Zombie hit You for", fight);
-				Assert.Equal("5 / 180", Text(s, "expText"));
-				Assert.True(s.Show("Items On Ground").Length > items || Text(s, "GoldNum") != "0");
+				Assert.Equal("5 / 180", s.Text("expText"));
+				Assert.True(s.Show("Items On Ground").Length > items || s.Text("GoldNum") != "0");
 
 				s.Run("click Zoom", "click DebugWeapons", "click Pistol", "click CloseWeaponChooser", "click Zoom");
 				s.Run("click Slot0", "click ModalButton1");
@@ -250,7 +238,7 @@ namespace Game.Tests {
 				s.TapCell(container.getPos());
 				s.Run("wait 5");
 				WalkTo(s, world.findItemsOnGround("Gold")[0].getPos());
-				Assert.NotEqual("0", Text(s, "GoldNum"));
+				Assert.NotEqual("0", s.Text("GoldNum"));
 
 				s.Run("click DebugWeapons");
 				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());

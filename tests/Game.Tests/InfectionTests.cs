@@ -13,7 +13,7 @@ namespace Game.Tests {
 			using (var s = Game()) {
 				Give(s, "Bomb", "Brain", "Brain", "Brain", "Brain", "Brain", "Antiserum", "Antiserum");
 				s.Run("click Rest", "click Rest");
-				Assert.Contains(s.Show("InfectionNum"), l => l.Replace(" ", "").EndsWith("\"1%\""));
+				Assert.Equal("1 %", s.Text("InfectionNum"));
 
 				Assert.Contains("Your infection increased 20%", Use(s));
 				Use(s);
@@ -23,7 +23,7 @@ namespace Game.Tests {
 
 				Use(s);
 				Assert.Contains("The infection turned You into a zombie", Use(s));
-				Assert.Contains(s.Show("InfectionNum"), l => l.Replace(" ", "").EndsWith("\"100%\""));
+				Assert.Equal("100 %", s.Text("InfectionNum"));
 				Assert.Equal(1f, GameObject.Find("InfectionBar").GetComponent<Image>().fillAmount);
 				Assert.Contains(s.Show("Stats"), l => l.EndsWith("sprite:portrait_zombie"));
 				Assert.Contains(s.Show("Infect"), l => l.EndsWith("sprite:infect_zombie"));
@@ -49,7 +49,7 @@ namespace Game.Tests {
 				string cast = s.Run("click Infect");
 				Assert.Contains("You feel the power of M-Virus comming out of your body.", cast);
 				Assert.Contains("The infection turned You into a zombie", cast);
-				Assert.Contains(s.Show("HeroPanel"), l => l.EndsWith("\"5 / 180\""));
+				Assert.Equal("5 / 180", s.Text("expText"));
 				Assert.Contains(s.Show("Man"), l => l.StartsWith("heal(Clone)"));
 				Assert.Contains(s.Show("Hero"), l => l.StartsWith("StateIconCanInfect"));
 
@@ -73,14 +73,14 @@ namespace Game.Tests {
 				string[] icons = { "StateIconSpeedUp", "StateIconAttackUp", "StateIconAcUp", "StateIconHpUp" };
 				string[] hud = s.Show("HeroHUD(Clone)");
 				Assert.All(icons, icon => Assert.Contains(hud, l => l.StartsWith(icon)));
-				Assert.Contains(s.Show("speedText"), l => l.EndsWith("\"150%\""));
-				Assert.Contains(s.Show("acText"), l => l.EndsWith("\"5\""));
+				Assert.Equal("150%", s.Text("speedText"));
+				Assert.Equal("5", s.Text("acText"));
 
 				s.Run(Enumerable.Repeat("click Rest", 20).ToArray());
 				hud = s.Show("HeroHUD(Clone)");
 				Assert.All(icons, icon => Assert.DoesNotContain(hud, l => l.StartsWith(icon)));
-				Assert.Contains(s.Show("speedText"), l => l.EndsWith("\"100%\""));
-				Assert.Contains(s.Show("acText"), l => l.EndsWith("\"0\""));
+				Assert.Equal("100%", s.Text("speedText"));
+				Assert.Equal("0", s.Text("acText"));
 			}
 		}
 

@@ -125,20 +125,20 @@ namespace Game.Tests {
 					"click Strange Brain", "click CloseBombChooser", "click DebugItems", "click Zombie Makeup", "click CloseItemChooser");
 				s.Run("click Bag", "click Slot0");
 				Assert.Contains("The Acid Bottle caused You", Tap(s, 1, 0));
-				Assert.False(Line(s, "HeroHPNum").EndsWith("\"20\""));
+				Assert.NotEqual("20", s.Text("HeroHPNum"));
 				Assert.True(Find<Image>("HeroHP").fillAmount < 1);
-				string turns = Line(s, "Turns");
+				int turns = int.Parse(s.Text("Turns"));
 				s.Run("click Slot0", "click ModalButton1");
-				Assert.EndsWith("\"20\"", Line(s, "HeroHPNum"));
+				Assert.Equal("20", s.Text("HeroHPNum"));
 				Assert.Equal(1, Find<Image>("HeroHP").fillAmount);
-				Assert.Equal(int.Parse(turns.Split('"')[1]) + 1, int.Parse(Line(s, "Turns").Split('"')[1]));
+				Assert.Equal(turns + 1, int.Parse(s.Text("Turns")));
 				Assert.Contains("sprite:beer_bottle", All(s, "BagPanel"));
 
 				Assert.Contains("Your infection increased 20%", s.Run("click Slot0", "click ModalButton1"));
-				Assert.False(Line(s, "InfectionNum").EndsWith("\"0 %\""));
+				Assert.NotEqual("0 %", s.Text("InfectionNum"));
 				Assert.True(Find<Image>("InfectionBar").fillAmount > 0);
 				Assert.Contains("decreased", s.Run("click Slot0", "click ModalButton1"));
-				Assert.EndsWith("\"0 %\"", Line(s, "InfectionNum"));
+				Assert.Equal("0 %", s.Text("InfectionNum"));
 				s.Run("click Slot0", "click ModalButton1");
 				Assert.Contains("StateIconAttackUp", All(s, "Hero"));
 				Assert.Matches("You (gained|lost) .+ permanently\\.", s.Run("click Slot0", "click ModalButton1"));

@@ -14,7 +14,7 @@ namespace Game.Tests {
 				s.Run("click NewGame", "click Normal", "quit");
 				s.Restart();
 				Assert.Contains(s.Show(), l => l.StartsWith("Continue"));
-				Assert.Contains(s.Show("InfoText"), l => l.EndsWith("\"Normal LVL:1 FLOOR:1\""));
+				Assert.Equal("Normal LVL:1 FLOOR:1", s.Text("InfoText"));
 			}
 		}
 
@@ -29,7 +29,7 @@ namespace Game.Tests {
 
 				s.Restart();
 				s.Run("click NewGame");
-				Assert.Contains(s.Show("Title"), l => l.EndsWith("\"Are you sure to start a new game?\""));
+				Assert.Equal("Are you sure to start a new game?", s.Text("Title"));
 				s.Run("click No");
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("ConfirmMenu") || l.StartsWith("MenuModePanel"));
 				s.Restart();
@@ -54,7 +54,7 @@ namespace Game.Tests {
 				s.Restart();
 				Assert.DoesNotContain("You entered level", s.Run("click Continue"));
 				Assert.Equal(game, s.Show("Mobs").Concat(s.Show("Hero")).Concat(s.Show("BagPanel")));
-				Assert.Contains(s.Show("GameLog"), l => l.EndsWith("\"You entered level 1\""));
+				Assert.Equal("You entered level 1", s.Text("GameLog"));
 			}
 		}
 

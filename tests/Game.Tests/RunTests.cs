@@ -21,11 +21,6 @@ namespace Game.Tests {
 			return log + s.Run("wait");
 		}
 
-		// NAME's line shows TEXT.
-		static bool Shows(Session s, string name, string text) {
-			return s.Show(name).Any(l => l.StartsWith(name + " (") && l.EndsWith("\"" + text + "\""));
-		}
-
 		// Job 1: in view the fog is clear and things show; out of view they hide, and the visited cells stay half dark.
 		[Fact]
 		public void TheFogShowsWhatTheHeroSees() {
@@ -63,16 +58,16 @@ namespace Game.Tests {
 				s.TapCell(Beside(entrance));
 				Assert.DoesNotContain("You entered level", s.TapCell(entrance));
 				Assert.Equal(floor1, floor());
-				Assert.True(Shows(s, "Floor", "1F"));
+				Assert.Equal("1F", s.Text("Floor"));
 				Assert.Contains(s.Show("GameLog"), l => l.Contains("You entered level 1") && !l.Contains("You entered level 2"));
 
 				string hero = s.Show("Hero")[0];
 				Assert.Contains("game saved", s.Run("click Options", "click SaveAndQuit"));
-				Assert.True(Shows(s, "InfoText", "Normal LVL:2 FLOOR:2"));
+				Assert.Equal("Normal LVL:2 FLOOR:2", s.Text("InfoText"));
 				s.Run("click Continue");
 				Assert.Equal(hero, s.Show("Hero")[0]);
 				Assert.Equal(floor1, floor());
-				Assert.True(Shows(s, "HeroLvl", "LV2"));
+				Assert.Equal("LV2", s.Text("HeroLvl"));
 			}
 		}
 
@@ -86,17 +81,17 @@ namespace Game.Tests {
 				Assert.Contains("You were killed by Death Worm", death);
 				Assert.Contains("Game Over", death);
 				Assert.Contains(s.Show("Tip"), l => l.Contains("\"TIP: "));
-				Assert.True(Shows(s, "Text", "Restart"));
+				Assert.Equal("Restart", s.Text("RestartNoAssist"));
 				s.Run("click ToMenu");
 				Assert.Contains(s.Show(), l => l.StartsWith("MenuMainPanel"));
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("Continue"));
 
 				s.Run("click NewGame", "click Simple", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
 				Die(s);
-				Assert.True(Shows(s, "Text", "Load from Checkpoint"));
+				Assert.Equal("Load from Checkpoint", s.Text("RestartNoAssist"));
 				s.Run("click RestartNoAssist");
-				Assert.True(Shows(s, "Floor", "4F"));
-				Assert.True(Shows(s, "HeroHPNum", "20"));
+				Assert.Equal("4F", s.Text("Floor"));
+				Assert.Equal("20", s.Text("HeroHPNum"));
 
 				Die(s);
 				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
@@ -114,7 +109,7 @@ namespace Game.Tests {
 				int exit = World.instance.getLevel().exit;
 				s.TapCell(Beside(exit));
 				Assert.Contains("You Win!", s.TapCell(exit));
-				Assert.True(Shows(s, "WinText", "This is an early access version, please wait for the full version.\\n"));
+				Assert.Equal("This is an early access version, please wait for the full version.\\n", s.Text("WinText"));
 
 				s.Run("click WinStatistics");
 				string text = s.Show("StatisticsText")[0];
@@ -133,13 +128,13 @@ namespace Game.Tests {
 				s.NewGame();
 				s.Run("click Rest", "click Zoom", "click DebugAddGold", "click DebugItems", "click Key", "click CloseItemChooser", "click Zoom");
 				foreach (var hud in new[] { "HeroHPNum 20", "HeroLvl LV1", "GoldNum 1000", "Keys 1", "Floor 1F", "Turns 1", "InfectionNum 0 %" })
-					Assert.True(Shows(s, hud.Split(' ', 2)[0], hud.Split(' ', 2)[1]), hud);
+					Assert.Equal(hud.Split(' ', 2)[1], s.Text(hud.Split(' ', 2)[0]));
 
 				string hidden = s.Show("HeroPanel")[0];
 				s.Run("click Stats");
 				Assert.NotEqual(hidden, s.Show("HeroPanel")[0]);
 				foreach (var stat in new[] { "strText 14", "accText 14", "criText 14", "acText 0", "speedText 100%", "hpText 20 / 20", "expText 0 / 180", "LevelText LEVEL 1" })
-					Assert.True(Shows(s, stat.Split(' ', 2)[0], stat.Split(' ', 2)[1]), stat);
+					Assert.Equal(stat.Split(' ', 2)[1], s.Text(stat.Split(' ', 2)[0]));
 				Assert.Contains(s.Show("Hand1Slot"), l => l.Contains("sprite:beer_bottle"));
 				s.Run("click Stats");
 				Assert.Equal(hidden, s.Show("HeroPanel")[0]);
@@ -156,12 +151,12 @@ namespace Game.Tests {
 					log += s.Run("click DebugKillMob");
 				Assert.Contains("You upgraded to level 2", log);
 				Assert.Contains("Your HP, strength, hit points and critical points has increased.", log);
-				Assert.True(Shows(s, "HeroLvl", "LV2"));
+				Assert.Equal("LV2", s.Text("HeroLvl"));
 
 				Assert.Contains("You upgraded to level 3", s.Run("click DebugLevelUp"));
 				Assert.Contains("You down-graded to level 2", s.Run("click DebugLevelDown"));
 				Assert.Contains("You upgraded to level 7", s.Run("click DebugLevelUp5"));
-				Assert.True(Shows(s, "HeroLvl", "LV7"));
+				Assert.Equal("LV7", s.Text("HeroLvl"));
 			}
 		}
 	}

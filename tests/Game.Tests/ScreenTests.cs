@@ -6,18 +6,6 @@ using Xunit;
 
 namespace Game.Tests {
 	public class ScreenTests {
-		// The text shown by the first object named NAME (or by its first child with a text), escaped as show prints it.
-		static string TextOf(Session s, string name) {
-			string line = s.Show(name).First(l => l.EndsWith("\""));
-			return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-		}
-
-		// Where the object named NAME is: "(x, y)".
-		static string Where(Session s, string name) {
-			string line = s.Show(name)[0].Substring(name.Length + 1);
-			return line.Substring(0, line.IndexOf(')') + 1);
-		}
-
 		static AudioSource[] Sources() {
 			return AudioManager.Instance.GetComponentsInChildren<AudioSource>();
 		}
@@ -33,11 +21,11 @@ namespace Game.Tests {
 					s.TapCell(stairsUp);
 				}
 				const string top = "You are at top level.";
-				Assert.Equal(string.Join("\\n", Enumerable.Repeat(top, 6)), TextOf(s, "GameLog"));
+				Assert.Equal(string.Join("\\n", Enumerable.Repeat(top, 6)), s.Text("GameLog"));
 
 				s.Run("click Options", "click FullLog");
 				string full = string.Concat(Enumerable.Range(2, 6).Reverse().Select(n => "[" + n + "]" + top + "\\n"));
-				Assert.Equal(full + "[1]You entered level 1\\n", TextOf(s, "FullGameLog"));
+				Assert.Equal(full + "[1]You entered level 1\\n", s.Text("FullGameLog"));
 				s.Run("click CloseFullLog");
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("FullLogsPanel"));
 			}
@@ -48,22 +36,22 @@ namespace Game.Tests {
 		public void CameraFollowsTheHeroAndZoomStepsAndIsKept() {
 			using (var s = new Session()) {
 				s.NewGame();
-				string start = Where(s, "Hero");
-				Assert.Equal(start, Where(s, "Main Camera"));
+				string start = s.Where("Hero");
+				Assert.Equal(start, s.Where("Main Camera"));
 				s.TapCell(World.instance.getHero().getPos() + 1);
-				Assert.NotEqual(start, Where(s, "Hero"));
-				Assert.Equal(Where(s, "Hero"), Where(s, "Main Camera"));
+				Assert.NotEqual(start, s.Where("Hero"));
+				Assert.Equal(s.Where("Hero"), s.Where("Main Camera"));
 
-				Assert.Equal("100%", TextOf(s, "Zoom"));
+				Assert.Equal("100%", s.Text("Zoom"));
 				Assert.Equal(new[] { "200%", "400%", "50%" }, Enumerable.Range(0, 3).Select(_ => {
 					s.Run("click Zoom");
-					return TextOf(s, "Zoom");
+					return s.Text("Zoom");
 				}));
 				Assert.Equal(1.8f, Camera.main.orthographicSize);
 				s.Run("quit");
 				s.Restart();
 				s.Run("click Continue");
-				Assert.Equal("50%", TextOf(s, "Zoom"));
+				Assert.Equal("50%", s.Text("Zoom"));
 				Assert.Equal(1.8f, Camera.main.orthographicSize);
 			}
 		}
@@ -97,9 +85,9 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				s.Run("wait 2");
-				string hero = Where(s, "Hero");
-				Assert.Equal(hero, Where(s, "SpeakBubble(Clone)"));
-				Assert.Equal("I have to get out of this house.", TextOf(s, "SpeakBubble(Clone)"));
+				string hero = s.Where("Hero");
+				Assert.Equal(hero, s.Where("SpeakBubble(Clone)"));
+				Assert.Equal("I have to get out of this house.", s.Text("SpeakBubble(Clone)"));
 				s.Run("wait 3");
 				Assert.DoesNotContain(s.Show("Effects"), l => l.StartsWith("SpeakBubble"));
 
@@ -124,22 +112,22 @@ namespace Game.Tests {
 				Assert.Contains(s.Show(), l => l.StartsWith("OptionsPanel"));
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("GameLog ("));
 				Assert.NotEqual(top, s.Show("Options").Concat(s.Show("GlobalInfo")));
-				string hero = Where(s, "Hero");
+				string hero = s.Where("Hero");
 				s.TapCell(World.instance.getHero().getPos() + 1);
-				Assert.Equal(hero, Where(s, "Hero"));
+				Assert.Equal(hero, s.Where("Hero"));
 
 				s.Run("click CloseOptions");
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("OptionsPanel"));
 				Assert.Contains(s.Show(), l => l.StartsWith("GameLog ("));
 				Assert.Equal(top, s.Show("Options").Concat(s.Show("GlobalInfo")));
 				s.TapCell(World.instance.getHero().getPos() + 1);
-				Assert.NotEqual(hero, Where(s, "Hero"));
-				hero = Where(s, "Hero");
+				Assert.NotEqual(hero, s.Where("Hero"));
+				hero = s.Where("Hero");
 
 				s.Run("click Options", "click SaveAndQuit");
-				Assert.Contains(s.Show("InfoText"), l => l.EndsWith("\"Normal LVL:1 FLOOR:1\""));
+				Assert.Equal("Normal LVL:1 FLOOR:1", s.Text("InfoText"));
 				s.Run("click Continue");
-				Assert.Equal(hero, Where(s, "Hero"));
+				Assert.Equal(hero, s.Where("Hero"));
 			}
 		}
 
@@ -162,7 +150,7 @@ namespace Game.Tests {
 				s.NewGame();
 				s.Run("click Zoom");
 				Assert.Contains(s.Show(), l => l.StartsWith("DebugPanel"));
-				Assert.Equal("100%", TextOf(s, "Zoom"));
+				Assert.Equal("100%", s.Text("Zoom"));
 
 				s.Run("click CloseItemChooser");
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("DebugItemChooser"));
@@ -174,11 +162,11 @@ namespace Game.Tests {
 				Assert.Contains(s.Show("Mobs"), l => l.StartsWith(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Zombie ({0:0.##}, {1:0.##})", p.x, p.y)));
 
 				Assert.Contains("You upgraded to level 2", s.Run("click DebugLevelUp"));
-				Assert.Equal("LV2", TextOf(s, "HeroLvl"));
+				Assert.Equal("LV2", s.Text("HeroLvl"));
 				Assert.Contains("You down-graded to level 1", s.Run("click DebugLevelDown"));
-				Assert.Equal("LV1", TextOf(s, "HeroLvl"));
+				Assert.Equal("LV1", s.Text("HeroLvl"));
 				s.Run("click DebugAddGold");
-				Assert.Equal("1000", TextOf(s, "GoldNum"));
+				Assert.Equal("1000", s.Text("GoldNum"));
 				Assert.Contains(s.Show("Mobs"), l => l.StartsWith("Peppa"));
 				s.Run("click DebugKillMob");
 				Assert.DoesNotContain(s.Show("Mobs"), l => l.StartsWith("Peppa"));
@@ -189,7 +177,7 @@ namespace Game.Tests {
 				Assert.DoesNotContain("No active button named Infect", s.Run("click Infect"));
 
 				Assert.Contains("You entered level 2", s.Run("click DebugNextLevel"));
-				Assert.Equal("2F", TextOf(s, "Floor"));
+				Assert.Equal("2F", s.Text("Floor"));
 			}
 		}
 	}

@@ -54,6 +54,18 @@ namespace Game.Tests {
 			return Run(name == null ? "show" : "show " + name).Split('\n').Select(l => l.Trim()).ToArray();
 		}
 
+		// The text NAME shows, or else its first child with a text (escaped as show prints it); null when none is shown.
+		public string Text(string name) {
+			string line = Show(name).FirstOrDefault(l => l.EndsWith("\""));
+			return line?.Substring(line.IndexOf('"') + 1).TrimEnd('"');
+		}
+
+		// Where NAME is drawn: "(x, y)".
+		public string Where(string name) {
+			string line = Show(name)[0].Substring(name.Length + 1);
+			return line.Substring(0, line.IndexOf(')') + 1);
+		}
+
 		public string Output { get { return output.ToString(); } }
 
 		public void Dispose() {

@@ -41,21 +41,21 @@ namespace Game.Tests {
 				Mob npc = Giver(s, 1003);
 				string name = "<color=orange>" + npc.displayName + "</color> : ";
 				s.TapCell(npc.getPos());
-				Assert.Equal(name + "I ran out of medicine. Bring me the potions I need and I will pay you.", Text(s, "DialogueText"));
+				Assert.Equal(name + "I ran out of medicine. Bring me the potions I need and I will pay you.", s.Text("DialogueText"));
 				Assert.Equal(new[] { "I will find them.", "Are you hurt?", "Not now." }, Choices(s));
 
 				s.Run("click Choice2");
-				Assert.Equal(name + "I was bitten. An Antiserum would help me.", Text(s, "DialogueText"));
+				Assert.Equal(name + "I was bitten. An Antiserum would help me.", s.Text("DialogueText"));
 				s.Run("click Choice1");
-				Assert.Equal(name + "You have none? Never mind.", Text(s, "DialogueText"));
+				Assert.Equal(name + "You have none? Never mind.", s.Text("DialogueText"));
 				Assert.Empty(Choices(s));
 				s.Run("click DialogueNext");
 				Assert.Equal(3, Choices(s).Length);
 
 				s.Run("click Choice2", "click Choice2");
-				Assert.Equal(name + "Then it is too late for me...", Text(s, "DialogueText"));
+				Assert.Equal(name + "Then it is too late for me...", s.Text("DialogueText"));
 				Assert.Contains(npc.displayName + " turned into Zombie", s.Run("click DialogueNext"));
-				Assert.Null(Text(s, "DialogueText"));
+				Assert.Null(s.Text("DialogueText"));
 			}
 		}
 
@@ -70,7 +70,7 @@ namespace Game.Tests {
 				Mob killGiver = Giver(s, 1006);
 				s.TapCell(killGiver.getPos());
 				s.Run("click Choice1", "click DialogueNext");
-				string killQuest = Text(s, "QuestLog");
+				string killQuest = s.Text("QuestLog");
 				Assert.StartsWith("口 Kill <color=orange>" + killGiver.QuestEnemiesKillNum + "</color> <color=orange>Zombie</color> for <color=orange>" + killGiver.displayName, killQuest);
 				Assert.EndsWith(" [ 0/" + killGiver.QuestEnemiesKillNum + " ]", killQuest);
 				Equip(s, "Weapons", "Electric Katana");
@@ -80,33 +80,33 @@ namespace Game.Tests {
 				for (int i = 0; i < 5 && zombie != null; i++)
 					s.TapCell(zombie.getPos());
 				killQuest = killQuest.Replace("[ 0/", "[ 1/");
-				Assert.Equal(killQuest, Text(s, "QuestLog"));
+				Assert.Equal(killQuest, s.Text("QuestLog"));
 
 				Give(s, "Bombs", "Brain");
 				Throw(s, "Brain", killGiver.getPos());
-				Assert.Equal("<color=red>" + killQuest + "</color>", Text(s, "QuestLog"));
+				Assert.Equal("<color=red>" + killQuest + "</color>", s.Text("QuestLog"));
 
 				Mob giver = Giver(s, 1003);
 				Give(s, "Bombs", "Antiserum");
 				s.TapCell(giver.getPos());
 				s.Run("click Choice2", "click Choice1");
-				Assert.EndsWith("Thank you, I feel better already.", Text(s, "DialogueText"));
+				Assert.EndsWith("Thank you, I feel better already.", s.Text("DialogueText"));
 				Assert.DoesNotContain(World.instance.getHero().getBagItems(), i => i.name == "Antiserum");
 				s.Run("click DialogueNext", "click Choice1", "click DialogueNext");
 				var collect = (ObjectiveCollection)World.instance.QuestMgr.getQuests().Last().objectives[0];
 				string quest = "Bring the potions <color=orange>" + giver.displayName + "</color> needs [ ";
-				Assert.Equal("口 " + quest + "0/" + collect.CollectionAmount + " ]", Text(s, "QuestLog"));
+				Assert.Equal("口 " + quest + "0/" + collect.CollectionAmount + " ]", s.Text("QuestLog"));
 				for (int i = 0; i < collect.CollectionAmount; i++)
 					Give(s, "Bombs", collect.ItemTypeName);
-				Assert.StartsWith("<color=lime>√  " + quest + collect.CollectionAmount + "/", Text(s, "QuestLog"));
+				Assert.StartsWith("<color=lime>√  " + quest + collect.CollectionAmount + "/", s.Text("QuestLog"));
 
 				s.TapCell(giver.getPos());
-				Assert.EndsWith("You found them! Here is your money.", Text(s, "DialogueText"));
+				Assert.EndsWith("You found them! Here is your money.", s.Text("DialogueText"));
 				string paid = s.Run("click DialogueNext");
 				Assert.Contains("You gained 30 bucks.", paid);
 				Assert.Contains("You gained 30 EXP.", paid);
-				Assert.Equal("30", Text(s, "GoldNum"));
-				Assert.Null(Text(s, "QuestLog"));
+				Assert.Equal("30", s.Text("GoldNum"));
+				Assert.Null(s.Text("QuestLog"));
 				Assert.DoesNotContain("There is no quest for ID: 2", s.Output);
 			}
 		}
@@ -121,12 +121,12 @@ namespace Game.Tests {
 				Mob worker = Newest();
 				s.TapCell(worker.getPos());
 				s.Run("click Choice2");
-				Assert.EndsWith("You can't pay me enough.", Text(s, "DialogueText"));
+				Assert.EndsWith("You can't pay me enough.", s.Text("DialogueText"));
 				s.Run("click DialogueNext", "click Zoom", "click DebugAddGold", "click Zoom");
 				s.TapCell(worker.getPos());
 				Assert.Contains("You spent $48.", s.Run("click Choice2"));
 				s.Run("click DialogueNext");
-				Assert.Equal("952", Text(s, "GoldNum"));
+				Assert.Equal("952", s.Text("GoldNum"));
 				int hired = worker.getPos();
 				s.Run("tap 13 16", "tap 12 17");
 				Assert.NotEqual(hired, worker.getPos());
@@ -157,14 +157,14 @@ namespace Game.Tests {
 				s.Run("tap 12 14", "tap 17 11", "tap 18 11", "click Rest", "click Rest", "click Rest", "click Rest", "click Rest");
 				int peppa = World.instance.findCharByName("Peppa").getPos();
 				s.TapCell(peppa);
-				Assert.Equal("<color=orange>Peppa</color> : I have some things to trade. Want to take a look?", Text(s, "DialogueText"));
+				Assert.Equal("<color=orange>Peppa</color> : I have some things to trade. Want to take a look?", s.Text("DialogueText"));
 				s.Run("click Choice1");
-				Assert.Equal("Peppa", Text(s, "ShopTitle"));
-				Assert.Equal("$1000", Text(s, "ShopGold"));
+				Assert.Equal("Peppa", s.Text("ShopTitle"));
+				Assert.Equal("$1000", s.Text("ShopGold"));
 				Assert.Equal(new[] { "Beer Bottle", "$5" }, s.Show("ShopItem(Clone)").Skip(2).Take(2).Select(l => l.Split('"')[1]));
 				Assert.Contains("You spent $5.", s.Run("click ShopItem(Clone)"));
-				Assert.Equal("$995", Text(s, "ShopGold"));
-				Assert.Equal("995", Text(s, "GoldNum"));
+				Assert.Equal("$995", s.Text("ShopGold"));
+				Assert.Equal("995", s.Text("GoldNum"));
 				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Beer Bottle");
 				s.Run("click CloseShop");
 				Assert.DoesNotContain(s.Show("Shop"), l => l.Length > 0);
@@ -175,7 +175,7 @@ namespace Game.Tests {
 				int hero = World.instance.getHero().getPos();
 				s.TapCell(hero - World.instance.getLevel().width());
 				Assert.Equal(hero, World.instance.getHero().getPos());
-				Assert.NotNull(Text(s, "DialogueText"));
+				Assert.NotNull(s.Text("DialogueText"));
 			}
 		}
 
@@ -225,13 +225,7 @@ namespace Game.Tests {
 		}
 
 		static int Infection(Session s) {
-			return int.Parse(Text(s, "InfectionNum").Split(' ')[0]);
-		}
-
-		// The text NAME shows ("\n" as a line break), or null when it is not shown.
-		static string Text(Session s, string name) {
-			string line = s.Show(name).FirstOrDefault(l => l.StartsWith(name + " ") && l.Contains('"'));
-			return line?.Substring(line.IndexOf('"') + 1).TrimEnd('"').Replace("\\n", "\n");
+			return int.Parse(s.Text("InfectionNum").Split(' ')[0]);
 		}
 
 		// The labels of the dialogue's choice buttons shown.
