@@ -45,15 +45,9 @@ namespace Game.Tests {
 				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
 		}
 
-		// The debug panel's mob chooser spawns the mob next to the hero.
-		static Mob Spawn(Session s, string mob) {
-			s.Run("click Zoom", "click DebugMobs", "click " + mob, "click CloseMobChooser", "click Zoom");
-			return World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob;
-		}
-
 		// A Soldier overruns the resting hero; the game over panel offers the restarts.
 		static void Die(Session s) {
-			Spawn(s, "Soldier");
+			s.Spawn("Soldier");
 			for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
 				s.Run("click Rest");
 		}
@@ -211,7 +205,7 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				int items = s.Show("Items On Ground").Length;
-				string fight = Fight(s, Spawn(s, "Zombie"));
+				string fight = Fight(s, s.Spawn("Zombie"));
 				Assert.Contains("You hit Zombie for", fight);
 				Assert.Contains("Zombie hit You for", fight);
 				Assert.Equal("5 / 180", s.Text("expText"));
@@ -220,7 +214,7 @@ namespace Game.Tests {
 				s.Run("click Zoom", "click DebugWeapons", "click Pistol", "click CloseWeaponChooser", "click Zoom");
 				s.Run("click Slot0", "click ModalButton1");
 				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
-				Assert.Contains("You shoot Zombie for", Fight(s, Spawn(s, "Zombie")));
+				Assert.Contains("You shoot Zombie for", Fight(s, s.Spawn("Zombie")));
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace Game.Tests {
 		[Fact]
 		public void InfectionTurnsTheHeroAndAntiserumTurnsHimBack() {
 			using (var s = Game()) {
-				Give(s, "Bomb", "Brain", "Brain", "Brain", "Brain", "Brain", "Antiserum", "Antiserum");
+				s.Give("Bomb", "Brain", "Brain", "Brain", "Brain", "Brain", "Antiserum", "Antiserum");
 				s.Run("click Rest", "click Rest");
 				Assert.Equal("1 %", s.Text("InfectionNum"));
 
@@ -41,8 +41,8 @@ namespace Game.Tests {
 		[Fact]
 		public void InfectCastsBloodlustAndCoolsDown() {
 			using (var s = Game()) {
-				Give(s, "Bomb", "Brain", "Brain", "Brain", "Brain");
-				Give(s, "Mob", "Zombie", "Man");
+				s.Give("Bomb", "Brain", "Brain", "Brain", "Brain");
+				s.Give("Mob", "Zombie", "Man");
 				for (int i = 0; i < 4; i++)
 					Use(s);
 
@@ -67,7 +67,7 @@ namespace Game.Tests {
 		[Fact]
 		public void PotionsBuffTheHeroUntilTheyWearOff() {
 			using (var s = Game()) {
-				Give(s, "Bomb", "Energy Drink", "Adrenaline", "Iron Skin Pill", "Ice Beer");
+				s.Give("Bomb", "Energy Drink", "Adrenaline", "Iron Skin Pill", "Ice Beer");
 				for (int i = 0; i < 4; i++)
 					Use(s);
 				string[] icons = { "StateIconSpeedUp", "StateIconAttackUp", "StateIconAcUp", "StateIconHpUp" };
@@ -89,9 +89,9 @@ namespace Game.Tests {
 		[Fact]
 		public void AWandAndBombsDebuffAMob() {
 			using (var s = Game()) {
-				Give(s, "Mob", "George");
-				Give(s, "Weapon", "Freeze Ray");
-				Give(s, "Bomb", "Anesthetic", "Molotov Cocktail", "Acid Bottle");
+				s.Give("Mob", "George");
+				s.Give("Weapon", "Freeze Ray");
+				s.Give("Bomb", "Anesthetic", "Molotov Cocktail", "Acid Bottle");
 				int george = CellOf("George");
 				s.Run("click Slot0"); // a first-row slot goes straight to choosing the cell
 				s.TapCell(george);
@@ -117,11 +117,11 @@ namespace Game.Tests {
 		[Fact]
 		public void AntiserumAndBrainsTurnMobs() {
 			using (var s = Game()) {
-				Give(s, "Mob", "Zombie");
-				Give(s, "Bomb", "Antiserum", "Brain");
-				Assert.Contains("Zombie turned into Man", Throw(s, World.instance.getHero().getPos() + 1));
+				s.Give("Mob", "Zombie");
+				s.Give("Bomb", "Antiserum", "Brain");
+				Assert.Contains("Zombie turned into Man", s.Throw("Antiserum", World.instance.getHero().getPos() + 1));
 				string man = GameObject.Find("Man").GetComponent<Mob>().displayName;
-				Assert.Contains(man + " turned into Zombie", Throw(s, CellOf("Man")));
+				Assert.Contains(man + " turned into Zombie", s.Throw("Brain", CellOf("Man")));
 			}
 		}
 
@@ -156,22 +156,9 @@ namespace Game.Tests {
 			return s;
 		}
 
-		// Takes the named entries of a debug chooser (Bomb, Mob, Weapon …): items go to the bag, mobs next to the hero.
-		static void Give(Session s, string chooser, params string[] names) {
-			s.Run("click Zoom", "click Debug" + chooser + "s");
-			s.Run(names.Select(n => "click " + n).ToArray());
-			s.Run("click Close" + chooser + "Chooser", "click Zoom");
-		}
-
 		// Uses the first item of the bag.
 		static string Use(Session s) {
 			return s.Run("click Slot0", "click ModalButton1");
-		}
-
-		// Throws the first item of the bag at a cell.
-		static string Throw(Session s, int cell) {
-			s.Run("click Slot0", "click ModalButton2");
-			return s.TapCell(cell);
 		}
 
 		static int CellOf(string name) {

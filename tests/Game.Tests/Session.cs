@@ -66,6 +66,27 @@ namespace Game.Tests {
 			return line.Substring(0, line.IndexOf(')') + 1);
 		}
 
+		// Clicks NAMES in the debug panel's chooser (Item, Weapon, Armor, Bomb or Mob): items go to the bag, mobs next to
+		// the hero, on his right.
+		public string Give(string chooser, params string[] names) {
+			return Run(new[] { "click Zoom", "click Debug" + chooser + "s" }.Concat(names.Select(n => "click " + n))
+				.Concat(new[] { "click Close" + chooser + "Chooser", "click Zoom" }).ToArray());
+		}
+
+		// Gives the mob (see Give) and returns it.
+		public Mob Spawn(string mob) {
+			Give("Mob", mob);
+			return World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob;
+		}
+
+		// Throws the bag's ITEM at a cell: its slot, then Throw (an item with no other use goes straight to the cell),
+		// then the cell.
+		public string Throw(string item, int cell) {
+			int slot = World.instance.getHero().getBagItems().FindIndex(i => i.name == item);
+			Run("click Slot" + slot, "click THROW");
+			return TapCell(cell);
+		}
+
 		public string Output { get { return output.ToString(); } }
 
 		public void Dispose() {

@@ -16,8 +16,8 @@ namespace Game.Tests {
 				Assert.Equal(2, s.Show("TrashCan(Clone)").Count(l => l.EndsWith("sprite:TrashCan opened")));
 				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Gold "));
 
-				Give(s, "Bombs", "Brain");
-				Throw(s, "Brain", Cell(13, 16));
+				s.Give("Bomb", "Brain");
+				s.Throw("Brain", Cell(13, 16));
 				Assert.Contains(s.Show("Destroyable Objs"), l => l.StartsWith("Brains(Clone)"));
 				int infection = Infection(s);
 				s.Run("tap 13 16");
@@ -73,21 +73,21 @@ namespace Game.Tests {
 				string killQuest = s.Text("QuestLog");
 				Assert.StartsWith("口 Kill <color=orange>" + killGiver.QuestEnemiesKillNum + "</color> <color=orange>Zombie</color> for <color=orange>" + killGiver.displayName, killQuest);
 				Assert.EndsWith(" [ 0/" + killGiver.QuestEnemiesKillNum + " ]", killQuest);
-				Equip(s, "Weapons", "Electric Katana");
+				s.Give("Weapon", "Electric Katana");
+				s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == "Electric Katana"), "click EQUIP");
 				s.Run("tap 13 16");
-				Give(s, "Mobs", "Zombie");
-				Mob zombie = Newest();
+				Mob zombie = s.Spawn("Zombie");
 				for (int i = 0; i < 5 && zombie != null; i++)
 					s.TapCell(zombie.getPos());
 				killQuest = killQuest.Replace("[ 0/", "[ 1/");
 				Assert.Equal(killQuest, s.Text("QuestLog"));
 
-				Give(s, "Bombs", "Brain");
-				Throw(s, "Brain", killGiver.getPos());
+				s.Give("Bomb", "Brain");
+				s.Throw("Brain", killGiver.getPos());
 				Assert.Equal("<color=red>" + killQuest + "</color>", s.Text("QuestLog"));
 
 				Mob giver = Giver(s, 1003);
-				Give(s, "Bombs", "Antiserum");
+				s.Give("Bomb", "Antiserum");
 				s.TapCell(giver.getPos());
 				s.Run("click Choice2", "click Choice1");
 				Assert.EndsWith("Thank you, I feel better already.", s.Text("DialogueText"));
@@ -97,7 +97,7 @@ namespace Game.Tests {
 				string quest = "Bring the potions <color=orange>" + giver.displayName + "</color> needs [ ";
 				Assert.Equal("口 " + quest + "0/" + collect.CollectionAmount + " ]", s.Text("QuestLog"));
 				for (int i = 0; i < collect.CollectionAmount; i++)
-					Give(s, "Bombs", collect.ItemTypeName);
+					s.Give("Bomb", collect.ItemTypeName);
 				Assert.StartsWith("<color=lime>√  " + quest + collect.CollectionAmount + "/", s.Text("QuestLog"));
 
 				s.TapCell(giver.getPos());
@@ -117,8 +117,7 @@ namespace Game.Tests {
 		public void HiredAndActivatedAlliesFollowAndFight() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				Give(s, "Mobs", "Worker");
-				Mob worker = Newest();
+				Mob worker = s.Spawn("Worker");
 				s.TapCell(worker.getPos());
 				s.Run("click Choice2");
 				Assert.EndsWith("You can't pay me enough.", s.Text("DialogueText"));
@@ -132,12 +131,12 @@ namespace Game.Tests {
 				Assert.NotEqual(hired, worker.getPos());
 				Assert.True(World.instance.getLevel().distance(worker.getPos(), World.instance.getHero().getPos()) <= 2);
 
-				Give(s, "Mobs", "Robot");
-				Give(s, "Armors", "Basic Chip");
-				Throw(s, "Basic Chip", Newest().getPos());
-				Give(s, "Items", "Turret γ");
-				Throw(s, "Turret γ", Cell(13, 18));
-				Give(s, "Mobs", "Zombie");
+				Mob robot = s.Spawn("Robot");
+				s.Give("Armor", "Basic Chip");
+				s.Throw("Basic Chip", robot.getPos());
+				s.Give("Item", "Turret γ");
+				s.Throw("Turret γ", Cell(13, 18));
+				s.Give("Mob", "Zombie");
 				string fight = s.Run("click Rest", "click Rest", "click Rest");
 				Assert.Contains(worker.displayName + " hit Zombie", fight);
 				Assert.Contains("-GO hit Zombie", fight);
@@ -152,7 +151,7 @@ namespace Game.Tests {
 		public void TradingWithTheShopkeeperSellsHerItems() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				Give(s, "Items", "Zombie Makeup");
+				s.Give("Item", "Zombie Makeup");
 				s.Run("click Zoom", "click DebugAddGold", "click Zoom", "click Slot0", "click USE");
 				s.Run("tap 12 14", "tap 17 11", "tap 18 11", "click Rest", "click Rest", "click Rest", "click Rest", "click Rest");
 				int peppa = World.instance.findCharByName("Peppa").getPos();
@@ -179,45 +178,22 @@ namespace Game.Tests {
 			}
 		}
 
-		// The debug panel's chooser (Items, Weapons, Armors, Bombs or Mobs) gives NAME: an item to the bag, a mob next to the hero.
-		static void Give(Session s, string chooser, string name) {
-			s.Run("click Zoom", "click Debug" + chooser, "click " + name, "click Close" + chooser.TrimEnd('s') + "Chooser", "click Zoom");
-		}
-
-		// Gives an equipment and puts it on from its bag slot.
-		static void Equip(Session s, string chooser, string name) {
-			Give(s, chooser, name);
-			s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == name), "click EQUIP");
-		}
-
-		// Throws the bag's ITEM at a cell: its slot, then Throw (an item with no other use is thrown at once), then the cell.
-		static string Throw(Session s, string item, int cell) {
-			int slot = World.instance.getHero().getBagItems().FindIndex(i => i.name == item);
-			s.Run("click Slot" + slot, "click THROW");
-			return s.TapCell(cell);
-		}
-
 		// Cures a zombie spawned next to the hero with a thrown Antiserum (the cured one may be given a quest:
 		// World.tryAssignRandomQuest), and turns the cured back with a Brain, until one offers the dialogue wanted. The
 		// turned ones hit the hero meanwhile: he is raised five levels first.
 		static Mob Giver(Session s, int dialogue) {
 			s.Run("click Zoom", "click DebugLevelUp5", "click Zoom");
-			Give(s, "Mobs", "Zombie");
-			Mob mob = Newest();
+			Mob mob = s.Spawn("Zombie");
 			for (int i = 0; i < 20; i++) {
 				Dialogue d = World.instance.DialogueMgr.findDialogue(mob.DialogueID);
 				if (mob.Camp == Camp.Human && d != null && d.DesignID == dialogue)
 					return mob;
 				string item = mob.Camp == Camp.Zombie ? "Antiserum" : "Brain";
-				Give(s, "Bombs", item);
-				Throw(s, item, mob.getPos());
-				mob = Newest();
+				s.Give("Bomb", item);
+				s.Throw(item, mob.getPos());
+				mob = Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last(); // the turned one is made anew
 			}
 			throw new Xunit.Sdk.XunitException("No cured zombie offered dialogue " + dialogue);
-		}
-
-		static Mob Newest() {
-			return Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last();
 		}
 
 		static int Cell(int x, int y) {
