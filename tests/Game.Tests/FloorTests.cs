@@ -26,13 +26,6 @@ namespace Game.Tests {
 			return printed.ToString();
 		}
 
-		// A cell next to the hero that he can step on.
-		static int FreeNeighbour() {
-			Level level = World.instance.getLevel();
-			int pos = World.instance.getHero().getPos();
-			return Level.NEIGHBOURS8.Select(d => pos + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
-		}
-
 		// The cells of the floor whose tile is of that type.
 		static int[] Cells(int type) {
 			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
@@ -106,7 +99,7 @@ namespace Game.Tests {
 			using (var s = new Session()) {
 				s.NewGame();
 				int entrance = World.instance.getHero().getPos();
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(entrance));
 				Assert.Contains("You are at top level.", s.TapCell(entrance));
 
 				string down = WalkTo(s, World.instance.getLevel().exit);
@@ -115,14 +108,14 @@ namespace Game.Tests {
 				Assert.Equal("2F", s.Text("Floor"));
 
 				entrance = World.instance.getHero().getPos();
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(entrance));
 				string[] floor2 = s.Show("Mobs");
 				Assert.Contains("game saved", s.TapCell(entrance));
 				Assert.Equal("1F", s.Text("Floor"));
 				int exit = World.instance.getLevel().exit;
 				Assert.Equal(s.Where("cell" + exit), s.Where("Hero"));
 
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(exit));
 				Assert.DoesNotContain("You entered level", s.TapCell(exit));
 				Assert.Equal("2F", s.Text("Floor"));
 				Assert.Equal(floor2, s.Show("Mobs"));
@@ -242,7 +235,7 @@ namespace Game.Tests {
 
 				s.Run("click Pistol");
 				int pos = world.getHero().getPos();
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(pos));
 				Assert.DoesNotContain("You picked up", s.TapCell(pos));
 				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Pistol"));
 			}

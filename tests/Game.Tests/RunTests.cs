@@ -6,13 +6,6 @@ using Xunit;
 
 namespace Game.Tests {
 	public class RunTests {
-		// A passable cell beside a cell (to step off the stairs and on again).
-		static int Beside(int cell) {
-			Level level = World.instance.getLevel();
-			int w = level.width();
-			return new[] { cell - 1, cell + 1, cell - w, cell + w }.First(c => level.map[c].passable);
-		}
-
 		// Spawns a Death Worm beside the hero and rests until it kills him; returns the log up to the game-over panel.
 		static string Die(Session s) {
 			string log = s.Run("click Zoom", "click DebugMobs", "click Death Worm", "click CloseMobChooser", "click Zoom");
@@ -47,7 +40,7 @@ namespace Game.Tests {
 				s.NewGame();
 				s.Run("click Zoom", "click DebugLevelUp", "click DebugMoveHero", "click Zoom");
 				int exit = World.instance.getLevel().exit;
-				s.TapCell(Beside(exit));
+				s.TapCell(Session.Beside(exit));
 				Func<string[]> floor = () => s.Show("Mobs").Concat(s.Show("Items On Ground")).Where(l => !l.StartsWith("Tip")).ToArray();
 				string[] floor1 = floor();
 				Assert.Contains("You entered level 2", s.TapCell(exit));
@@ -55,7 +48,7 @@ namespace Game.Tests {
 				// the new floor's items land (they fly in from the map's corner) before the hero goes up
 				int entrance = World.instance.getLevel().entrance;
 				s.Run("wait 5");
-				s.TapCell(Beside(entrance));
+				s.TapCell(Session.Beside(entrance));
 				Assert.DoesNotContain("You entered level", s.TapCell(entrance));
 				Assert.Equal(floor1, floor());
 				Assert.Equal("1F", s.Text("Floor"));
@@ -107,7 +100,7 @@ namespace Game.Tests {
 				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
 				s.Run("click DebugKillMob", "click DebugMoveHero", "click Zoom"); // the boss's death opens the exit
 				int exit = World.instance.getLevel().exit;
-				s.TapCell(Beside(exit));
+				s.TapCell(Session.Beside(exit));
 				Assert.Contains("You Win!", s.TapCell(exit));
 				Assert.Equal("This is an early access version, please wait for the full version.\\n", s.Text("WinText"));
 

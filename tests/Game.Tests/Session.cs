@@ -87,6 +87,12 @@ namespace Game.Tests {
 			return TapCell(cell);
 		}
 
+		// A cell next to CELL that the hero can step on, with no one on it (to step off the stairs and on again).
+		public static int Beside(int cell) {
+			Level level = World.instance.getLevel();
+			return Level.NEIGHBOURS8.Select(d => cell + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
+		}
+
 		public string Output { get { return output.ToString(); } }
 
 		public void Dispose() {
