@@ -31,20 +31,6 @@ namespace Game.Tests {
 			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
 		}
 
-		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
-		static string[] Bag(Session s) {
-			string[] lines = s.Show("BagPanel");
-			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
-				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
-		}
-
-		// A Soldier overruns the resting hero; the game over panel offers the restarts.
-		static void Die(Session s) {
-			s.Spawn("Soldier");
-			for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
-				s.Run("click Rest");
-		}
-
 		// Job 5: a new game builds floor 1, and each floor down to the last one is built the same way, a boss on every
 		// third.
 		[Fact]
@@ -63,31 +49,6 @@ namespace Game.Tests {
 						Assert.Contains(floor, l => l.StartsWith(depth == 3 ? "Assassin" : "Rocker"));
 					Assert.Contains(depth < 6 ? "You entered level " + (depth + 1) : "You Win!", s.Run("click DebugNextLevel"));
 				}
-			}
-		}
-
-		// Job 5, the starting kit: a new game gives a Beer Bottle; the game over restarts give a Cleaver and 2–4
-		// weapons, or a Beer Bottle and potions.
-		[Fact]
-		public void TheStartingKitFollowsTheAssistChosenAtGameOver() {
-			using (var s = new Session(debugBuild: true)) {
-				s.NewGame();
-				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
-				Assert.Empty(Bag(s));
-
-				Die(s);
-				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
-				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
-				string[] weapons = Bag(s);
-				Assert.InRange(weapons.Length, 2, 4);
-				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
-
-				Die(s);
-				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
-				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
-				string[] potions = Bag(s);
-				Assert.InRange(potions.Length, 2, 7);
-				Assert.All(potions, t => Assert.DoesNotContain("%", t));
 			}
 		}
 
@@ -119,23 +80,6 @@ namespace Game.Tests {
 				Assert.DoesNotContain("You entered level", s.TapCell(exit));
 				Assert.Equal("2F", s.Text("Floor"));
 				Assert.Equal(floor2, s.Show("Mobs"));
-			}
-		}
-
-		// Job 6: Simple mode keeps a checkpoint of floors 1, 4, 7 …: after a death on floor 5 the title offers floor 4.
-		[Fact]
-		public void SimpleModeKeepsACheckpointEveryThirdFloor() {
-			using (var s = new Session(debugBuild: true)) {
-				s.Run("click NewGame", "click Simple", "click Zoom");
-				for (int i = 0; i < 4; i++)
-					s.Run("click DebugNextLevel");
-				s.Run("click Zoom");
-				Assert.Equal("5F", s.Text("Floor"));
-				Die(s);
-				s.Run("click ToMenu");
-				Assert.Equal("Simple LVL:1 FLOOR:4", s.Text("InfoText"));
-				s.Run("click Continue");
-				Assert.Equal("4F", s.Text("Floor"));
 			}
 		}
 
@@ -229,9 +173,9 @@ namespace Game.Tests {
 
 				s.Run("click DebugWeapons");
 				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());
-				Assert.Equal(47, Bag(s).Length);
+				Assert.Equal(47, s.Bag().Length);
 				Assert.Contains("You picked up 1 Beer", WalkTo(s, world.findItemsOnGround("Beer")[0].getPos()));
-				Assert.Contains("beer \"2\"", Bag(s));
+				Assert.Contains("beer \"2\"", s.Bag());
 
 				s.Run("click Pistol");
 				int pos = world.getHero().getPos();

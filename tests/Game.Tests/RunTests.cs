@@ -8,7 +8,7 @@ namespace Game.Tests {
 	public class RunTests {
 		// Spawns a Death Worm beside the hero and rests until it kills him; returns the log up to the game-over panel.
 		static string Die(Session s) {
-			string log = s.Run("click Zoom", "click DebugMobs", "click Death Worm", "click CloseMobChooser", "click Zoom");
+			string log = s.Give("Mob", "Death Worm");
 			for (int i = 0; i < 10 && !log.Contains("You were killed"); i++)
 				log += s.Run("click Rest");
 			return log + s.Run("wait");
@@ -64,11 +64,15 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 3: the hero at 0 HP dies; the game-over panel restarts (a checkpoint in Simple mode) or goes to the title.
+		// Job 3 (and issue 10's starting kits and Simple checkpoints): the hero at 0 HP dies; the game-over panel goes to
+		// the title, or restarts: Simple mode loads its checkpoint of floors 1, 4, 7 … (which the title offers too); the
+		// assists start anew with a Cleaver and 2–4 weapons, or a Beer Bottle and potions (a new game: the bottle alone).
 		[Fact]
 		public void DeathEndsTheRunAndRestarts() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				Assert.Empty(s.Bag());
 				s.Run("click Zoom", "click DebugNextLevel", "click Zoom");
 				string death = Die(s);
 				Assert.Contains("You were killed by Death Worm", death);
@@ -79,16 +83,33 @@ namespace Game.Tests {
 				Assert.Contains(s.Show(), l => l.StartsWith("MenuMainPanel"));
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("Continue"));
 
-				s.Run("click NewGame", "click Simple", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
+				s.Run("click NewGame", "click Simple", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel",
+					"click DebugNextLevel", "click Zoom");
+				Assert.Equal("5F", s.Text("Floor"));
 				Die(s);
 				Assert.Equal("Load from Checkpoint", s.Text("RestartNoAssist"));
+				s.Run("click ToMenu");
+				Assert.Equal("Simple LVL:1 FLOOR:4", s.Text("InfoText"));
+				s.Run("click Continue");
+				Assert.Equal("4F", s.Text("Floor"));
+				Die(s);
 				s.Run("click RestartNoAssist");
 				Assert.Equal("4F", s.Text("Floor"));
 				Assert.Equal("20", s.Text("HeroHPNum"));
 
 				Die(s);
 				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
-				Assert.Contains(s.Show("Hand1Slot"), l => l.Contains("sprite:cleaver"));
+				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
+				string[] weapons = s.Bag();
+				Assert.InRange(weapons.Length, 2, 4);
+				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				string[] potions = s.Bag();
+				Assert.InRange(potions.Length, 2, 7);
+				Assert.All(potions, t => Assert.DoesNotContain("%", t));
 			}
 		}
 

@@ -93,6 +93,13 @@ namespace Game.Tests {
 			return Level.NEIGHBOURS8.Select(d => cell + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
 		}
 
+		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
+		public string[] Bag() {
+			string[] lines = Show("BagPanel");
+			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
+				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
+		}
+
 		public string Output { get { return output.ToString(); } }
 
 		public void Dispose() {
