@@ -155,7 +155,7 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 6: the experience of kills levels the hero up; the debug level buttons do the same.
+		// Job 6: the experience of kills levels the hero up (the debug level buttons: ScreenTests' debug panel test).
 		[Fact]
 		public void ExperienceLevelsTheHeroUp() {
 			using (var s = new Session(debugBuild: true)) {
@@ -166,11 +166,6 @@ namespace Game.Tests {
 				Assert.Contains("You upgraded to level 2", log);
 				Assert.Contains("Your HP, strength, hit points and critical points has increased.", log);
 				Assert.Equal("LV2", s.Text("HeroLvl"));
-
-				Assert.Contains("You upgraded to level 3", s.Run("click DebugLevelUp"));
-				Assert.Contains("You down-graded to level 2", s.Run("click DebugLevelDown"));
-				Assert.Contains("You upgraded to level 7", s.Run("click DebugLevelUp5"));
-				Assert.Equal("LV7", s.Text("HeroLvl"));
 			}
 		}
 	}

@@ -143,7 +143,8 @@ namespace Game.Tests {
 		}
 
 		// Job 13: in a debug build Zoom opens the debug panel; its choosers give an item or spawn a mob next to the
-		// hero; its buttons level the hero up and down, add gold, kill a mob, cool the skills down and go down a floor.
+		// hero; its buttons level the hero up (by one or five) and down, add gold, kill a mob and go down a floor (the
+		// skills' cooldown: InfectionTests' Infect test).
 		[Fact]
 		public void DebugPanelHelpsInADebugBuild() {
 			using (var s = new Session(debugBuild: true)) {
@@ -165,16 +166,13 @@ namespace Game.Tests {
 				Assert.Equal("LV2", s.Text("HeroLvl"));
 				Assert.Contains("You down-graded to level 1", s.Run("click DebugLevelDown"));
 				Assert.Equal("LV1", s.Text("HeroLvl"));
+				Assert.Contains("You upgraded to level 6", s.Run("click DebugLevelUp5"));
+				Assert.Equal("LV6", s.Text("HeroLvl"));
 				s.Run("click DebugAddGold");
 				Assert.Equal("1000", s.Text("GoldNum"));
 				Assert.Contains(s.Show("Mobs"), l => l.StartsWith("Peppa"));
 				s.Run("click DebugKillMob");
 				Assert.DoesNotContain(s.Show("Mobs"), l => l.StartsWith("Peppa"));
-
-				s.Run("click Infect");
-				Assert.Contains("No active button named Infect", s.Run("click Infect"));
-				s.Run("click DebugCooldown");
-				Assert.DoesNotContain("No active button named Infect", s.Run("click Infect"));
 
 				Assert.Contains("You entered level 2", s.Run("click DebugNextLevel"));
 				Assert.Equal("2F", s.Text("Floor"));
