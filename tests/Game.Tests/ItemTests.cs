@@ -117,12 +117,12 @@ namespace Game.Tests {
 
 		// Job 13 (and the HP and infection bars): Use applies a potion, antiserum or makeup to the hero and spends its
 		// turn: HP restored (after the hero's own acid bottle hurt it), infection raised by a brain and lowered by the
-		// antiserum, a buff, a permanent change of a stat, the disguise.
+		// antiserum, a permanent change of a stat, the disguise (the buffs: InfectionTests' potion test).
 		[Fact]
 		public void UseConsumables() {
 			using (var s = Start()) {
-				s.Run("click DebugBombs", "click Acid Bottle", "click Beer", "click Brain", "click Antiserum", "click Adrenaline",
-					"click Strange Brain", "click CloseBombChooser", "click DebugItems", "click Zombie Makeup", "click CloseItemChooser");
+				s.Run("click DebugBombs", "click Acid Bottle", "click Beer", "click Brain", "click Antiserum", "click Strange Brain",
+					"click CloseBombChooser", "click DebugItems", "click Zombie Makeup", "click CloseItemChooser");
 				s.Run("click Bag", "click Slot0");
 				Assert.Contains("The Acid Bottle caused You", Tap(s, 1, 0));
 				Assert.NotEqual("20", s.Text("HeroHPNum"));
@@ -139,8 +139,6 @@ namespace Game.Tests {
 				Assert.True(Find<Image>("InfectionBar").fillAmount > 0);
 				Assert.Contains("decreased", s.Run("click Slot0", "click ModalButton1"));
 				Assert.Equal("0 %", s.Text("InfectionNum"));
-				s.Run("click Slot0", "click ModalButton1");
-				Assert.Contains("StateIconAttackUp", All(s, "Hero"));
 				Assert.Matches("You (gained|lost) .+ permanently\\.", s.Run("click Slot0", "click ModalButton1"));
 				Assert.Contains("You now look like a zombie", s.Run("click Slot0", "click ModalButton1"));
 				Assert.EndsWith("sprite:monster_01", s.Show("Hero")[1]);
@@ -171,8 +169,8 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 15: a thrown bomb goes off on its trigger and hurts whoever is around with its debuff: a Molotov cocktail
-		// as it lands (fire and slowness; its bottle stays), a bomb after its time, a trap when a zombie steps on it.
+		// Job 15: a thrown bomb goes off on its trigger and hurts whoever is around: a Molotov cocktail as it lands (its
+		// bottle stays), a bomb after its time, a trap when a zombie steps on it (the debuffs: InfectionTests).
 		[Fact]
 		public void BombsGoOffOnTheirTriggers() {
 			using (var s = Start()) {
@@ -181,9 +179,6 @@ namespace Game.Tests {
 				Tap(s, -2, 1);
 				s.Run("click Bag", "click Slot0");
 				Assert.Contains("The Molotov Cocktail caused Robot", Tap(s, 3, -1));
-				string robot = All(s, "Robot");
-				Assert.Contains("StateIconHpDown", robot);
-				Assert.Contains("StateIconSpeedDown", robot);
 				s.Run("wait");
 				Assert.Contains("Beer Bottle" + Line(s, "Robot").Substring("Robot".Length), s.Show("Items On Ground"));
 
