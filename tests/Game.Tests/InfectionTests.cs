@@ -53,9 +53,9 @@ namespace Game.Tests {
 				Assert.Contains(s.Show("Man"), l => l.StartsWith("heal(Clone)"));
 				Assert.Contains(s.Show("Hero"), l => l.StartsWith("StateIconCanInfect"));
 
-				Assert.Contains("You hit Man", s.TapCell(CellOf("Man")));
+				Assert.Contains("You hit Man", s.TapCell(Session.CellOf("Man")));
 				Assert.Contains(s.Show("Man"), l => l.StartsWith("StateIconInfected"));
-				Assert.Contains("Man turned into Zombie", s.TapCell(CellOf("Man")));
+				Assert.Contains("Man turned into Zombie", s.TapCell(Session.CellOf("Man")));
 
 				Assert.Contains("No active button named Infect", s.Run("click Infect"));
 				s.Run("click Zoom", "click DebugCooldown", "click Zoom");
@@ -92,7 +92,7 @@ namespace Game.Tests {
 				s.Give("Mob", "George");
 				s.Give("Weapon", "Freeze Ray");
 				s.Give("Bomb", "Anesthetic", "Molotov Cocktail", "Acid Bottle");
-				int george = CellOf("George");
+				int george = Session.CellOf("George");
 				s.Run("click Slot0"); // a first-row slot goes straight to choosing the cell
 				s.TapCell(george);
 				Assert.Contains(s.Show("George"), l => l.StartsWith("StateIconFreeze"));
@@ -105,7 +105,7 @@ namespace Game.Tests {
 				string[] hud = s.Show("George");
 				foreach (string icon in new[] { "StateIconFreeze", "StateIconStun", "StateIconHpDown", "StateIconSpeedDown", "StateIconAcDown" })
 					Assert.Contains(hud, l => l.StartsWith(icon));
-				Assert.Equal(george, CellOf("George"));
+				Assert.Equal(george, Session.CellOf("George"));
 				Image hp = GameObject.Find("George").transform.GetComponentInChildren<HPValueBar>().GetComponent<Image>();
 				float before = hp.fillAmount;
 				s.Run("click Rest");
@@ -121,7 +121,7 @@ namespace Game.Tests {
 				s.Give("Bomb", "Antiserum", "Brain");
 				Assert.Contains("Zombie turned into Man", s.Throw("Antiserum", World.instance.getHero().getPos() + 1));
 				string man = GameObject.Find("Man").GetComponent<Mob>().displayName;
-				Assert.Contains(man + " turned into Zombie", s.Throw("Brain", CellOf("Man")));
+				Assert.Contains(man + " turned into Zombie", s.Throw("Brain", Session.CellOf("Man")));
 			}
 		}
 
@@ -159,10 +159,6 @@ namespace Game.Tests {
 		// Uses the first item of the bag.
 		static string Use(Session s) {
 			return s.Run("click Slot0", "click ModalButton1");
-		}
-
-		static int CellOf(string name) {
-			return GameObject.Find(name).GetComponent<Actor>().getPos();
 		}
 
 		static bool Playing(string clip) {

@@ -93,6 +93,11 @@ namespace Game.Tests {
 			return Level.NEIGHBOURS8.Select(d => cell + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
 		}
 
+		// The cell of the character named NAME.
+		public static int CellOf(string name) {
+			return World.instance.findCharByName(name).getPos();
+		}
+
 		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
 		public string[] Bag() {
 			string[] lines = Show("BagPanel");

@@ -154,7 +154,7 @@ namespace Game.Tests {
 				s.Give("Item", "Zombie Makeup");
 				s.Run("click Zoom", "click DebugAddGold", "click Zoom", "click Slot0", "click USE");
 				s.Run("tap 12 14", "tap 17 11", "tap 18 11", "click Rest", "click Rest", "click Rest", "click Rest", "click Rest");
-				int peppa = World.instance.findCharByName("Peppa").getPos();
+				int peppa = Session.CellOf("Peppa");
 				s.TapCell(peppa);
 				Assert.Equal("<color=orange>Peppa</color> : I have some things to trade. Want to take a look?", s.Text("DialogueText"));
 				s.Run("click Choice1");
