@@ -148,7 +148,7 @@ namespace Game.Tests {
 				Assert.Equal("5 / 180", s.Text("expText"));
 				Assert.True(s.Show("Items On Ground").Length > items || s.Text("GoldNum") != "0");
 
-				s.Run("click Zoom", "click DebugWeapons", "click Pistol", "click CloseWeaponChooser", "click Zoom");
+				s.Give("Weapon", "Pistol");
 				s.Run("click Slot0", "click ModalButton1");
 				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
 				Assert.Contains("You shoot Zombie for", Fight(s, s.Spawn("Zombie")));
