@@ -31,6 +31,14 @@ namespace Game.Tests {
 			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
 		}
 
+		// Taps the mob until it is gone; returns the output.
+		static string Fight(Session s, Mob mob) {
+			string printed = "";
+			for (int i = 0; i < 20 && mob != null; i++)
+				printed += s.TapCell(mob.getPos());
+			return printed;
+		}
+
 		// Job 5: a new game builds floor 1, and each floor down to the last one is built the same way, a boss on every
 		// third.
 		[Fact]
@@ -125,14 +133,6 @@ namespace Game.Tests {
 				WalkTo(s, grass);
 				Assert.EndsWith("sprite:grass", s.Show("cell" + grass)[0]);
 			}
-		}
-
-		// Taps the mob until it is gone; returns the output.
-		static string Fight(Session s, Mob mob) {
-			string printed = "";
-			for (int i = 0; i < 20 && mob != null; i++)
-				printed += s.TapCell(mob.getPos());
-			return printed;
 		}
 
 		// Job 9: tapping a mob of the other camp attacks it, it strikes back, and killed it gives experience and drops;
