@@ -53,8 +53,8 @@ namespace Game.Tests {
 				Assert.Equal(closed, Line(s, "BagPanel"));
 
 				Assert.EndsWith("sprite:beer", Line(s, "Slot0"));
-				Assert.EndsWith("\"2\"", s.Show("Slot0")[1]);
-				Assert.EndsWith("\"32%\"", s.Show("Slot6")[1]);
+				Assert.Equal("2", s.Text("Slot0"));
+				Assert.Equal("32%", s.Text("Slot6"));
 				Assert.Equal(GameColors.uiOrange, Find<Text>("Slot6", "Text").color);
 
 				s.Run("click Slot0");
