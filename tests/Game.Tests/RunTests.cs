@@ -126,8 +126,7 @@ namespace Game.Tests {
 				Assert.Equal("This is an early access version, please wait for the full version.\\n", s.Text("WinText"));
 
 				s.Run("click WinStatistics");
-				string text = s.Show("StatisticsText")[0];
-				int[] statistics = text.Substring(text.IndexOf('"')).Trim('"').Split("\\n").Select(int.Parse).ToArray();
+				int[] statistics = s.Text("StatisticsText").Split("\\n").Select(int.Parse).ToArray();
 				Assert.Equal(new[] { 0, 0, 1 }, statistics.Skip(1).Take(3)); // people saved, zombies created, enemies killed
 				Assert.Equal((int)Math.Round(5 * 200f * 6 / statistics[0]), statistics[4]);
 				s.Run("click WinToMenu");
