@@ -26,48 +26,17 @@ namespace Game.Tests {
 			return printed.ToString();
 		}
 
-		// A cell next to the hero that he can step on.
-		static int FreeNeighbour() {
-			Level level = World.instance.getLevel();
-			int pos = World.instance.getHero().getPos();
-			return Level.NEIGHBOURS8.Select(d => pos + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
-		}
-
 		// The cells of the floor whose tile is of that type.
 		static int[] Cells(int type) {
 			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
 		}
 
-		// The text NAME shows.
-		static string Text(Session s, string name) {
-			string line = s.Show(name)[0];
-			return line.Substring(line.IndexOf('"') + 1).TrimEnd('"');
-		}
-
-		// Where NAME is drawn: "(x, y)".
-		static string Where(Session s, string name) {
-			string line = s.Show(name)[0];
-			return line.Substring(line.IndexOf('('), line.IndexOf(')') - line.IndexOf('(') + 1);
-		}
-
-		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
-		static string[] Bag(Session s) {
-			string[] lines = s.Show("BagPanel");
-			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
-				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
-		}
-
-		// The debug panel's mob chooser spawns the mob next to the hero.
-		static Mob Spawn(Session s, string mob) {
-			s.Run("click Zoom", "click DebugMobs", "click " + mob, "click CloseMobChooser", "click Zoom");
-			return World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob;
-		}
-
-		// A Soldier overruns the resting hero; the game over panel offers the restarts.
-		static void Die(Session s) {
-			Spawn(s, "Soldier");
-			for (int i = 0; i < 10 && !s.Show().Any(l => l.StartsWith("GameOverPanel")); i++)
-				s.Run("click Rest");
+		// Taps the mob until it is gone; returns the output.
+		static string Fight(Session s, Mob mob) {
+			string printed = "";
+			for (int i = 0; i < 20 && mob != null; i++)
+				printed += s.TapCell(mob.getPos());
+			return printed;
 		}
 
 		// Job 5: a new game builds floor 1, and each floor down to the last one is built the same way, a boss on every
@@ -76,10 +45,10 @@ namespace Game.Tests {
 		public void NewFloorsAreBuiltDownToTheLastOne() {
 			using (var s = new Session(debugBuild: true)) {
 				Assert.Contains("You entered level 1", s.NewGame());
-				Assert.Equal("I - The vestibule", Text(s, "LevelName"));
+				Assert.Equal("I - The vestibule", s.Text("LevelName"));
 				s.Run("click Zoom");
 				for (int depth = 1; depth <= 6; depth++) {
-					Assert.Equal(depth + "F", Text(s, "Floor"));
+					Assert.Equal(depth + "F", s.Text("Floor"));
 					string[] floor = s.Show("level").Concat(s.Show("Mobs")).ToArray();
 					Assert.Contains(floor, l => l.EndsWith("sprite:entrance"));
 					Assert.Contains(floor, l => l.EndsWith("sprite:door_closed"));
@@ -91,31 +60,6 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 5, the starting kit: a new game gives a Beer Bottle; the game over restarts give a Cleaver and 2–4
-		// weapons, or a Beer Bottle and potions.
-		[Fact]
-		public void TheStartingKitFollowsTheAssistChosenAtGameOver() {
-			using (var s = new Session(debugBuild: true)) {
-				s.NewGame();
-				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
-				Assert.Empty(Bag(s));
-
-				Die(s);
-				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
-				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
-				string[] weapons = Bag(s);
-				Assert.InRange(weapons.Length, 2, 4);
-				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
-
-				Die(s);
-				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
-				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
-				string[] potions = Bag(s);
-				Assert.InRange(potions.Length, 2, 7);
-				Assert.All(potions, t => Assert.DoesNotContain("%", t));
-			}
-		}
-
 		// Job 6, with the path the level generator must leave: at the top the entrance goes nowhere; walking onto the
 		// exit saves and builds floor 2; its entrance leads back to floor 1 at the exit, and the exit down again to
 		// floor 2 as it was left.
@@ -124,43 +68,26 @@ namespace Game.Tests {
 			using (var s = new Session()) {
 				s.NewGame();
 				int entrance = World.instance.getHero().getPos();
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(entrance));
 				Assert.Contains("You are at top level.", s.TapCell(entrance));
 
 				string down = WalkTo(s, World.instance.getLevel().exit);
 				Assert.Contains("game saved", down);
 				Assert.Contains("You entered level 2", down);
-				Assert.Equal("2F", Text(s, "Floor"));
+				Assert.Equal("2F", s.Text("Floor"));
 
 				entrance = World.instance.getHero().getPos();
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(entrance));
 				string[] floor2 = s.Show("Mobs");
 				Assert.Contains("game saved", s.TapCell(entrance));
-				Assert.Equal("1F", Text(s, "Floor"));
+				Assert.Equal("1F", s.Text("Floor"));
 				int exit = World.instance.getLevel().exit;
-				Assert.Equal(Where(s, "cell" + exit), Where(s, "Hero"));
+				Assert.Equal(s.Where("cell" + exit), s.Where("Hero"));
 
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(exit));
 				Assert.DoesNotContain("You entered level", s.TapCell(exit));
-				Assert.Equal("2F", Text(s, "Floor"));
+				Assert.Equal("2F", s.Text("Floor"));
 				Assert.Equal(floor2, s.Show("Mobs"));
-			}
-		}
-
-		// Job 6: Simple mode keeps a checkpoint of floors 1, 4, 7 …: after a death on floor 5 the title offers floor 4.
-		[Fact]
-		public void SimpleModeKeepsACheckpointEveryThirdFloor() {
-			using (var s = new Session(debugBuild: true)) {
-				s.Run("click NewGame", "click Simple", "click Zoom");
-				for (int i = 0; i < 4; i++)
-					s.Run("click DebugNextLevel");
-				s.Run("click Zoom");
-				Assert.Equal("5F", Text(s, "Floor"));
-				Die(s);
-				s.Run("click ToMenu");
-				Assert.Equal("Simple LVL:1 FLOOR:4", Text(s, "InfoText"));
-				s.Run("click Continue");
-				Assert.Equal("4F", Text(s, "Floor"));
 			}
 		}
 
@@ -175,11 +102,11 @@ namespace Game.Tests {
 				int twoSteps = next(next(world.getHero().getPos()));
 				string[] mobs = s.Show("Mobs");
 				s.TapCell(twoSteps);
-				Assert.Equal(Where(s, "cell" + twoSteps), Where(s, "Hero"));
-				Assert.Equal("2", Text(s, "Turns"));
+				Assert.Equal(s.Where("cell" + twoSteps), s.Where("Hero"));
+				Assert.Equal("2", s.Text("Turns"));
 				s.Run("click Rest");
 				s.TapCell(world.getHero().getPos());
-				Assert.Equal("4", Text(s, "Turns"));
+				Assert.Equal("4", s.Text("Turns"));
 				Assert.NotEqual(mobs, s.Show("Mobs"));
 
 				// stronger, to live through the zombies on the way
@@ -191,12 +118,12 @@ namespace Game.Tests {
 				walked += WalkTo(s, locked);
 				Assert.Contains("You need a Key to unlock it.", s.TapCell(locked));
 				Assert.Contains("You picked up 1 Key", WalkTo(s, world.findItemsOnGround("Key")[0].getPos()));
-				Assert.Equal("1", Text(s, "Keys"));
+				Assert.Equal("1", s.Text("Keys"));
 				walked += WalkTo(s, locked);
 				s.TapCell(locked);
-				Assert.Equal("0", Text(s, "Keys"));
+				Assert.Equal("0", s.Text("Keys"));
 				s.TapCell(locked);
-				Assert.Equal(Where(s, "cell" + locked), Where(s, "Hero"));
+				Assert.Equal(s.Where("cell" + locked), s.Where("Hero"));
 				Assert.Contains("Zombie hit You for", walked);
 
 				s.Run("click Zoom");
@@ -208,14 +135,6 @@ namespace Game.Tests {
 			}
 		}
 
-		// Taps the mob until it is gone; returns the output.
-		static string Fight(Session s, Mob mob) {
-			string printed = "";
-			for (int i = 0; i < 20 && mob != null; i++)
-				printed += s.TapCell(mob.getPos());
-			return printed;
-		}
-
 		// Job 9: tapping a mob of the other camp attacks it, it strikes back, and killed it gives experience and drops;
 		// a ranged weapon shoots.
 		[Fact]
@@ -223,16 +142,16 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				int items = s.Show("Items On Ground").Length;
-				string fight = Fight(s, Spawn(s, "Zombie"));
+				string fight = Fight(s, s.Spawn("Zombie"));
 				Assert.Contains("You hit Zombie for", fight);
 				Assert.Contains("Zombie hit You for", fight);
-				Assert.Equal("5 / 180", Text(s, "expText"));
-				Assert.True(s.Show("Items On Ground").Length > items || Text(s, "GoldNum") != "0");
+				Assert.Equal("5 / 180", s.Text("expText"));
+				Assert.True(s.Show("Items On Ground").Length > items || s.Text("GoldNum") != "0");
 
-				s.Run("click Zoom", "click DebugWeapons", "click Pistol", "click CloseWeaponChooser", "click Zoom");
+				s.Give("Weapon", "Pistol");
 				s.Run("click Slot0", "click ModalButton1");
 				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
-				Assert.Contains("You shoot Zombie for", Fight(s, Spawn(s, "Zombie")));
+				Assert.Contains("You shoot Zombie for", Fight(s, s.Spawn("Zombie")));
 			}
 		}
 
@@ -250,17 +169,17 @@ namespace Game.Tests {
 				s.TapCell(container.getPos());
 				s.Run("wait 5");
 				WalkTo(s, world.findItemsOnGround("Gold")[0].getPos());
-				Assert.NotEqual("0", Text(s, "GoldNum"));
+				Assert.NotEqual("0", s.Text("GoldNum"));
 
 				s.Run("click DebugWeapons");
 				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());
-				Assert.Equal(47, Bag(s).Length);
+				Assert.Equal(47, s.Bag().Length);
 				Assert.Contains("You picked up 1 Beer", WalkTo(s, world.findItemsOnGround("Beer")[0].getPos()));
-				Assert.Contains("beer \"2\"", Bag(s));
+				Assert.Contains("beer \"2\"", s.Bag());
 
 				s.Run("click Pistol");
 				int pos = world.getHero().getPos();
-				s.TapCell(FreeNeighbour());
+				s.TapCell(Session.Beside(pos));
 				Assert.DoesNotContain("You picked up", s.TapCell(pos));
 				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Pistol"));
 			}

@@ -11,9 +11,9 @@ namespace Game.Tests {
 		[Fact]
 		public void InfectionTurnsTheHeroAndAntiserumTurnsHimBack() {
 			using (var s = Game()) {
-				Give(s, "Bomb", "Brain", "Brain", "Brain", "Brain", "Brain", "Antiserum", "Antiserum");
+				s.Give("Bomb", "Brain", "Brain", "Brain", "Brain", "Brain", "Antiserum", "Antiserum");
 				s.Run("click Rest", "click Rest");
-				Assert.Contains(s.Show("InfectionNum"), l => l.Replace(" ", "").EndsWith("\"1%\""));
+				Assert.Equal("1 %", s.Text("InfectionNum"));
 
 				Assert.Contains("Your infection increased 20%", Use(s));
 				Use(s);
@@ -23,7 +23,7 @@ namespace Game.Tests {
 
 				Use(s);
 				Assert.Contains("The infection turned You into a zombie", Use(s));
-				Assert.Contains(s.Show("InfectionNum"), l => l.Replace(" ", "").EndsWith("\"100%\""));
+				Assert.Equal("100 %", s.Text("InfectionNum"));
 				Assert.Equal(1f, GameObject.Find("InfectionBar").GetComponent<Image>().fillAmount);
 				Assert.Contains(s.Show("Stats"), l => l.EndsWith("sprite:portrait_zombie"));
 				Assert.Contains(s.Show("Infect"), l => l.EndsWith("sprite:infect_zombie"));
@@ -41,21 +41,21 @@ namespace Game.Tests {
 		[Fact]
 		public void InfectCastsBloodlustAndCoolsDown() {
 			using (var s = Game()) {
-				Give(s, "Bomb", "Brain", "Brain", "Brain", "Brain");
-				Give(s, "Mob", "Zombie", "Man");
+				s.Give("Bomb", "Brain", "Brain", "Brain", "Brain");
+				s.Give("Mob", "Zombie", "Man");
 				for (int i = 0; i < 4; i++)
 					Use(s);
 
 				string cast = s.Run("click Infect");
 				Assert.Contains("You feel the power of M-Virus comming out of your body.", cast);
 				Assert.Contains("The infection turned You into a zombie", cast);
-				Assert.Contains(s.Show("HeroPanel"), l => l.EndsWith("\"5 / 180\""));
+				Assert.Equal("5 / 180", s.Text("expText"));
 				Assert.Contains(s.Show("Man"), l => l.StartsWith("heal(Clone)"));
 				Assert.Contains(s.Show("Hero"), l => l.StartsWith("StateIconCanInfect"));
 
-				Assert.Contains("You hit Man", s.TapCell(CellOf("Man")));
+				Assert.Contains("You hit Man", s.TapCell(Session.CellOf("Man")));
 				Assert.Contains(s.Show("Man"), l => l.StartsWith("StateIconInfected"));
-				Assert.Contains("Man turned into Zombie", s.TapCell(CellOf("Man")));
+				Assert.Contains("Man turned into Zombie", s.TapCell(Session.CellOf("Man")));
 
 				Assert.Contains("No active button named Infect", s.Run("click Infect"));
 				s.Run("click Zoom", "click DebugCooldown", "click Zoom");
@@ -67,20 +67,20 @@ namespace Game.Tests {
 		[Fact]
 		public void PotionsBuffTheHeroUntilTheyWearOff() {
 			using (var s = Game()) {
-				Give(s, "Bomb", "Energy Drink", "Adrenaline", "Iron Skin Pill", "Ice Beer");
+				s.Give("Bomb", "Energy Drink", "Adrenaline", "Iron Skin Pill", "Ice Beer");
 				for (int i = 0; i < 4; i++)
 					Use(s);
 				string[] icons = { "StateIconSpeedUp", "StateIconAttackUp", "StateIconAcUp", "StateIconHpUp" };
 				string[] hud = s.Show("HeroHUD(Clone)");
 				Assert.All(icons, icon => Assert.Contains(hud, l => l.StartsWith(icon)));
-				Assert.Contains(s.Show("speedText"), l => l.EndsWith("\"150%\""));
-				Assert.Contains(s.Show("acText"), l => l.EndsWith("\"5\""));
+				Assert.Equal("150%", s.Text("speedText"));
+				Assert.Equal("5", s.Text("acText"));
 
 				s.Run(Enumerable.Repeat("click Rest", 20).ToArray());
 				hud = s.Show("HeroHUD(Clone)");
 				Assert.All(icons, icon => Assert.DoesNotContain(hud, l => l.StartsWith(icon)));
-				Assert.Contains(s.Show("speedText"), l => l.EndsWith("\"100%\""));
-				Assert.Contains(s.Show("acText"), l => l.EndsWith("\"0\""));
+				Assert.Equal("100%", s.Text("speedText"));
+				Assert.Equal("0", s.Text("acText"));
 			}
 		}
 
@@ -89,10 +89,10 @@ namespace Game.Tests {
 		[Fact]
 		public void AWandAndBombsDebuffAMob() {
 			using (var s = Game()) {
-				Give(s, "Mob", "George");
-				Give(s, "Weapon", "Freeze Ray");
-				Give(s, "Bomb", "Anesthetic", "Molotov Cocktail", "Acid Bottle");
-				int george = CellOf("George");
+				s.Give("Mob", "George");
+				s.Give("Weapon", "Freeze Ray");
+				s.Give("Bomb", "Anesthetic", "Molotov Cocktail", "Acid Bottle");
+				int george = Session.CellOf("George");
 				s.Run("click Slot0"); // a first-row slot goes straight to choosing the cell
 				s.TapCell(george);
 				Assert.Contains(s.Show("George"), l => l.StartsWith("StateIconFreeze"));
@@ -105,7 +105,7 @@ namespace Game.Tests {
 				string[] hud = s.Show("George");
 				foreach (string icon in new[] { "StateIconFreeze", "StateIconStun", "StateIconHpDown", "StateIconSpeedDown", "StateIconAcDown" })
 					Assert.Contains(hud, l => l.StartsWith(icon));
-				Assert.Equal(george, CellOf("George"));
+				Assert.Equal(george, Session.CellOf("George"));
 				Image hp = GameObject.Find("George").transform.GetComponentInChildren<HPValueBar>().GetComponent<Image>();
 				float before = hp.fillAmount;
 				s.Run("click Rest");
@@ -117,11 +117,11 @@ namespace Game.Tests {
 		[Fact]
 		public void AntiserumAndBrainsTurnMobs() {
 			using (var s = Game()) {
-				Give(s, "Mob", "Zombie");
-				Give(s, "Bomb", "Antiserum", "Brain");
-				Assert.Contains("Zombie turned into Man", Throw(s, World.instance.getHero().getPos() + 1));
+				s.Give("Mob", "Zombie");
+				s.Give("Bomb", "Antiserum", "Brain");
+				Assert.Contains("Zombie turned into Man", s.Throw("Antiserum", World.instance.getHero().getPos() + 1));
 				string man = GameObject.Find("Man").GetComponent<Mob>().displayName;
-				Assert.Contains(man + " turned into Zombie", Throw(s, CellOf("Man")));
+				Assert.Contains(man + " turned into Zombie", s.Throw("Brain", Session.CellOf("Man")));
 			}
 		}
 
@@ -156,26 +156,9 @@ namespace Game.Tests {
 			return s;
 		}
 
-		// Takes the named entries of a debug chooser (Bomb, Mob, Weapon …): items go to the bag, mobs next to the hero.
-		static void Give(Session s, string chooser, params string[] names) {
-			s.Run("click Zoom", "click Debug" + chooser + "s");
-			s.Run(names.Select(n => "click " + n).ToArray());
-			s.Run("click Close" + chooser + "Chooser", "click Zoom");
-		}
-
 		// Uses the first item of the bag.
 		static string Use(Session s) {
 			return s.Run("click Slot0", "click ModalButton1");
-		}
-
-		// Throws the first item of the bag at a cell.
-		static string Throw(Session s, int cell) {
-			s.Run("click Slot0", "click ModalButton2");
-			return s.TapCell(cell);
-		}
-
-		static int CellOf(string name) {
-			return GameObject.Find(name).GetComponent<Actor>().getPos();
 		}
 
 		static bool Playing(string clip) {

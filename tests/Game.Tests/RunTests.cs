@@ -6,24 +6,12 @@ using Xunit;
 
 namespace Game.Tests {
 	public class RunTests {
-		// A passable cell beside a cell (to step off the stairs and on again).
-		static int Beside(int cell) {
-			Level level = World.instance.getLevel();
-			int w = level.width();
-			return new[] { cell - 1, cell + 1, cell - w, cell + w }.First(c => level.map[c].passable);
-		}
-
 		// Spawns a Death Worm beside the hero and rests until it kills him; returns the log up to the game-over panel.
 		static string Die(Session s) {
-			string log = s.Run("click Zoom", "click DebugMobs", "click Death Worm", "click CloseMobChooser", "click Zoom");
+			string log = s.Give("Mob", "Death Worm");
 			for (int i = 0; i < 10 && !log.Contains("You were killed"); i++)
 				log += s.Run("click Rest");
 			return log + s.Run("wait");
-		}
-
-		// NAME's line shows TEXT.
-		static bool Shows(Session s, string name, string text) {
-			return s.Show(name).Any(l => l.StartsWith(name + " (") && l.EndsWith("\"" + text + "\""));
 		}
 
 		// Job 1: in view the fog is clear and things show; out of view they hide, and the visited cells stay half dark.
@@ -52,7 +40,7 @@ namespace Game.Tests {
 				s.NewGame();
 				s.Run("click Zoom", "click DebugLevelUp", "click DebugMoveHero", "click Zoom");
 				int exit = World.instance.getLevel().exit;
-				s.TapCell(Beside(exit));
+				s.TapCell(Session.Beside(exit));
 				Func<string[]> floor = () => s.Show("Mobs").Concat(s.Show("Items On Ground")).Where(l => !l.StartsWith("Tip")).ToArray();
 				string[] floor1 = floor();
 				Assert.Contains("You entered level 2", s.TapCell(exit));
@@ -60,47 +48,68 @@ namespace Game.Tests {
 				// the new floor's items land (they fly in from the map's corner) before the hero goes up
 				int entrance = World.instance.getLevel().entrance;
 				s.Run("wait 5");
-				s.TapCell(Beside(entrance));
+				s.TapCell(Session.Beside(entrance));
 				Assert.DoesNotContain("You entered level", s.TapCell(entrance));
 				Assert.Equal(floor1, floor());
-				Assert.True(Shows(s, "Floor", "1F"));
+				Assert.Equal("1F", s.Text("Floor"));
 				Assert.Contains(s.Show("GameLog"), l => l.Contains("You entered level 1") && !l.Contains("You entered level 2"));
 
 				string hero = s.Show("Hero")[0];
 				Assert.Contains("game saved", s.Run("click Options", "click SaveAndQuit"));
-				Assert.True(Shows(s, "InfoText", "Normal LVL:2 FLOOR:2"));
+				Assert.Equal("Normal LVL:2 FLOOR:2", s.Text("InfoText"));
 				s.Run("click Continue");
 				Assert.Equal(hero, s.Show("Hero")[0]);
 				Assert.Equal(floor1, floor());
-				Assert.True(Shows(s, "HeroLvl", "LV2"));
+				Assert.Equal("LV2", s.Text("HeroLvl"));
 			}
 		}
 
-		// Job 3: the hero at 0 HP dies; the game-over panel restarts (a checkpoint in Simple mode) or goes to the title.
+		// Job 3 (and issue 10's starting kits and Simple checkpoints): the hero at 0 HP dies; the game-over panel goes to
+		// the title, or restarts: Simple mode loads its checkpoint of floors 1, 4, 7 … (which the title offers too); the
+		// assists start anew with a Cleaver and 2–4 weapons, or a Beer Bottle and potions (a new game: the bottle alone).
 		[Fact]
 		public void DeathEndsTheRunAndRestarts() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				Assert.Empty(s.Bag());
 				s.Run("click Zoom", "click DebugNextLevel", "click Zoom");
 				string death = Die(s);
 				Assert.Contains("You were killed by Death Worm", death);
 				Assert.Contains("Game Over", death);
 				Assert.Contains(s.Show("Tip"), l => l.Contains("\"TIP: "));
-				Assert.True(Shows(s, "Text", "Restart"));
+				Assert.Equal("Restart", s.Text("RestartNoAssist"));
 				s.Run("click ToMenu");
 				Assert.Contains(s.Show(), l => l.StartsWith("MenuMainPanel"));
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("Continue"));
 
-				s.Run("click NewGame", "click Simple", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
+				s.Run("click NewGame", "click Simple", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel",
+					"click DebugNextLevel", "click Zoom");
+				Assert.Equal("5F", s.Text("Floor"));
 				Die(s);
-				Assert.True(Shows(s, "Text", "Load from Checkpoint"));
+				Assert.Equal("Load from Checkpoint", s.Text("RestartNoAssist"));
+				s.Run("click ToMenu");
+				Assert.Equal("Simple LVL:1 FLOOR:4", s.Text("InfoText"));
+				s.Run("click Continue");
+				Assert.Equal("4F", s.Text("Floor"));
+				Die(s);
 				s.Run("click RestartNoAssist");
-				Assert.True(Shows(s, "Floor", "4F"));
-				Assert.True(Shows(s, "HeroHPNum", "20"));
+				Assert.Equal("4F", s.Text("Floor"));
+				Assert.Equal("20", s.Text("HeroHPNum"));
 
 				Die(s);
 				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
-				Assert.Contains(s.Show("Hand1Slot"), l => l.Contains("sprite:cleaver"));
+				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
+				string[] weapons = s.Bag();
+				Assert.InRange(weapons.Length, 2, 4);
+				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
+
+				Die(s);
+				Assert.Contains("You entered level 1", s.Run("click RestartItems"));
+				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
+				string[] potions = s.Bag();
+				Assert.InRange(potions.Length, 2, 7);
+				Assert.All(potions, t => Assert.DoesNotContain("%", t));
 			}
 		}
 
@@ -112,13 +121,12 @@ namespace Game.Tests {
 				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
 				s.Run("click DebugKillMob", "click DebugMoveHero", "click Zoom"); // the boss's death opens the exit
 				int exit = World.instance.getLevel().exit;
-				s.TapCell(Beside(exit));
+				s.TapCell(Session.Beside(exit));
 				Assert.Contains("You Win!", s.TapCell(exit));
-				Assert.True(Shows(s, "WinText", "This is an early access version, please wait for the full version.\\n"));
+				Assert.Equal("This is an early access version, please wait for the full version.\\n", s.Text("WinText"));
 
 				s.Run("click WinStatistics");
-				string text = s.Show("StatisticsText")[0];
-				int[] statistics = text.Substring(text.IndexOf('"')).Trim('"').Split("\\n").Select(int.Parse).ToArray();
+				int[] statistics = s.Text("StatisticsText").Split("\\n").Select(int.Parse).ToArray();
 				Assert.Equal(new[] { 0, 0, 1 }, statistics.Skip(1).Take(3)); // people saved, zombies created, enemies killed
 				Assert.Equal((int)Math.Round(5 * 200f * 6 / statistics[0]), statistics[4]);
 				s.Run("click WinToMenu");
@@ -133,20 +141,20 @@ namespace Game.Tests {
 				s.NewGame();
 				s.Run("click Rest", "click Zoom", "click DebugAddGold", "click DebugItems", "click Key", "click CloseItemChooser", "click Zoom");
 				foreach (var hud in new[] { "HeroHPNum 20", "HeroLvl LV1", "GoldNum 1000", "Keys 1", "Floor 1F", "Turns 1", "InfectionNum 0 %" })
-					Assert.True(Shows(s, hud.Split(' ', 2)[0], hud.Split(' ', 2)[1]), hud);
+					Assert.Equal(hud.Split(' ', 2)[1], s.Text(hud.Split(' ', 2)[0]));
 
 				string hidden = s.Show("HeroPanel")[0];
 				s.Run("click Stats");
 				Assert.NotEqual(hidden, s.Show("HeroPanel")[0]);
 				foreach (var stat in new[] { "strText 14", "accText 14", "criText 14", "acText 0", "speedText 100%", "hpText 20 / 20", "expText 0 / 180", "LevelText LEVEL 1" })
-					Assert.True(Shows(s, stat.Split(' ', 2)[0], stat.Split(' ', 2)[1]), stat);
+					Assert.Equal(stat.Split(' ', 2)[1], s.Text(stat.Split(' ', 2)[0]));
 				Assert.Contains(s.Show("Hand1Slot"), l => l.Contains("sprite:beer_bottle"));
 				s.Run("click Stats");
 				Assert.Equal(hidden, s.Show("HeroPanel")[0]);
 			}
 		}
 
-		// Job 6: the experience of kills levels the hero up; the debug level buttons do the same.
+		// Job 6: the experience of kills levels the hero up (the debug level buttons: ScreenTests' debug panel test).
 		[Fact]
 		public void ExperienceLevelsTheHeroUp() {
 			using (var s = new Session(debugBuild: true)) {
@@ -156,12 +164,7 @@ namespace Game.Tests {
 					log += s.Run("click DebugKillMob");
 				Assert.Contains("You upgraded to level 2", log);
 				Assert.Contains("Your HP, strength, hit points and critical points has increased.", log);
-				Assert.True(Shows(s, "HeroLvl", "LV2"));
-
-				Assert.Contains("You upgraded to level 3", s.Run("click DebugLevelUp"));
-				Assert.Contains("You down-graded to level 2", s.Run("click DebugLevelDown"));
-				Assert.Contains("You upgraded to level 7", s.Run("click DebugLevelUp5"));
-				Assert.True(Shows(s, "HeroLvl", "LV7"));
+				Assert.Equal("LV2", s.Text("HeroLvl"));
 			}
 		}
 	}

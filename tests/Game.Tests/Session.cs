@@ -54,6 +54,57 @@ namespace Game.Tests {
 			return Run(name == null ? "show" : "show " + name).Split('\n').Select(l => l.Trim()).ToArray();
 		}
 
+		// The text NAME shows, or else its first child with a text (escaped as show prints it); null when none is shown.
+		public string Text(string name) {
+			string line = Show(name).FirstOrDefault(l => l.EndsWith("\""));
+			return line?.Substring(line.IndexOf('"') + 1).TrimEnd('"');
+		}
+
+		// Where NAME is drawn: "(x, y)".
+		public string Where(string name) {
+			string line = Show(name)[0].Substring(name.Length + 1);
+			return line.Substring(0, line.IndexOf(')') + 1);
+		}
+
+		// Clicks NAMES in the debug panel's chooser (Item, Weapon, Armor, Bomb or Mob): items go to the bag, mobs next to
+		// the hero, on his right.
+		public string Give(string chooser, params string[] names) {
+			return Run(new[] { "click Zoom", "click Debug" + chooser + "s" }.Concat(names.Select(n => "click " + n))
+				.Concat(new[] { "click Close" + chooser + "Chooser", "click Zoom" }).ToArray());
+		}
+
+		// Gives the mob (see Give) and returns it.
+		public Mob Spawn(string mob) {
+			Give("Mob", mob);
+			return World.instance.findActor(World.instance.getHero().getPos() + 1) as Mob;
+		}
+
+		// Throws the bag's ITEM at a cell: its slot, then Throw (an item with no other use goes straight to the cell),
+		// then the cell.
+		public string Throw(string item, int cell) {
+			int slot = World.instance.getHero().getBagItems().FindIndex(i => i.name == item);
+			Run("click Slot" + slot, "click THROW");
+			return TapCell(cell);
+		}
+
+		// A cell next to CELL that the hero can step on, with no one on it (to step off the stairs and on again).
+		public static int Beside(int cell) {
+			Level level = World.instance.getLevel();
+			return Level.NEIGHBOURS8.Select(d => cell + d).First(c => level.map[c].passable && World.instance.findActor(c) == null);
+		}
+
+		// The cell of the character named NAME.
+		public static int CellOf(string name) {
+			return World.instance.findCharByName(name).getPos();
+		}
+
+		// The bag's filled slots: each one's icon and text (an equipment's durability, a stack's amount), as `pistol "32%"`.
+		public string[] Bag() {
+			string[] lines = Show("BagPanel");
+			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
+				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
+		}
+
 		public string Output { get { return output.ToString(); } }
 
 		public void Dispose() {

@@ -16,8 +16,8 @@ namespace Game.Tests {
 				Assert.Equal(2, s.Show("TrashCan(Clone)").Count(l => l.EndsWith("sprite:TrashCan opened")));
 				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Gold "));
 
-				Give(s, "Bombs", "Brain");
-				Throw(s, "Brain", Cell(13, 16));
+				s.Give("Bomb", "Brain");
+				s.Throw("Brain", Cell(13, 16));
 				Assert.Contains(s.Show("Destroyable Objs"), l => l.StartsWith("Brains(Clone)"));
 				int infection = Infection(s);
 				s.Run("tap 13 16");
@@ -41,21 +41,21 @@ namespace Game.Tests {
 				Mob npc = Giver(s, 1003);
 				string name = "<color=orange>" + npc.displayName + "</color> : ";
 				s.TapCell(npc.getPos());
-				Assert.Equal(name + "I ran out of medicine. Bring me the potions I need and I will pay you.", Text(s, "DialogueText"));
+				Assert.Equal(name + "I ran out of medicine. Bring me the potions I need and I will pay you.", s.Text("DialogueText"));
 				Assert.Equal(new[] { "I will find them.", "Are you hurt?", "Not now." }, Choices(s));
 
 				s.Run("click Choice2");
-				Assert.Equal(name + "I was bitten. An Antiserum would help me.", Text(s, "DialogueText"));
+				Assert.Equal(name + "I was bitten. An Antiserum would help me.", s.Text("DialogueText"));
 				s.Run("click Choice1");
-				Assert.Equal(name + "You have none? Never mind.", Text(s, "DialogueText"));
+				Assert.Equal(name + "You have none? Never mind.", s.Text("DialogueText"));
 				Assert.Empty(Choices(s));
 				s.Run("click DialogueNext");
 				Assert.Equal(3, Choices(s).Length);
 
 				s.Run("click Choice2", "click Choice2");
-				Assert.Equal(name + "Then it is too late for me...", Text(s, "DialogueText"));
+				Assert.Equal(name + "Then it is too late for me...", s.Text("DialogueText"));
 				Assert.Contains(npc.displayName + " turned into Zombie", s.Run("click DialogueNext"));
-				Assert.Null(Text(s, "DialogueText"));
+				Assert.Null(s.Text("DialogueText"));
 			}
 		}
 
@@ -70,43 +70,43 @@ namespace Game.Tests {
 				Mob killGiver = Giver(s, 1006);
 				s.TapCell(killGiver.getPos());
 				s.Run("click Choice1", "click DialogueNext");
-				string killQuest = Text(s, "QuestLog");
+				string killQuest = s.Text("QuestLog");
 				Assert.StartsWith("口 Kill <color=orange>" + killGiver.QuestEnemiesKillNum + "</color> <color=orange>Zombie</color> for <color=orange>" + killGiver.displayName, killQuest);
 				Assert.EndsWith(" [ 0/" + killGiver.QuestEnemiesKillNum + " ]", killQuest);
-				Equip(s, "Weapons", "Electric Katana");
+				s.Give("Weapon", "Electric Katana");
+				s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == "Electric Katana"), "click EQUIP");
 				s.Run("tap 13 16");
-				Give(s, "Mobs", "Zombie");
-				Mob zombie = Newest();
+				Mob zombie = s.Spawn("Zombie");
 				for (int i = 0; i < 5 && zombie != null; i++)
 					s.TapCell(zombie.getPos());
 				killQuest = killQuest.Replace("[ 0/", "[ 1/");
-				Assert.Equal(killQuest, Text(s, "QuestLog"));
+				Assert.Equal(killQuest, s.Text("QuestLog"));
 
-				Give(s, "Bombs", "Brain");
-				Throw(s, "Brain", killGiver.getPos());
-				Assert.Equal("<color=red>" + killQuest + "</color>", Text(s, "QuestLog"));
+				s.Give("Bomb", "Brain");
+				s.Throw("Brain", killGiver.getPos());
+				Assert.Equal("<color=red>" + killQuest + "</color>", s.Text("QuestLog"));
 
 				Mob giver = Giver(s, 1003);
-				Give(s, "Bombs", "Antiserum");
+				s.Give("Bomb", "Antiserum");
 				s.TapCell(giver.getPos());
 				s.Run("click Choice2", "click Choice1");
-				Assert.EndsWith("Thank you, I feel better already.", Text(s, "DialogueText"));
+				Assert.EndsWith("Thank you, I feel better already.", s.Text("DialogueText"));
 				Assert.DoesNotContain(World.instance.getHero().getBagItems(), i => i.name == "Antiserum");
 				s.Run("click DialogueNext", "click Choice1", "click DialogueNext");
 				var collect = (ObjectiveCollection)World.instance.QuestMgr.getQuests().Last().objectives[0];
 				string quest = "Bring the potions <color=orange>" + giver.displayName + "</color> needs [ ";
-				Assert.Equal("口 " + quest + "0/" + collect.CollectionAmount + " ]", Text(s, "QuestLog"));
+				Assert.Equal("口 " + quest + "0/" + collect.CollectionAmount + " ]", s.Text("QuestLog"));
 				for (int i = 0; i < collect.CollectionAmount; i++)
-					Give(s, "Bombs", collect.ItemTypeName);
-				Assert.StartsWith("<color=lime>√  " + quest + collect.CollectionAmount + "/", Text(s, "QuestLog"));
+					s.Give("Bomb", collect.ItemTypeName);
+				Assert.StartsWith("<color=lime>√  " + quest + collect.CollectionAmount + "/", s.Text("QuestLog"));
 
 				s.TapCell(giver.getPos());
-				Assert.EndsWith("You found them! Here is your money.", Text(s, "DialogueText"));
+				Assert.EndsWith("You found them! Here is your money.", s.Text("DialogueText"));
 				string paid = s.Run("click DialogueNext");
 				Assert.Contains("You gained 30 bucks.", paid);
 				Assert.Contains("You gained 30 EXP.", paid);
-				Assert.Equal("30", Text(s, "GoldNum"));
-				Assert.Null(Text(s, "QuestLog"));
+				Assert.Equal("30", s.Text("GoldNum"));
+				Assert.Null(s.Text("QuestLog"));
 				Assert.DoesNotContain("There is no quest for ID: 2", s.Output);
 			}
 		}
@@ -117,27 +117,26 @@ namespace Game.Tests {
 		public void HiredAndActivatedAlliesFollowAndFight() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				Give(s, "Mobs", "Worker");
-				Mob worker = Newest();
+				Mob worker = s.Spawn("Worker");
 				s.TapCell(worker.getPos());
 				s.Run("click Choice2");
-				Assert.EndsWith("You can't pay me enough.", Text(s, "DialogueText"));
+				Assert.EndsWith("You can't pay me enough.", s.Text("DialogueText"));
 				s.Run("click DialogueNext", "click Zoom", "click DebugAddGold", "click Zoom");
 				s.TapCell(worker.getPos());
 				Assert.Contains("You spent $48.", s.Run("click Choice2"));
 				s.Run("click DialogueNext");
-				Assert.Equal("952", Text(s, "GoldNum"));
+				Assert.Equal("952", s.Text("GoldNum"));
 				int hired = worker.getPos();
 				s.Run("tap 13 16", "tap 12 17");
 				Assert.NotEqual(hired, worker.getPos());
 				Assert.True(World.instance.getLevel().distance(worker.getPos(), World.instance.getHero().getPos()) <= 2);
 
-				Give(s, "Mobs", "Robot");
-				Give(s, "Armors", "Basic Chip");
-				Throw(s, "Basic Chip", Newest().getPos());
-				Give(s, "Items", "Turret γ");
-				Throw(s, "Turret γ", Cell(13, 18));
-				Give(s, "Mobs", "Zombie");
+				Mob robot = s.Spawn("Robot");
+				s.Give("Armor", "Basic Chip");
+				s.Throw("Basic Chip", robot.getPos());
+				s.Give("Item", "Turret γ");
+				s.Throw("Turret γ", Cell(13, 18));
+				s.Give("Mob", "Zombie");
 				string fight = s.Run("click Rest", "click Rest", "click Rest");
 				Assert.Contains(worker.displayName + " hit Zombie", fight);
 				Assert.Contains("-GO hit Zombie", fight);
@@ -152,22 +151,22 @@ namespace Game.Tests {
 		public void TradingWithTheShopkeeperSellsHerItems() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				Give(s, "Items", "Zombie Makeup");
+				s.Give("Item", "Zombie Makeup");
 				s.Run("click Zoom", "click DebugAddGold", "click Zoom", "click Slot0", "click USE");
 				s.Run("tap 12 14", "tap 17 11", "tap 18 11", "click Rest", "click Rest", "click Rest", "click Rest", "click Rest");
-				int peppa = World.instance.findCharByName("Peppa").getPos();
+				int peppa = Session.CellOf("Peppa");
 				s.TapCell(peppa);
-				Assert.Equal("<color=orange>Peppa</color> : I have some things to trade. Want to take a look?", Text(s, "DialogueText"));
+				Assert.Equal("<color=orange>Peppa</color> : I have some things to trade. Want to take a look?", s.Text("DialogueText"));
 				s.Run("click Choice1");
-				Assert.Equal("Peppa", Text(s, "ShopTitle"));
-				Assert.Equal("$1000", Text(s, "ShopGold"));
+				Assert.Equal("Peppa", s.Text("ShopTitle"));
+				Assert.Equal("$1000", s.Text("ShopGold"));
 				Assert.Equal(new[] { "Beer Bottle", "$5" }, s.Show("ShopItem(Clone)").Skip(2).Take(2).Select(l => l.Split('"')[1]));
 				Assert.Contains("You spent $5.", s.Run("click ShopItem(Clone)"));
-				Assert.Equal("$995", Text(s, "ShopGold"));
-				Assert.Equal("995", Text(s, "GoldNum"));
+				Assert.Equal("$995", s.Text("ShopGold"));
+				Assert.Equal("995", s.Text("GoldNum"));
 				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Beer Bottle");
 				s.Run("click CloseShop");
-				Assert.Empty(s.Show("Shop").Where(l => l.Length > 0));
+				Assert.DoesNotContain(s.Show("Shop"), l => l.Length > 0);
 
 				s.TapCell(peppa);
 				s.Run("click Choice1", "click CloseShop");
@@ -175,26 +174,8 @@ namespace Game.Tests {
 				int hero = World.instance.getHero().getPos();
 				s.TapCell(hero - World.instance.getLevel().width());
 				Assert.Equal(hero, World.instance.getHero().getPos());
-				Assert.NotNull(Text(s, "DialogueText"));
+				Assert.NotNull(s.Text("DialogueText"));
 			}
-		}
-
-		// The debug panel's chooser (Items, Weapons, Armors, Bombs or Mobs) gives NAME: an item to the bag, a mob next to the hero.
-		static void Give(Session s, string chooser, string name) {
-			s.Run("click Zoom", "click Debug" + chooser, "click " + name, "click Close" + chooser.TrimEnd('s') + "Chooser", "click Zoom");
-		}
-
-		// Gives an equipment and puts it on from its bag slot.
-		static void Equip(Session s, string chooser, string name) {
-			Give(s, chooser, name);
-			s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == name), "click EQUIP");
-		}
-
-		// Throws the bag's ITEM at a cell: its slot, then Throw (an item with no other use is thrown at once), then the cell.
-		static string Throw(Session s, string item, int cell) {
-			int slot = World.instance.getHero().getBagItems().FindIndex(i => i.name == item);
-			s.Run("click Slot" + slot, "click THROW");
-			return s.TapCell(cell);
 		}
 
 		// Cures a zombie spawned next to the hero with a thrown Antiserum (the cured one may be given a quest:
@@ -202,22 +183,17 @@ namespace Game.Tests {
 		// turned ones hit the hero meanwhile: he is raised five levels first.
 		static Mob Giver(Session s, int dialogue) {
 			s.Run("click Zoom", "click DebugLevelUp5", "click Zoom");
-			Give(s, "Mobs", "Zombie");
-			Mob mob = Newest();
+			Mob mob = s.Spawn("Zombie");
 			for (int i = 0; i < 20; i++) {
 				Dialogue d = World.instance.DialogueMgr.findDialogue(mob.DialogueID);
 				if (mob.Camp == Camp.Human && d != null && d.DesignID == dialogue)
 					return mob;
 				string item = mob.Camp == Camp.Zombie ? "Antiserum" : "Brain";
-				Give(s, "Bombs", item);
-				Throw(s, item, mob.getPos());
-				mob = Newest();
+				s.Give("Bomb", item);
+				s.Throw(item, mob.getPos());
+				mob = Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last(); // the turned one is made anew
 			}
 			throw new Xunit.Sdk.XunitException("No cured zombie offered dialogue " + dialogue);
-		}
-
-		static Mob Newest() {
-			return Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last();
 		}
 
 		static int Cell(int x, int y) {
@@ -225,13 +201,7 @@ namespace Game.Tests {
 		}
 
 		static int Infection(Session s) {
-			return int.Parse(Text(s, "InfectionNum").Split(' ')[0]);
-		}
-
-		// The text NAME shows ("\n" as a line break), or null when it is not shown.
-		static string Text(Session s, string name) {
-			string line = s.Show(name).FirstOrDefault(l => l.StartsWith(name + " ") && l.Contains('"'));
-			return line?.Substring(line.IndexOf('"') + 1).TrimEnd('"').Replace("\\n", "\n");
+			return int.Parse(s.Text("InfectionNum").Split(' ')[0]);
 		}
 
 		// The labels of the dialogue's choice buttons shown.
