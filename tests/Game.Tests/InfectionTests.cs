@@ -76,6 +76,13 @@ namespace Game.Tests {
 				Assert.Equal("150%", s.Text("speedText"));
 				Assert.Equal("5", s.Text("acText"));
 
+				// Saved and loaded back, each buff shows the same icon.
+				s.Run("quit");
+				s.Restart();
+				s.Run("click Continue");
+				hud = s.Show("HeroHUD(Clone)");
+				Assert.All(icons, icon => Assert.Contains(hud, l => l.StartsWith(icon)));
+
 				s.Run(Enumerable.Repeat("click Rest", 20).ToArray());
 				hud = s.Show("HeroHUD(Clone)");
 				Assert.All(icons, icon => Assert.DoesNotContain(hud, l => l.StartsWith(icon)));
