@@ -2,30 +2,10 @@
 // through the start's commands on the fixed seed's floors; a debug build's panel (behind Zoom) sets situations up.
 using System;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 namespace Game.Tests {
 	public class FloorTests {
-		static bool[] Walkable() {
-			return World.instance.getLevel().map.Select(c => c.passable || c.avoid).ToArray();
-		}
-
-		// Taps the next cell of the game's own path (World.findPath over the floor's walkable cells) until the hero
-		// stands on the target, is next to it when it can't be stood on, or the floor changes; returns the output.
-		static string WalkTo(Session s, int target) {
-			var printed = new StringBuilder();
-			World world = World.instance;
-			int depth = world.Depth;
-			for (int i = 0; i < 200 && world.Depth == depth && world.getHero().getPos() != target; i++) {
-				int step = world.findPath(world.getHero(), world.getHero().getPos(), target, Walkable(), world.getLevel().map);
-				if (step < 0)
-					break;
-				printed.Append(s.TapCell(step));
-			}
-			return printed.ToString();
-		}
-
 		// The cells of the floor whose tile is of that type.
 		static int[] Cells(int type) {
 			return World.instance.getLevel().map.Where(c => c.type == type).Select(c => c.index).ToArray();
@@ -71,7 +51,7 @@ namespace Game.Tests {
 				s.TapCell(Session.Beside(entrance));
 				Assert.Contains("You are at top level.", s.TapCell(entrance));
 
-				string down = WalkTo(s, World.instance.getLevel().exit);
+				string down = s.WalkTo(World.instance.getLevel().exit);
 				Assert.Contains("game saved", down);
 				Assert.Contains("You entered level 2", down);
 				Assert.Equal("2F", s.Text("Floor"));
@@ -98,7 +78,7 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				World world = World.instance;
-				Func<int, int> next = from => world.findPath(world.getHero(), from, world.getLevel().exit, Walkable(), world.getLevel().map);
+				Func<int, int> next = from => world.findPath(world.getHero(), from, world.getLevel().exit, Session.Walkable(), world.getLevel().map);
 				int twoSteps = next(next(world.getHero().getPos()));
 				string[] mobs = s.Show("Mobs");
 				s.TapCell(twoSteps);
@@ -112,14 +92,14 @@ namespace Game.Tests {
 				// stronger, to live through the zombies on the way
 				s.Run("click Zoom", "click DebugLevelUp5", "click DebugLevelUp5", "click Zoom");
 				int door = Cells(Tiles.DOOR).OrderBy(c => world.getLevel().distance(c, world.getHero().getPos())).First();
-				string walked = WalkTo(s, door);
+				string walked = s.WalkTo(door);
 				Assert.EndsWith("sprite:door_open", s.Show("cell" + door)[0]);
 				int locked = Cells(Tiles.LOCKED_DOOR)[0];
-				walked += WalkTo(s, locked);
+				walked += s.WalkTo(locked);
 				Assert.Contains("You need a Key to unlock it.", s.TapCell(locked));
-				Assert.Contains("You picked up 1 Key", WalkTo(s, world.findItemsOnGround("Key")[0].getPos()));
+				Assert.Contains("You picked up 1 Key", s.WalkTo(world.findItemsOnGround("Key")[0].getPos()));
 				Assert.Equal("1", s.Text("Keys"));
-				walked += WalkTo(s, locked);
+				walked += s.WalkTo(locked);
 				s.TapCell(locked);
 				Assert.Equal("0", s.Text("Keys"));
 				s.TapCell(locked);
@@ -130,7 +110,7 @@ namespace Game.Tests {
 				for (int i = 0; i < 5 && Cells(Tiles.HIGH_GRASS).Length == 0; i++)
 					s.Run("click DebugNextLevel");
 				int grass = Cells(Tiles.HIGH_GRASS)[0];
-				WalkTo(s, grass);
+				s.WalkTo(grass);
 				Assert.EndsWith("sprite:grass", s.Show("cell" + grass)[0]);
 			}
 		}
@@ -165,16 +145,16 @@ namespace Game.Tests {
 				s.Run("click Zoom", "click DebugBombs", "click Beer", "click CloseBombChooser");
 				BaseObject container = UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)).Cast<ItemContainer>()
 					.Select(c => c.GetComponent<BaseObject>()).OrderBy(c => world.getLevel().distance(c.getPos(), world.getHero().getPos())).First();
-				WalkTo(s, container.getPos());
+				s.WalkTo(container.getPos());
 				s.TapCell(container.getPos());
 				s.Run("wait 5");
-				WalkTo(s, world.findItemsOnGround("Gold")[0].getPos());
+				s.WalkTo(world.findItemsOnGround("Gold")[0].getPos());
 				Assert.NotEqual("0", s.Text("GoldNum"));
 
 				s.Run("click DebugWeapons");
 				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());
 				Assert.Equal(47, s.Bag().Length);
-				Assert.Contains("You picked up 1 Beer", WalkTo(s, world.findItemsOnGround("Beer")[0].getPos()));
+				Assert.Contains("You picked up 1 Beer", s.WalkTo(world.findItemsOnGround("Beer")[0].getPos()));
 				Assert.Contains("beer \"2\"", s.Bag());
 
 				s.Run("click Pistol");

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using GameStart;
 using UnityEngine;
 using Xunit;
@@ -103,6 +104,26 @@ namespace Game.Tests {
 			string[] lines = Show("BagPanel");
 			return Enumerable.Range(0, lines.Length - 1).Where(i => lines[i].StartsWith("Slot") && lines[i].Contains("sprite:"))
 				.Select(i => lines[i].Substring(lines[i].IndexOf("sprite:") + 7) + " " + lines[i + 1].Substring(lines[i + 1].IndexOf('"'))).ToArray();
+		}
+
+		// The cells the hero may step on.
+		public static bool[] Walkable() {
+			return World.instance.getLevel().map.Select(c => c.passable || c.avoid).ToArray();
+		}
+
+		// Taps the next cell of the game's own path (World.findPath over the floor's walkable cells) until the hero
+		// stands on the target, is next to it when it can't be stood on, or the floor changes; returns the output.
+		public string WalkTo(int target) {
+			var printed = new StringBuilder();
+			World world = World.instance;
+			int depth = world.Depth;
+			for (int i = 0; i < 200 && world.Depth == depth && world.getHero().getPos() != target; i++) {
+				int step = world.findPath(world.getHero(), world.getHero().getPos(), target, Walkable(), world.getLevel().map);
+				if (step < 0)
+					break;
+				printed.Append(TapCell(step));
+			}
+			return printed.ToString();
 		}
 
 		public string Output { get { return output.ToString(); } }
