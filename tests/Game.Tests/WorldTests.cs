@@ -73,8 +73,7 @@ namespace Game.Tests {
 				string killQuest = s.Text("QuestLog");
 				Assert.StartsWith("口 Kill <color=orange>" + killGiver.QuestEnemiesKillNum + "</color> <color=orange>Zombie</color> for <color=orange>" + killGiver.displayName, killQuest);
 				Assert.EndsWith(" [ 0/" + killGiver.QuestEnemiesKillNum + " ]", killQuest);
-				s.Give("Weapon", "Electric Katana");
-				s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == "Electric Katana"), "click EQUIP");
+				Arm(s);
 				s.Run("tap 13 16");
 				Mob zombie = s.Spawn("Zombie");
 				for (int i = 0; i < 5 && zombie != null; i++)
@@ -112,7 +111,7 @@ namespace Game.Tests {
 		}
 
 		// Job 4: a worker hired in his dialogue (for gold) follows the hero; he, a robot activated by a thrown chip and a
-		// thrown turret fight a zombie.
+		// thrown turret fight a zombie. A worker also mends the hero's worn weapon for gold (dialogue event FixHand1Weapon).
 		[Fact]
 		public void HiredAndActivatedAlliesFollowAndFight() {
 			using (var s = new Session(debugBuild: true)) {
@@ -141,6 +140,17 @@ namespace Game.Tests {
 				Assert.Contains(worker.displayName + " hit Zombie", fight);
 				Assert.Contains("-GO hit Zombie", fight);
 				Assert.Contains("Turret γ hit Zombie", fight);
+			}
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Arm(s);
+				Assert.Equal("32%", s.Text("Hand1Slot"));
+				Mob worker = s.Spawn("Worker");
+				s.Run("click Zoom", "click DebugAddGold", "click Zoom");
+				s.TapCell(worker.getPos());
+				Assert.Contains("You spent $162.", s.Run("click Choice1"));
+				Assert.EndsWith("Done. It is as good as new.", s.Text("DialogueText"));
+				Assert.Equal("100%", s.Text("Hand1Slot"));
 			}
 		}
 
@@ -194,6 +204,12 @@ namespace Game.Tests {
 				mob = Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last(); // the turned one is made anew
 			}
 			throw new Xunit.Sdk.XunitException("No cured zombie offered dialogue " + dialogue);
+		}
+
+		// Gives the hero an Electric Katana and equips it.
+		static void Arm(Session s) {
+			s.Give("Weapon", "Electric Katana");
+			s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == "Electric Katana"), "click EQUIP");
 		}
 
 		static int Cell(int x, int y) {
