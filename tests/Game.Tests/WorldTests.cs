@@ -156,7 +156,7 @@ namespace Game.Tests {
 
 		// Job 5: the shopkeeper (floor 1, seed 1: Peppa, reached in zombie makeup, worn off by resting) sells her items; a
 		// map tap while talking after two trades is still taken by the dialogue (the close button must count one click
-		// block off per close).
+		// block off per close). A vendor (World.createVendorECS: floor 4 as the seed builds it after one rest) sells too.
 		[Fact]
 		public void TradingWithTheShopkeeperSellsHerItems() {
 			using (var s = new Session(debugBuild: true)) {
@@ -185,6 +185,19 @@ namespace Game.Tests {
 				s.TapCell(hero - World.instance.getLevel().width());
 				Assert.Equal(hero, World.instance.getHero().getPos());
 				Assert.NotNull(s.Text("DialogueText"));
+			}
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Rest", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugAddGold", "click DebugLevelUp5", "click Zoom");
+				int vendor = Object.FindObjectOfType<InteractItemSeller>().GetComponent<BaseObject>().getPos();
+				s.WalkTo(vendor);
+				s.TapCell(vendor);
+				Assert.Equal("Vendor", s.Text("ShopTitle"));
+				Assert.Equal(new[] { "Antiserum", "$60" }, s.Show("ShopItem(Clone)").Skip(2).Take(2).Select(l => l.Split('"')[1]));
+				int gold = int.Parse(s.Text("ShopGold").Substring(1));
+				Assert.Contains("You spent $60.", s.Run("click ShopItem(Clone)"));
+				Assert.Equal("$" + (gold - 60), s.Text("ShopGold"));
+				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Antiserum");
 			}
 		}
 
