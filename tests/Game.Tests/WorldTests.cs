@@ -62,7 +62,8 @@ namespace Game.Tests {
 		// Job 3: quests from cured zombies: a kill quest progresses with a kill and fails when its giver is lost (turned by a
 		// thrown Brain: the hero, human, can't hurt a human, and Mob.turnToForm counts it as the giver's death); a
 		// collection quest is taken (an item given in the dialogue), completed and paid. Every quest id the cured ones were
-		// given resolved to a quest prefab (issue 9).
+		// given resolved to a quest prefab (issue 9). Then a kill quest fails when its giver is killed (by the hero in
+		// zombie makeup), and another is done (the debug panel's kills) and paid.
 		[Fact]
 		public void QuestsAreTakenProgressPaidAndFailed() {
 			using (var s = new Session(debugBuild: true)) {
@@ -107,6 +108,31 @@ namespace Game.Tests {
 				Assert.Equal("30", s.Text("GoldNum"));
 				Assert.Null(s.Text("QuestLog"));
 				Assert.DoesNotContain("There is no quest for ID: 2", s.Output);
+			}
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Mob killed = Giver(s, 1006);
+				s.TapCell(killed.getPos());
+				s.Run("click Choice1", "click DialogueNext");
+				string killQuest = s.Text("QuestLog");
+				Arm(s);
+				s.Give("Item", "Zombie Makeup");
+				s.Run("click Slot" + World.instance.getHero().getBagItems().FindIndex(i => i.name == "Zombie Makeup"), "click USE");
+				Assert.DoesNotContain(" turned into ", s.TapCell(killed.getPos()));
+				Assert.True(killed == null);
+				Assert.Equal("<color=red>" + killQuest + "</color>", s.Text("QuestLog"));
+
+				Mob killGiver = Giver(s, 1006);
+				s.TapCell(killGiver.getPos());
+				s.Run("click Choice1", "click DialogueNext");
+				for (int i = 0; i < 12 && !s.Text("QuestLog").StartsWith("<color=lime>√"); i++)
+					s.Run("click Zoom", "click DebugKillMob", "click Zoom");
+				Assert.EndsWith(" [ 3/3 ]</color>", s.Text("QuestLog"));
+				s.TapCell(killGiver.getPos());
+				Assert.EndsWith("Well done! Here is your reward.", s.Text("DialogueText"));
+				string paid = s.Run("click DialogueNext");
+				Assert.Contains("You gained 27 bucks.", paid); // a Zombie's gold 3, × 3, × 3 kills
+				Assert.Contains("You gained 45 EXP.", paid);
 			}
 		}
 
