@@ -62,8 +62,10 @@ namespace Game.Tests {
 		// Job 3: quests from cured zombies: a kill quest progresses with a kill and fails when its giver is lost (turned by a
 		// thrown Brain: the hero, human, can't hurt a human, and Mob.turnToForm counts it as the giver's death); a
 		// collection quest is taken (an item given in the dialogue), completed and paid. Every quest id the cured ones were
-		// given resolved to a quest prefab (issue 9). Then a kill quest fails when its giver is killed (by the hero in
-		// zombie makeup), and another is done (the debug panel's kills) and paid.
+		// given resolved to a quest prefab (issue 9). Then: a kill quest fails when its giver is killed (by the hero in
+		// zombie makeup), and another is done (the debug panel's kills) and paid; on floor 5 as the seed builds it after
+		// some rests, a man's target is killed and its bounty paid, and a man is guarded to the marked cell (Convoy) and
+		// pays by the floor, with an Antiserum.
 		[Fact]
 		public void QuestsAreTakenProgressPaidAndFailed() {
 			using (var s = new Session(debugBuild: true)) {
@@ -133,6 +135,44 @@ namespace Game.Tests {
 				string paid = s.Run("click DialogueNext");
 				Assert.Contains("You gained 27 bucks.", paid); // a Zombie's gold 3, × 3, × 3 kills
 				Assert.Contains("You gained 45 EXP.", paid);
+			}
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Mob giver = Floor5(s, 2, 4, 1005);
+				Mob target = (Mob)giver.QuestKillTarget.Ref();
+				s.WalkTo(giver.getPos());
+				s.TapCell(giver.getPos());
+				Assert.EndsWith("Kill <color=orange>" + target.displayName + "</color> for me. You will get <color=orange>$50</color> for it.", s.Text("DialogueText"));
+				s.Run("click Choice1", "click DialogueNext");
+				s.WalkTo(target.getPos());
+				for (int i = 0; i < 5 && target != null; i++)
+					s.TapCell(target.getPos());
+				Assert.StartsWith("<color=lime>√  Kill <color=orange>", s.Text("QuestLog"));
+				s.WalkTo(giver.getPos());
+				s.TapCell(giver.getPos());
+				Assert.EndsWith("It is dead! Here is your money.", s.Text("DialogueText"));
+				Assert.Contains("You gained 50 bucks.", s.Run("click DialogueNext"));
+			}
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				Mob giver = Floor5(s, 5, 2, 1007);
+				int marked = giver.questTargetPos;
+				Level level = World.instance.getLevel();
+				for (int i = 0; i < 30 && !level.adjacent(giver.getPos(), World.instance.getHero().getPos()); i++)
+					Guard(s, giver, 1);
+				s.TapCell(giver.getPos());
+				s.Run("click Choice1", "click DialogueNext");
+				Assert.Contains(s.Show("cell" + marked), l => l.EndsWith("sprite:cellHalo"));
+				for (int i = 0; i < 30 && !s.Text("QuestLog").StartsWith("<color=lime>√"); i++)
+					Guard(s, giver, 2);
+				Assert.StartsWith("<color=lime>√  Escort <color=orange>" + giver.displayName, s.Text("QuestLog"));
+				Assert.Equal(marked, giver.getPos());
+				s.TapCell(giver.getPos());
+				Assert.EndsWith("We made it! Please take this.", s.Text("DialogueText"));
+				string paid = s.Run("click DialogueNext");
+				Assert.Contains("You gained 70 bucks.", paid); // 20 + 10 a floor
+				Assert.Contains(giver.displayName + " gave 1 Antiserum to You", paid);
+				Assert.DoesNotContain(s.Show("cell" + marked), l => l.EndsWith("sprite:cellHalo"));
 			}
 		}
 
@@ -243,6 +283,33 @@ namespace Game.Tests {
 				mob = Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Last(); // the turned one is made anew
 			}
 			throw new Xunit.Sdk.XunitException("No cured zombie offered dialogue " + dialogue);
+		}
+
+		// Floor 5 as the seed builds it after REST1 rests on floor 1 and REST2 on floor 2, the hero raised ten levels and
+		// armed; returns the nearest human there who offers DIALOGUE (World.createDialoguesForMobs).
+		static Mob Floor5(Session s, int rest1, int rest2, int dialogue) {
+			s.Run(Enumerable.Repeat("click Rest", rest1).Concat(new[] { "click Zoom", "click DebugNextLevel", "click Zoom" })
+				.Concat(Enumerable.Repeat("click Rest", rest2)).Concat(new[] { "click Zoom", "click DebugNextLevel", "click DebugNextLevel",
+				"click DebugNextLevel", "click DebugLevelUp5", "click DebugLevelUp5", "click Zoom" }).ToArray());
+			Arm(s);
+			int hero = World.instance.getHero().getPos();
+			return Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().OrderBy(m => World.instance.getLevel().distance(m.getPos(), hero))
+				.First(m => m.Camp == Camp.Human && World.instance.DialogueMgr.findDialogue(m.DialogueID)?.DesignID == dialogue);
+		}
+
+		// One turn of the hero guarding MOB: he fights the nearest zombie in his sight, or steps towards MOB when it is
+		// out of sight or farther than NEAR, or rests.
+		static void Guard(Session s, Mob mob, int near) {
+			Level level = World.instance.getLevel();
+			Hero hero = World.instance.getHero();
+			Mob zombie = Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Where(m => m.Camp == Camp.Zombie && level.map[m.getPos()].fieldOfView)
+				.OrderBy(m => level.distance(m.getPos(), hero.getPos())).FirstOrDefault();
+			if (zombie != null)
+				s.TapCell(zombie.getPos());
+			else if (level.distance(mob.getPos(), hero.getPos()) > near || !World.instance.Visible(mob.getPos()))
+				s.TapCell(World.instance.findPath(hero, hero.getPos(), mob.getPos(), Session.Walkable(), level.map));
+			else
+				s.Run("click Rest");
 		}
 
 		// Gives the hero an Electric Katana and equips it.
