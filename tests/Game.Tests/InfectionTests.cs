@@ -63,7 +63,8 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 8: potions give the hero speed, attack, AC and HP over time, with their icons and stats, until they wear off.
+		// Job 8: potions give the hero speed, attack, AC and HP over time, with their icons and stats, until they wear off;
+		// spilt expired beer poisons him.
 		[Fact]
 		public void PotionsBuffTheHeroUntilTheyWearOff() {
 			using (var s = Game()) {
@@ -88,6 +89,13 @@ namespace Game.Tests {
 				Assert.All(icons, icon => Assert.DoesNotContain(hud, l => l.StartsWith(icon)));
 				Assert.Equal("100%", s.Text("speedText"));
 				Assert.Equal("0", s.Text("acText"));
+
+				// Expired beer spilt beside him poisons him where it flows: HP down, with the acid effect each turn.
+				s.Give("Bomb", "Expired Beer");
+				s.Throw("Expired Beer", Session.Beside(World.instance.getHero().getPos()));
+				s.Run("click Rest");
+				Assert.Contains(s.Show("HeroHUD(Clone)"), l => l.StartsWith("StateIconHpDown"));
+				Assert.Contains(s.Show("Hero"), l => l.StartsWith("acidDamage"));
 			}
 		}
 
