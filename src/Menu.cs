@@ -165,6 +165,7 @@ public class Menu : MonoBehaviour {
         // Which profile is resumed was already set on GameLogic by loadSaveDataInfo when the menu
         // started.
         SingletonPersistMonoBehaviour<GameLogic>.Instance.IsNewGame = false;
+        SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode = ES2.Load<GameMode>("mode");
         LoadingScene.targetSceneName = "game";
         SceneManager.LoadScene("loading");
         Analytics.CustomEvent("LoadGame");

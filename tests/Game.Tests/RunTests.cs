@@ -73,7 +73,9 @@ namespace Game.Tests {
 				s.NewGame();
 				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
 				Assert.Empty(s.Bag());
-				s.Run("click Zoom", "click DebugNextLevel", "click Zoom");
+				s.Run("quit"); // a Normal run continued in the app started again keeps its mode: no checkpoint on floor 4
+				s.Restart();
+				s.Run("click Continue", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
 				string death = Die(s);
 				Assert.Contains("You were killed by Death Worm", death);
 				Assert.Contains("Game Over", death);
