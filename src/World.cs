@@ -461,6 +461,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         {
             depth = ES2.Load<int>("currentDepth" + profilePostfix);
         }
+        ES2.Save<int>(Depth, "currentDepth");
         loadGame(profilePostfix);
         loadHero(profilePostfix);
         readyToPlay();

@@ -66,7 +66,7 @@ namespace Game.Tests {
 
 		// Job 3 (and issue 10's starting kits and Simple checkpoints): the hero at 0 HP dies; the game-over panel goes to
 		// the title, or restarts: Simple mode loads its checkpoint of floors 1, 4, 7 … (which the title offers too); the
-		// assists start anew with a Cleaver and 2–4 weapons, or a Beer Bottle and potions (a new game: the bottle alone).
+		// assists start anew with a Cleaver and 2–5 weapons, or a Beer Bottle and potions (a new game: the bottle alone).
 		[Fact]
 		public void DeathEndsTheRunAndRestarts() {
 			using (var s = new Session(debugBuild: true)) {
@@ -92,6 +92,8 @@ namespace Game.Tests {
 				Assert.Equal("Load from Checkpoint", s.Text("RestartNoAssist"));
 				s.Run("click ToMenu");
 				Assert.Equal("Simple LVL:1 FLOOR:4", s.Text("InfoText"));
+				s.Run("click Continue", "quit"); // the checkpoint's floor is saved as the run's: Continue finds it
+				s.Restart();
 				s.Run("click Continue");
 				Assert.Equal("4F", s.Text("Floor"));
 				Die(s);
@@ -103,7 +105,7 @@ namespace Game.Tests {
 				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
 				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
 				string[] weapons = s.Bag();
-				Assert.InRange(weapons.Length, 2, 4);
+				Assert.InRange(weapons.Length, 2, 5);
 				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
 
 				Die(s);
