@@ -1661,7 +1661,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		if (visible[cell.index]) {
 			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("open_door2");
 		}
-		if (cell.fieldOfView && obj is Item) {
+		if (visible[cell.index] && obj is Item) {
 			observe();
 		}
 	}

@@ -61,6 +61,15 @@ namespace Game.Tests {
 				Assert.Equal(hero, s.Show("Hero")[0]);
 				Assert.Equal(floor1, floor());
 				Assert.Equal("LV2", s.Text("HeroLvl"));
+
+				// a Cleaver thrown into a doorway in view, the door closed behind the hero: Continue lands it (opening the door)
+				// before the hero is on the map, and loads the floor
+				int door = exit + 2 * World.instance.getLevel().width() + 2;
+				s.Give("Weapon", "Cleaver");
+				s.Throw("Cleaver", door);
+				s.TapCell(door + 1);
+				s.Run("click Zoom", "click DebugMoveHero", "click Zoom", "click Options", "click SaveAndQuit", "click Continue");
+				Assert.Equal(hero, s.Show("Hero")[0]);
 			}
 		}
 
