@@ -255,7 +255,7 @@ public class MobRobot : RangedMob
         }
         else
         {
-            if (world && Master != null)
+            if (world && Master != null && Master.Ref() != null)
             {
                 setCamp(Master.Ref().Camp);
             }

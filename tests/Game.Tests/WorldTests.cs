@@ -142,6 +142,17 @@ namespace Game.Tests {
 				Assert.Contains("-GO hit Zombie", fight);
 				Assert.Contains("Turret γ hit Zombie", fight);
 			}
+			// a robot the level activated for a zombie (floor 4) outlives him, and goes on after Continue with no master
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
+				Mob robot = Object.FindObjectsOfType(typeof(MobRobot)).Cast<Mob>().First(r => r.isPetOrHired());
+				for (int i = 0; i < 30 && robot.isPetOrHired(); i++)
+					s.Run("click DebugKillMob");
+				s.Run("click Zoom", "quit");
+				s.Restart();
+				Assert.DoesNotContain("Error", s.Run("click Continue", "click Rest"));
+			}
 		}
 
 		// Job 5: the shopkeeper (floor 1, seed 1: Peppa, reached in zombie makeup, worn off by resting) sells her items; a
