@@ -23,6 +23,7 @@ public class MobQueen : Mob {
                 }
             }
             else {
+                targetPos = enemy.getPos();
                 spawnEggAround(targetPos);
                 spendTime(1 * R.TIME_UNIT);
                 endMyTurn();

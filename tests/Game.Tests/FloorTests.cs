@@ -153,6 +153,20 @@ namespace Game.Tests {
 				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
 				Assert.Contains("You shoot Zombie for", Fight(s, s.Spawn("Zombie")));
 			}
+			// the Queen, with the hero in view out of her reach, lays her eggs around where he is (a Continue keeps no target
+			// of hers): her turn ends and the turns go on
+			using (var s = new Session(debugBuild: true)) {
+				s.NewGame();
+				s.Run("click Zoom", "click DebugLevelUp5", "click Zoom");
+				s.Spawn("Queen");
+				s.TapCell(World.instance.getHero().getPos() - 1);
+				s.Run("quit");
+				s.Restart();
+				s.Run("click Continue", "click Rest");
+				int turns = int.Parse(s.Text("Turns"));
+				s.Run("click Rest", "click Rest");
+				Assert.Equal(turns + 2, int.Parse(s.Text("Turns")));
+			}
 		}
 
 		// Job 10: ending a move on an item puts it in the bag, a stack with the same one; gold goes to the gold; a
