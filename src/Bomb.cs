@@ -220,5 +220,7 @@ public class Bomb : Item, IStackable {
         plantTime = reader.Read<int>();
         state = reader.Read<BombState>();
         effectType = reader.Read<EffectType>();
+        if (state == BombState.Planted && bombDesign.trigger == "timing")
+            world.turnManager.addUnit(this, false);
     }
 }

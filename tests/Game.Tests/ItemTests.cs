@@ -184,7 +184,9 @@ namespace Game.Tests {
 
 				s.Run("click Slot0");
 				Assert.DoesNotContain("caused", Tap(s, 3, -1));
-				s.Run("click Slot0");
+				s.Run("quit"); // the planted bomb is saved, and goes off once loaded back
+				s.Restart();
+				s.Run("click Continue", "click Bag", "click Slot0");
 				Tap(s, 1, 2);
 				string log = s.Run("click Rest", "click Rest", "click Rest");
 				Assert.Contains("The Bomb Plus caused Robot", log);
