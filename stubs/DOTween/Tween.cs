@@ -217,9 +217,11 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
+		// As DOTween's, a call on a null tween does nothing (a trap loaded planted has no flicker to kill).
 		public static void Kill(this Tween t)
 		{
-			t.active = false;
+			if (t != null)
+				t.active = false;
 		}
 	}
 }

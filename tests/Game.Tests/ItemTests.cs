@@ -192,6 +192,16 @@ namespace Game.Tests {
 				Assert.Contains("The Bomb Plus caused Robot", log);
 				Assert.Contains("The Trap caused Zombie", log);
 			}
+			// a trap planted under the hero and saved goes off, once loaded back, under the zombie that follows him
+			using (var s = Start()) {
+				s.Run("click DebugBombs", "click Trap", "click CloseBombChooser", "click DebugMobs", "click Zombie",
+					"click CloseMobChooser", "click Zoom", "click Slot0", "click THROW");
+				Tap(s, 0, 0);
+				s.Run("quit");
+				s.Restart();
+				s.Run("click Continue");
+				Assert.Contains("The Trap caused Zombie", Tap(s, -1, 0));
+			}
 		}
 
 		// Job 16: Cast, then a tapped cell: each ray lands on the zombie there and the wand wears: the Freeze Ray freezes
