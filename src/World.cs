@@ -461,7 +461,6 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         {
             depth = ES2.Load<int>("currentDepth" + profilePostfix);
         }
-        ES2.Save<int>(Depth, "currentDepth");
         loadGame(profilePostfix);
         loadHero(profilePostfix);
         readyToPlay();
@@ -527,6 +526,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         if (hero==null ||hero.isDead()) return;
 
         saveHero(profilePostfix);
+        ES2.Save<int>(Depth, "currentDepth" + profilePostfix);
 
         using (ES2Writer writer = ES2Writer.Create("level" + depth + ".txt" + profilePostfix))
         {
