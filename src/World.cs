@@ -526,6 +526,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         if (hero==null ||hero.isDead()) return;
 
         saveHero(profilePostfix);
+        ES2.Save<int>(Depth, "currentDepth" + profilePostfix);
 
         using (ES2Writer writer = ES2Writer.Create("level" + depth + ".txt" + profilePostfix))
         {
@@ -1660,7 +1661,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		if (visible[cell.index]) {
 			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("open_door2");
 		}
-		if (cell.fieldOfView && obj is Item) {
+		if (visible[cell.index] && obj is Item) {
 			observe();
 		}
 	}

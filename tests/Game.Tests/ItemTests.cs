@@ -184,11 +184,23 @@ namespace Game.Tests {
 
 				s.Run("click Slot0");
 				Assert.DoesNotContain("caused", Tap(s, 3, -1));
-				s.Run("click Slot0");
+				s.Run("quit"); // the planted bomb is saved, and goes off once loaded back
+				s.Restart();
+				s.Run("click Continue", "click Bag", "click Slot0");
 				Tap(s, 1, 2);
 				string log = s.Run("click Rest", "click Rest", "click Rest");
 				Assert.Contains("The Bomb Plus caused Robot", log);
 				Assert.Contains("The Trap caused Zombie", log);
+			}
+			// a trap planted under the hero and saved goes off, once loaded back, under the zombie that follows him
+			using (var s = Start()) {
+				s.Run("click DebugBombs", "click Trap", "click CloseBombChooser", "click DebugMobs", "click Zombie",
+					"click CloseMobChooser", "click Zoom", "click Slot0", "click THROW");
+				Tap(s, 0, 0);
+				s.Run("quit");
+				s.Restart();
+				s.Run("click Continue");
+				Assert.Contains("The Trap caused Zombie", Tap(s, -1, 0));
 			}
 		}
 

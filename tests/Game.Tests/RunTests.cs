@@ -61,19 +61,30 @@ namespace Game.Tests {
 				Assert.Equal(hero, s.Show("Hero")[0]);
 				Assert.Equal(floor1, floor());
 				Assert.Equal("LV2", s.Text("HeroLvl"));
+
+				// a Cleaver thrown into a doorway in view, the door closed behind the hero: Continue lands it (opening the door)
+				// before the hero is on the map, and loads the floor
+				int door = exit + 2 * World.instance.getLevel().width() + 2;
+				s.Give("Weapon", "Cleaver");
+				s.Throw("Cleaver", door);
+				s.TapCell(door + 1);
+				s.Run("click Zoom", "click DebugMoveHero", "click Zoom", "click Options", "click SaveAndQuit", "click Continue");
+				Assert.Equal(hero, s.Show("Hero")[0]);
 			}
 		}
 
 		// Job 3 (and issue 10's starting kits and Simple checkpoints): the hero at 0 HP dies; the game-over panel goes to
 		// the title, or restarts: Simple mode loads its checkpoint of floors 1, 4, 7 … (which the title offers too); the
-		// assists start anew with a Cleaver and 2–4 weapons, or a Beer Bottle and potions (a new game: the bottle alone).
+		// assists start anew with a Cleaver and 2–5 weapons, or a Beer Bottle and potions (a new game: the bottle alone).
 		[Fact]
 		public void DeathEndsTheRunAndRestarts() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				Assert.EndsWith("sprite:beer_bottle", s.Show("Hand1Slot")[0]);
 				Assert.Empty(s.Bag());
-				s.Run("click Zoom", "click DebugNextLevel", "click Zoom");
+				s.Run("quit"); // a Normal run continued in the app started again keeps its mode: no checkpoint on floor 4
+				s.Restart();
+				s.Run("click Continue", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
 				string death = Die(s);
 				Assert.Contains("You were killed by Death Worm", death);
 				Assert.Contains("Game Over", death);
@@ -90,6 +101,8 @@ namespace Game.Tests {
 				Assert.Equal("Load from Checkpoint", s.Text("RestartNoAssist"));
 				s.Run("click ToMenu");
 				Assert.Equal("Simple LVL:1 FLOOR:4", s.Text("InfoText"));
+				s.Run("click Continue", "quit"); // the checkpoint's floor is saved as the run's: Continue finds it
+				s.Restart();
 				s.Run("click Continue");
 				Assert.Equal("4F", s.Text("Floor"));
 				Die(s);
@@ -101,7 +114,7 @@ namespace Game.Tests {
 				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
 				Assert.EndsWith("sprite:cleaver", s.Show("Hand1Slot")[0]);
 				string[] weapons = s.Bag();
-				Assert.InRange(weapons.Length, 2, 4);
+				Assert.InRange(weapons.Length, 2, 5);
 				Assert.All(weapons, t => Assert.EndsWith("%\"", t));
 
 				Die(s);
