@@ -332,13 +332,13 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		PathFinder.init(level.width(), level.height());
 		loadObjectsPosition();
 
-		// start turn logic
-		turnManager.startGame(this);
-
 		// setup fog
 		fog = GetComponent<WarFog>();
 		fog.init(level.width(), level.height());
 		fog.updateVisibility(visible, level.map);
+
+		// start turn logic
+		turnManager.startGame(this);
 
 		// set main camera
 		if (hero) {
