@@ -24,7 +24,7 @@ public class ShopUI : MonoBehaviour
 
     private void destroyAllItemButtons()
     {
-        Button[] bList = itemsPanel.transform.GetComponentsInChildren<Button>();
+        Button[] bList = itemsPanel.transform.GetComponentsInChildren<Button>(true);
         for (int i = bList.Length - 1; i >= 0; i--) 
         {
             Destroy(bList[i].gameObject);

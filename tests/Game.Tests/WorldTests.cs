@@ -233,7 +233,8 @@ namespace Game.Tests {
 
 		// Job 5: the shopkeeper (floor 1, seed 1: Peppa, reached in zombie makeup, worn off by resting) sells her items; a
 		// map tap while talking after two trades is still taken by the dialogue (the close button must count one click
-		// block off per close). A vendor (World.createVendorECS: floor 4 as the seed builds it after one rest) sells too.
+		// block off per close), and a reopened shop lists just her items. A vendor (World.createVendorECS: floor 4 as the
+		// seed builds it after one rest) sells too.
 		[Fact]
 		public void TradingWithTheShopkeeperSellsHerItems() {
 			using (var s = new Session(debugBuild: true)) {
@@ -256,7 +257,9 @@ namespace Game.Tests {
 				Assert.DoesNotContain(s.Show("Shop"), l => l.Length > 0);
 
 				s.TapCell(peppa);
-				s.Run("click Choice1", "click CloseShop");
+				s.Run("click Choice1");
+				Assert.Equal(World.instance.findCharByName("Peppa").getBagItems().Count, s.Show("ShopItems").Count(l => l.StartsWith("ShopItem(Clone)")));
+				s.Run("click CloseShop");
 				s.TapCell(peppa);
 				int hero = World.instance.getHero().getPos();
 				s.TapCell(hero - World.instance.getLevel().width());
