@@ -438,7 +438,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         saveGame();
     }
 	public void ascend() {
-		if (Depth <= 1) {
+		if (Depth <= 1 || !ES2.Exists("level" + (Depth - 1) + ".txt")) {
 			GLog.i("You are at top level.");
 			return;
 		}

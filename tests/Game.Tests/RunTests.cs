@@ -109,6 +109,10 @@ namespace Game.Tests {
 				s.Run("click RestartNoAssist");
 				Assert.Equal("4F", s.Text("Floor"));
 				Assert.Equal("20", s.Text("HeroHPNum"));
+				int entrance = World.instance.getLevel().entrance; // game over cleared the floors above: the stairs up lead nowhere
+				s.WalkTo(Session.Beside(entrance));
+				Assert.Contains("You are at top level.", s.TapCell(entrance));
+				Assert.Equal("4F", s.Text("Floor"));
 
 				Die(s);
 				Assert.Contains("You entered level 1", s.Run("click RestartWeapons"));
