@@ -1278,5 +1278,6 @@ public class Mob : Character
         if (displayName != name) {
             charHUD.showNamePanel();
         }
+        charHUD.updateTip(world.getHero(), this);
     }
 }

@@ -51,6 +51,7 @@ namespace Game.Tests {
 				s.TapCell(Session.Beside(entrance));
 				Assert.DoesNotContain("You entered level", s.TapCell(entrance));
 				Assert.Equal(floor1, floor());
+				Assert.Contains(s.Show("Peppa"), l => l.StartsWith("TipHasDialogueOrQuest")); // Peppa keeps her dialogue's tip
 				Assert.Equal("1F", s.Text("Floor"));
 				Assert.Contains(s.Show("GameLog"), l => l.Contains("You entered level 1") && !l.Contains("You entered level 2"));
 
