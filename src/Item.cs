@@ -107,6 +107,7 @@ public class Item : BaseObject {
 	}
 
 	public void drop (int cell, bool interact = false, bool playAnim = true) {
+		Character thrower = owner;
 		setPos (cell);
 		if (owner) {
 			owner.removeItemFromBag (this);
@@ -123,7 +124,8 @@ public class Item : BaseObject {
 			sequence.Append (parent.DOMove (targetWorldPos, duration).SetEase (Ease.Linear));
 			child.DORotate (new Vector3 (0, 0, 360 * Mathf.RoundToInt (dist / 0.32f)), duration, RotateMode.FastBeyond360);
 			sequence.AppendCallback (() => {
-				onThrowComplete (Owner, interact);
+				if (this && owner == thrower) // not picked up, nor left on a floor left behind
+					onThrowComplete (Owner, interact);
 			});
 		} else {
 			this.transform.position = targetWorldPos;

@@ -1228,7 +1228,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public Item createItemInCell(string itemName, int cell, int amount = 1) {
         Item item = initItem(itemName, amount);
         item.Create();
-        item.drop(cell);
+        item.drop(cell, false, false);
         return item;
     }
 

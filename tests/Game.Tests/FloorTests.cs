@@ -58,7 +58,9 @@ namespace Game.Tests {
 
 				entrance = World.instance.getHero().getPos();
 				s.TapCell(Session.Beside(entrance));
-				string[] floor2 = s.Show("Mobs");
+				// an activated robot (α-GO …) shows its name panel once it is loaded (Mob.load), as the game does
+				Func<string[]> mobs = () => s.Show("Mobs").Where(l => !l.StartsWith("NamePanel")).ToArray();
+				string[] floor2 = mobs();
 				Assert.Contains("game saved", s.TapCell(entrance));
 				Assert.Equal("1F", s.Text("Floor"));
 				int exit = World.instance.getLevel().exit;
@@ -67,7 +69,7 @@ namespace Game.Tests {
 				s.TapCell(Session.Beside(exit));
 				Assert.DoesNotContain("You entered level", s.TapCell(exit));
 				Assert.Equal("2F", s.Text("Floor"));
-				Assert.Equal(floor2, s.Show("Mobs"));
+				Assert.Equal(floor2, mobs());
 			}
 		}
 
@@ -150,7 +152,8 @@ namespace Game.Tests {
 		}
 
 		// Job 10: ending a move on an item puts it in the bag, a stack with the same one; gold goes to the gold; a
-		// full bag leaves the item on the ground. The items come out of a container of the new floor.
+		// full bag leaves the item on the ground. The items come out of a container of the new floor, each drawn on the
+		// cell it lies on.
 		[Fact]
 		public void WalkingOntoItemsPicksThemUp() {
 			using (var s = new Session(debugBuild: true)) {
@@ -161,7 +164,8 @@ namespace Game.Tests {
 					.Select(c => c.GetComponent<BaseObject>()).OrderBy(c => world.getLevel().distance(c.getPos(), world.getHero().getPos())).First();
 				s.WalkTo(container.getPos());
 				s.TapCell(container.getPos());
-				s.Run("wait 5");
+				Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(Item)).Cast<Item>().Where(i => i.Owner == null),
+					i => Assert.Equal(World.TileToWorldPos(i.getPos()), i.transform.position)); // drawn where it lies
 				s.WalkTo(world.findItemsOnGround("Gold")[0].getPos());
 				Assert.NotEqual("0", s.Text("GoldNum"));
 

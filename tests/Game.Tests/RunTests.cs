@@ -45,11 +45,11 @@ namespace Game.Tests {
 				string[] floor1 = floor();
 				Assert.Contains("You entered level 2", s.TapCell(exit));
 
-				// the new floor's items land (they fly in from the map's corner) before the hero goes up
 				int entrance = World.instance.getLevel().entrance;
-				s.Run("wait 5");
 				s.TapCell(Session.Beside(entrance));
-				Assert.DoesNotContain("You entered level", s.TapCell(entrance));
+				string up = s.TapCell(entrance);
+				Assert.DoesNotContain("You entered level", up);
+				Assert.DoesNotContain("Exception", up + s.Run("wait 5")); // no item of floor 2 lands on floor 1
 				Assert.Equal(floor1, floor());
 				Assert.Contains(s.Show("Peppa"), l => l.StartsWith("TipHasDialogueOrQuest")); // Peppa keeps her dialogue's tip
 				Assert.Equal("1F", s.Text("Floor"));
