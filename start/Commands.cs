@@ -1,6 +1,8 @@
-// The typed commands: click NAME, slide NAME VALUE, tap X Y, wait [SECONDS], show [NAME], quit.
+// The typed commands: click NAME, slide NAME VALUE, tap X Y, drag X1 Y1 X2 Y2, pinch FACTOR, wait [SECONDS],
+// show [NAME], quit.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +11,8 @@ namespace GameStart {
 	public static class Commands {
 		// Long enough for a step, an attack or a scene load to finish.
 		public const float StepSeconds = 2f;
+		// The frames a drag or a pinch moves its fingers over.
+		const int MoveFrames = 10;
 
 		// Runs one command line; false when the program should end.
 		public static bool Run(string line) {
@@ -25,6 +29,12 @@ namespace GameStart {
 				break;
 			case "tap":
 				Tap(arg);
+				break;
+			case "drag":
+				Drag(arg);
+				break;
+			case "pinch":
+				Pinch(arg);
 				break;
 			case "wait":
 				float seconds = StepSeconds;
@@ -108,6 +118,44 @@ namespace GameStart {
 			EngineHost.Frame();
 		}
 
+		// One finger down on cell (X1, Y1), held past TouchCamera.HoldingTime, moved to where cell (X2, Y2) was on the
+		// screen when the drag began, then lifted.
+		static void Drag(string arg) {
+			int[] xy = (arg ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => int.TryParse(w, out int n) ? n : -1).ToArray();
+			if (xy.Length != 4 || xy.Contains(-1) || Camera.main == null) {
+				Console.Out.WriteLine("Cannot drag " + arg);
+				return;
+			}
+			Vector2 from = Camera.main.WorldToScreenPoint(World.TileToWorldPos(xy[0], xy[1]));
+			Vector2 to = Camera.main.WorldToScreenPoint(World.TileToWorldPos(xy[2], xy[3]));
+			Fingers(new[] { from }, new[] { to }, TouchCamera.HoldingTime);
+		}
+
+		// Two fingers about the screen's centre, 100 pixels apart, spread or brought together by FACTOR, then lifted.
+		static void Pinch(string arg) {
+			float factor;
+			if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out factor) || factor <= 0) {
+				Console.Out.WriteLine("Cannot pinch " + arg);
+				return;
+			}
+			var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			var half = new Vector2(50, 0);
+			Fingers(new[] { centre - half, centre + half }, new[] { centre - half * factor, centre + half * factor }, 0);
+		}
+
+		// The fingers down at FROM, held for HOLD seconds, moved in even steps over MoveFrames frames to TO, then lifted.
+		static void Fingers(Vector2[] from, Vector2[] to, float hold) {
+			EngineHost.SetTouches(from);
+			EngineHost.Frame();
+			EngineHost.RunFor(hold);
+			for (int f = 1; f <= MoveFrames; f++) {
+				EngineHost.SetTouches(from.Select((p, i) => p + (to[i] - p) * ((float)f / MoveFrames)).ToArray());
+				EngineHost.Frame();
+			}
+			EngineHost.SetTouches();
+			EngineHost.Frame();
+		}
+
 		// The active hierarchy (or the part under NAME) as a plain renderer would draw it.
 		public static string Show(string name) {
 			var sb = new StringBuilder();
@@ -127,6 +175,9 @@ namespace GameStart {
 			SpriteRenderer sr = t.GetComponent<SpriteRenderer>();
 			if (sr != null && sr.enabled && sr.sprite != null)
 				sb.Append(" sprite:").Append(sr.sprite.name);
+			Camera camera = t.GetComponent<Camera>();
+			if (camera != null)
+				sb.Append(string.Format(CultureInfo.InvariantCulture, " size:{0:0.##}", camera.orthographicSize));
 			Image image = t.GetComponent<Image>();
 			if (image != null && image.enabled && image.sprite != null)
 				sb.Append(" sprite:").Append(image.sprite.name);

@@ -521,6 +521,12 @@ namespace UnityEngine {
 			Input.Set(screenPosition, button0Held);
 		}
 
+		// The fingers on the screen for the next frame and on (none: all lifted), finger i at screenPositions[i]. The
+		// first finger also sets the mouse as SetMouse does: button 0 held at its position while it is down.
+		public static void SetTouches(params Vector2[] screenPositions) {
+			Input.SetTouches(screenPositions);
+		}
+
 		// The application leaves, as a phone leaving the app and quitting would: OnApplicationPause(true), then
 		// OnApplicationQuit.
 		public static void Quit() {

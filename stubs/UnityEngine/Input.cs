@@ -1,5 +1,5 @@
-// Stand-in for part of the Unity engine: Time (a simulated clock), Input (the pointer set by EngineHost.SetMouse;
-// no touches), Screen (a fixed 1280x720 screen) and Camera (an orthographic camera).
+// Stand-in for part of the Unity engine: Time (a simulated clock), Input (the pointer set by EngineHost.SetMouse and
+// the touches set by EngineHost.SetTouches), Screen (a fixed 1280x720 screen) and Camera (an orthographic camera).
 using System;
 using System.Collections.Generic;
 
@@ -11,12 +11,16 @@ namespace UnityEngine {
 	public class Input {
 		static Vector3 s_Position, s_NextPosition;
 		static bool s_Held, s_NextHeld, s_Down, s_Up;
+		static Touch[] s_Touches = new Touch[0];
+		static Vector2[] s_NextTouches = new Vector2[0];
 
 		public static Vector3 mousePosition { get { return s_Position; } }
-		public static int touchCount { get { return 0; } }
+		public static int touchCount { get { return s_Touches.Length; } }
 
 		public static Touch GetTouch(int index) {
-			throw new ArgumentException("Index out of bounds.");
+			if (index < 0 || index >= s_Touches.Length)
+				throw new ArgumentException("Index out of bounds.");
+			return s_Touches[index];
 		}
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
@@ -27,21 +31,42 @@ namespace UnityEngine {
 			s_NextHeld = held;
 		}
 
-		// At the start of each frame the pointer set by the host becomes the frame's input.
+		// The fingers on the screen; as on a phone, the first one also stands for the mouse (button 0, at its position).
+		internal static void SetTouches(Vector2[] positions) {
+			s_NextTouches = positions;
+			Set(positions.Length > 0 ? positions[0] : s_NextPosition, positions.Length > 0);
+		}
+
+		// At the start of each frame the pointer and the fingers set by the host become the frame's input: a finger
+		// (fingerId its index) is Moved when it was down in the last frame at another position.
 		internal static void NextFrame() {
 			s_Position = s_NextPosition;
 			s_Down = s_NextHeld && !s_Held;
 			s_Up = !s_NextHeld && s_Held;
 			s_Held = s_NextHeld;
+			var touches = new Touch[s_NextTouches.Length];
+			for (int i = 0; i < touches.Length; i++) {
+				bool moved = i < s_Touches.Length && !s_Touches[i].position.Equals(s_NextTouches[i]);
+				touches[i] = new Touch(s_NextTouches[i], moved ? TouchPhase.Moved : default(TouchPhase), i);
+			}
+			s_Touches = touches;
 		}
 
 		internal static void Reset() {
 			s_Position = s_NextPosition = Vector3.zero;
 			s_Held = s_NextHeld = s_Down = s_Up = false;
+			s_Touches = new Touch[0];
+			s_NextTouches = new Vector2[0];
 		}
 	}
 
 	public struct Touch {
+		internal Touch(Vector2 position, TouchPhase phase, int fingerId) {
+			this.position = position;
+			this.phase = phase;
+			this.fingerId = fingerId;
+		}
+
 		public TouchPhase phase { get; }
 		public Vector2 position { get; }
 		public int fingerId { get; }

@@ -56,6 +56,29 @@ namespace Game.Tests {
 			}
 		}
 
+		// Touch: a drag pans the view with the finger, turns the follow off and is no tap (the hero stays); his next step
+		// turns the follow on again; a pinch divides the size by its factor, within 1–14.
+		[Fact]
+		public void DragPansAndPinchZoomsTheCameraByTouch() {
+			using (var s = new Session()) {
+				s.NewGame();
+				Vector3 hero = World.instance.getHero().transform.position;
+				int w = World.instance.getLevel().width(), cell = World.instance.getHero().getPos() + 1;
+				s.Run("drag " + cell % w + " " + cell / w + " " + (cell % w + 4) + " " + cell / w);
+				Assert.Equal(hero, World.instance.getHero().transform.position);
+				Assert.False(Camera.main.GetComponent<CameraFollowChar>().enabled);
+				Assert.Equal(hero.x - 4 * 0.32f, Camera.main.transform.position.x, 3);
+				Assert.Equal(hero.y, Camera.main.transform.position.y, 3);
+				s.TapCell(World.instance.getHero().getPos() + 1);
+				Assert.Equal(s.Where("Hero"), s.Where("Main Camera"));
+
+				Assert.EndsWith("size:2.3", s.Show("Main Camera")[0]);
+				Assert.EndsWith("size:1.15", s.Run("pinch 2", "show Main Camera").Trim());
+				Assert.EndsWith("size:14", s.Run("pinch 0.05", "show Main Camera").Trim());
+				Assert.EndsWith("size:1", s.Run("pinch 20", "show Main Camera").Trim());
+			}
+		}
+
 		// Job 9: music and effects play by name; the sound switch and the volumes change and are kept.
 		[Fact]
 		public void SoundPlaysByNameAndItsSettingsAreKept() {
