@@ -103,15 +103,26 @@ namespace GameStart {
 				found.value = value;
 		}
 
-		static void Tap(string arg) {
+		// The screen points of the COUNT map cells that ARG gives as X Y pairs; null when it does not give them.
+		static Vector3[] CellPoints(string arg, int count) {
 			string[] xy = (arg ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			int x = 0, y = 0;
-			if (xy.Length != 2 || !int.TryParse(xy[0], out x) || !int.TryParse(xy[1], out y) || Camera.main == null) {
+			var points = new Vector3[count];
+			for (int i = 0; i < count; i++) {
+				int x = 0, y = 0;
+				if (xy.Length != 2 * count || !int.TryParse(xy[2 * i], out x) || !int.TryParse(xy[2 * i + 1], out y) || Camera.main == null)
+					return null;
+				points[i] = Camera.main.WorldToScreenPoint(World.TileToWorldPos(x, y));
+			}
+			return points;
+		}
+
+		static void Tap(string arg) {
+			Vector3[] cell = CellPoints(arg, 1);
+			if (cell == null) {
 				Console.Out.WriteLine("Cannot tap " + arg);
 				return;
 			}
-			Vector3 world = World.TileToWorldPos(x, y);
-			Vector3 screen = Camera.main.WorldToScreenPoint(world);
+			Vector3 screen = cell[0];
 			EngineHost.SetMouse(screen, true);
 			EngineHost.Frame();
 			EngineHost.SetMouse(screen, false);
@@ -121,14 +132,12 @@ namespace GameStart {
 		// One finger down on cell (X1, Y1), held past TouchCamera.HoldingTime, moved to where cell (X2, Y2) was on the
 		// screen when the drag began, then lifted.
 		static void Drag(string arg) {
-			int[] xy = (arg ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(w => int.TryParse(w, out int n) ? n : -1).ToArray();
-			if (xy.Length != 4 || xy.Contains(-1) || Camera.main == null) {
+			Vector3[] cells = CellPoints(arg, 2);
+			if (cells == null) {
 				Console.Out.WriteLine("Cannot drag " + arg);
 				return;
 			}
-			Vector2 from = Camera.main.WorldToScreenPoint(World.TileToWorldPos(xy[0], xy[1]));
-			Vector2 to = Camera.main.WorldToScreenPoint(World.TileToWorldPos(xy[2], xy[3]));
-			Fingers(new[] { from }, new[] { to }, TouchCamera.HoldingTime);
+			Fingers(new Vector2[] { cells[0] }, new Vector2[] { cells[1] }, TouchCamera.HoldingTime);
 		}
 
 		// Two fingers about the screen's centre, 100 pixels apart, spread or brought together by FACTOR, then lifted.
