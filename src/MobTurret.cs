@@ -48,7 +48,7 @@ public class MobTurret : RangedMob
         if (name == "Turret α")
         {
             // BUFF to Master
-            if (world.getLevel().distance(pos, Master.Ref().getPos()) < 4)
+            if (Master.Ref() != null && world.getLevel().distance(pos, Master.Ref().getPos()) < 4)
             {
                 BuffAttack att = Master.Ref().addBuff(Buff.BuffType.Attack) as BuffAttack;
                 att.deltaAttackRate = 0.2f;

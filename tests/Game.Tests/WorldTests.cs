@@ -218,14 +218,15 @@ namespace Game.Tests {
 				Assert.EndsWith("Done. It is as good as new.", s.Text("DialogueText"));
 				Assert.Equal("100%", s.Text("Hand1Slot"));
 			}
-			// a robot the level activated for a zombie (floor 4) outlives him, and goes on after Continue with no master
+			// a robot the level activated for a zombie (floor 4) outlives him, and goes on after Continue with no master, as
+			// does a Turret α from the debug panel
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
 				Mob robot = Object.FindObjectsOfType(typeof(MobRobot)).Cast<Mob>().First(r => r.isPetOrHired());
 				for (int i = 0; i < 30 && robot.isPetOrHired(); i++)
 					s.Run("click DebugKillMob");
-				s.Run("click Zoom", "quit");
+				s.Run("click DebugMobs", "click Turret α", "click CloseMobChooser", "click Zoom", "quit");
 				s.Restart();
 				Assert.DoesNotContain("Error", s.Run("click Continue", "click Rest"));
 			}
