@@ -14,6 +14,11 @@ public class MobNinja : MobBoss {
     protected override void Start() {
         base.Start();
         invisible();
+        // replicates loaded with the floor: their deaths count again
+        if (!isReplicate)
+            foreach (MobNinja replicate in FindObjectsOfType(typeof(MobNinja)))
+                if (replicate.isReplicate)
+                    replicate.ReplicateDie += delegate(BaseObject killer) { myReplicateCount--; };
     }
 
     public override void die(BaseObject killer) {
@@ -79,6 +84,7 @@ public class MobNinja : MobBoss {
 
         writer.Write(isReplicate);
         writer.Write(myReplicateCount);
+        writer.Write(nextTurnsToSpawn);
     }
 
     public override void load(ES2Reader reader) {
@@ -87,6 +93,7 @@ public class MobNinja : MobBoss {
         myTurnsInHuntingState = reader.Read<int>();
         isReplicate = reader.Read<bool>();
         myReplicateCount = reader.Read<int>();
+        nextTurnsToSpawn = reader.Read<int>();
         
     }
 }

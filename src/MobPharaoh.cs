@@ -9,6 +9,13 @@ public class MobPharaoh : MobBoss {
     int nextTurnsToSpawn = 7;
     int mummyNumber = 0;
     const int MaxMummy = 3;
+    protected override void Start() {
+        base.Start();
+        // mummies loaded with the floor: their deaths count again
+        foreach (Mob mummy in FindObjectsOfType(typeof(Mob)))
+            if (mummy.name == "Mummy" && mummy.Camp == Camp.Hybrid)
+                mummy.WillDie += delegate (BaseObject killer) { mummyNumber--; };
+    }
     protected override void OnFirstTimeSeeHero() {
         base.OnFirstTimeSeeHero();
         SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("boss pharaoh", true);
@@ -26,6 +33,8 @@ public class MobPharaoh : MobBoss {
                         int cell = pos + Level.NEIGHBOURS4[i];
                         if (world.getLevel().isCellValid(cell) && world.getLevel().map[cell].passable
                             && world.findInCell<BaseObject>(cell) == null) {
+                            if (mummyNumber >= MaxMummy)
+                                break;
                             // summoned
                             Mob summoned = world.createMob("Mummy", cell, true);
                             summoned.setCamp(Camp.Hybrid);
@@ -34,8 +43,6 @@ public class MobPharaoh : MobBoss {
                             {
                                 mummyNumber--;
                             };
-                            if (mummyNumber >= MaxMummy)
-                                break;
                             GLog.i(displayName + " summoned a " + summoned.displayName);
                             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("zombie_rebirth2");
                             break;
@@ -78,6 +85,7 @@ public class MobPharaoh : MobBoss {
         writer.Write(isInRebornState);
         writer.Write(myTurnsInHuntingState);
         writer.Write(mummyNumber);
+        writer.Write(nextTurnsToSpawn);
     }
 
     public override void load(ES2Reader reader) {
@@ -86,6 +94,7 @@ public class MobPharaoh : MobBoss {
         isInRebornState = reader.Read<bool>();
         myTurnsInHuntingState = reader.Read<int>();
         mummyNumber = reader.Read<int>();
+        nextTurnsToSpawn = reader.Read<int>();
 
     }
 }

@@ -5,6 +5,14 @@ public class MobPresident : MobBoss {
     const int TurnsPerDesicion = 8;
     int petsNumber = 0;
     const int MaxPet = 3;
+
+    protected override void Start() {
+        base.Start();
+        // pets loaded with the floor: their deaths count again
+        foreach (Mob pet in FindObjectsOfType(typeof(Mob)))
+            if (pet.name == (name == "President" ? "President's Bodyguarbie" : "Clone"))
+                pet.WillDie += delegate (BaseObject killer) { petsNumber--; };
+    }
     
     protected override void OnFirstTimeSeeHero() {
         base.OnFirstTimeSeeHero();
@@ -37,7 +45,7 @@ public class MobPresident : MobBoss {
             if (petName != null && petsNumber < MaxPet) {
                 for (int i = 0, n = 1; i < n; ++i) {
                     // find valid place around
-                    for (int j = 0; j < Level.NEIGHBOURS4.Length - 1; j++) {
+                    for (int j = 0; j < Level.NEIGHBOURS4.Length; j++) {
                         int cell = pos + Level.NEIGHBOURS4[j];
                         if (world.getLevel().isCellValid(cell) && world.getLevel().map[cell].passable
                             && world.findInCell<BaseObject>(cell) == null) {

@@ -13,6 +13,14 @@ public class MobRocker : MobBoss
     protected override void Start()
     {
         base.Start();
+        // fans loaded with the floor: their deaths count again
+        foreach (Mob fan in FindObjectsOfType(typeof(Mob)))
+        {
+            if (fan.name == "Fan" && fan.Camp == Camp.Hybrid)
+            {
+                fan.WillDie += (BaseObject killer) => { fanNumber--; };
+            }
+        }
     }
 
     // Update is called once per frame
@@ -49,11 +57,16 @@ public class MobRocker : MobBoss
 
                 for (int i = 0; i < furyNumber; i++)
                 {
-                    for (int j = 0; j < Level.NEIGHBOURS4.Length - 1; j++)
+                    for (int j = 0; j < Level.NEIGHBOURS4.Length; j++)
                     {
                         int cell = pos + Level.NEIGHBOURS4[j];
                         if (world.getLevel().isCellValid(cell) && world.getLevel().map[cell].passable && world.findInCell<BaseObject>(cell) == null)
                         {
+                            if (fanNumber >= MaxFan)
+                            {
+                                break;
+                            }
+
                             // create ZOMBIE fan
                             Mob fan = world.createMob("Fan", cell, true);
                             fan.setCamp(Camp.Hybrid);
@@ -63,10 +76,6 @@ public class MobRocker : MobBoss
                                 fanNumber--;
                             };
                             fanNumber++;
-                            if (fanNumber >= MaxFan)
-                            {
-                                break;
-                            }
 
                             GLog.i(displayName + " summoned a few " + fan.displayName + "s");
                             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("zombie_rebirth" + RandomExt.IntRange(1, 2));

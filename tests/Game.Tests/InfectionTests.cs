@@ -141,7 +141,7 @@ namespace Game.Tests {
 		}
 
 		// Job 10: the third floor's boss guards the sealed exit, talks, plays his music and summons avatars; his death
-		// plays the slain effect and opens the exit.
+		// plays the slain effect and opens the exit. Another boss keeps to his number of summons.
 		[Fact]
 		public void TheBossSealsTheExitUntilHisDeath() {
 			using (var s = Game()) {
@@ -163,6 +163,31 @@ namespace Game.Tests {
 				s.Run("click Zoom");
 				Assert.Contains("You entered level 4", s.TapCell(exit));
 			}
+			// the Pharaoh, in that room with the floor cleared, has at most three mummies at once; once loaded back, the
+			// deaths of his mummies still count, and he calls up more
+			using (var s = Game()) {
+				s.Run(new[] { "click Zoom", "click DebugNextLevel", "click DebugNextLevel" }.Concat(Enumerable.Repeat("click DebugLevelUp5", 8)).ToArray());
+				while (Object.FindObjectOfType(typeof(Mob)) != null)
+					s.Run("click DebugKillMob");
+				s.Run("click DebugMoveHero", "click Zoom");
+				s.TapCell(World.instance.getLevel().exit - 3);
+				s.Spawn("Pharaoh");
+				for (int i = 0; i < 90; i++) {
+					s.Run("click Rest");
+					Assert.True(Mummies().Length <= 3);
+				}
+				s.Run("quit");
+				s.Restart();
+				s.Run("click Continue");
+				foreach (Mob mummy in Mummies())
+					for (int i = 0; i < 20 && mummy != null; i++)
+						s.TapCell(mummy.getPos());
+				Assert.Contains("Pharaoh summoned a Mummy", s.Run(Enumerable.Repeat("click Rest", 12).ToArray()));
+			}
+		}
+
+		static Mob[] Mummies() {
+			return Object.FindObjectsOfType(typeof(Mob)).Cast<Mob>().Where(m => m.name == "Mummy" && m.Camp == Camp.Hybrid).ToArray();
 		}
 
 		static Session Game() {
