@@ -210,7 +210,8 @@ public class Fire : Element
     private int temperature = 600;
     private void dieOut()
     {
-        spriteRenderer.DOFade(0, 1).OnComplete(() => {Destroy(gameObject);});
+        world.removeObjectByEvent(this);
+        spriteRenderer.DOFade(0, 1).OnComplete(() => {TrashMan.despawn(gameObject);});
     }
 
     public void lit(FireSource s)
@@ -227,7 +228,7 @@ public class Fire : Element
             return false;
         }
 
-        bool rVal = base.doTurn();
+        bool rVal = true;
 
         for (int i = 0; i < Level.NEIGHBOURS8.Length; ++i)
         {
@@ -243,11 +244,6 @@ public class Fire : Element
             dieOut();
         }
 
-        
-        spendTime(1000);
-        endMyTurn();
-        
-                 
         return rVal;
     }
 
