@@ -63,7 +63,8 @@ public class TurnBasedUnit : MonoBehaviour, System.IComparable<TurnBasedUnit>
             myTimeSpeed = float.Epsilon;
         }
 
-        myTime += Mathf.RoundToInt(time * (1 / myTimeSpeed));
+        // at a speed near zero the time spent passes int's range: the unit then waits for good
+        myTime += (int)Math.Min(Math.Round(time * (1 / myTimeSpeed)), (double)int.MaxValue - myTime);
     }
 
     protected virtual void endMyTurn()
