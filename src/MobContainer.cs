@@ -29,7 +29,7 @@ public class MobContainer : MonoBehaviour, IComponentSaver {
 
     void DropMobs() {
         // Each entry spawns one Zombie-camp mob that is set straight to Hunting; the sound plays
-        // only when at least one entry exists.
+        // only when at least one entry exists. The entries are then gone: a later event drops none.
         int pos = baseObject.getPos();
 
         foreach(ObjectDesc item in objList) {
@@ -40,6 +40,7 @@ public class MobContainer : MonoBehaviour, IComponentSaver {
         if (objList.Count > 0) {
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("zombie_rebirth" + RandomExt.IntRange(1, 2), false);
         }
+        objList.Clear();
     }
 
     public void addMob(string mobName, int amount = 1) {
