@@ -89,6 +89,7 @@ public class Bomb : Item, IStackable {
         // explode cause by time
         if (bombDesign.trigger == "timing" && myTime >= plantTime + time)
         {
+            flickSeq.Kill();
             explode();
             endMyTurn();
             return true;// on turn was stole

@@ -23,7 +23,7 @@ public class MobClone : Mob {
             roundToTurn--;
             if (roundToTurn <= 0) { // turn into copy
                 Hero hero = World.instance.getHero();
-                setBaseMaxHP(Mathf.RoundToInt(0.5f * hero.getBaseMaxHP() * 0.5f));
+                setBaseMaxHP(Mathf.RoundToInt(0.5f * hero.getBaseMaxHP()));
                 hp = MaxHP;
                 charHUD.updateHPBar(hp, MaxHP, hero.Camp, this.Camp, isAllyOfHero());
                 AC = Mathf.RoundToInt(0.5f * hero.getArmorClass());

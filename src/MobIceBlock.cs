@@ -39,6 +39,10 @@ public class MobIceBlock : Mob {
     public override bool doTurn() {
         if (!base.doTurn())
             return false;
+        if (myTime >= startTime + duration) {
+            die(null);
+            return false;
+        }
         spendTime(1 * R.TIME_UNIT);
         endMyTurn();
         return true;

@@ -57,6 +57,9 @@ public class Pet : Character
                 case "normal":
                     ai = PetAI.Normal;
                     break;
+                case "passive":
+                    ai = PetAI.Passive;
+                    break;
             }
             attackRange = petDesign.attackRange;
             bulletPrefab = (GameObject)Resources.Load(Path.Combine(Path.Combine("Prefabs", "Bullets"), petDesign.bullet));
@@ -281,7 +284,7 @@ public class Pet : Character
         }
         else
         {
-            weaponDamage += Random.Range(0, 1);
+            weaponDamage += RandomExt.IntRange(0, 1);
         }
         if (weaponDamage < 0)
         {
