@@ -1051,6 +1051,7 @@ public abstract class Character : Actor, IRewardGiver
 		if (bodyPart == BodyPart.None)
 		{
 			GLog.w(displayName + " don't have ablility to put on equipment: " + equipment.name);
+			return false;
 		}
 
 		Equipment old = wearingSlots[bodyPart];
@@ -1081,7 +1082,7 @@ public abstract class Character : Actor, IRewardGiver
 			addItemToBag(old, false);
 		}
 
-		return false;
+		return true;
 	}
 
 	public void removeEquipmentFromBody(Equipment equipment)
@@ -1287,6 +1288,7 @@ public abstract class Character : Actor, IRewardGiver
 			equipment.load(reader);
 			equipment.onPickup(this);
 			changeEquipment(equipment, false);
+			OnDamage += equipment.OnOwnerDamage;
 		}
 	}
 

@@ -86,7 +86,8 @@ public class Equipment : Item {
 			return false;
 		}
 		bool succ = owner.changeEquipment (this, true);
-		owner.OnDamage += OnOwnerDamage;
+		if (succ)
+			owner.OnDamage += OnOwnerDamage;
 		if (OnEquip != null)
 			OnEquip (owner);
 		return succ;

@@ -695,6 +695,7 @@ public class Hero : Character
             if (!isItemInBag(equip))
             {
                 removeEquipmentFromBody(equip);
+                equip.unregisterEvent();
             }
         }
         (action.target as Item).throwMe(getPos(), action.dst);

@@ -113,6 +113,19 @@ namespace Game.Tests {
 				Assert.DoesNotContain("sprite", Line(s, "Hand1Slot"));
 				Assert.EndsWith("sprite:kitchen_knife", Line(s, "Slot1"));
 			}
+			// a jacket thrown off the body no longer wears when the hero is hit
+			using (var s = Start()) {
+				s.Run("click DebugArmors", "click Leather Jacket", "click CloseArmorChooser", "click DebugMobs", "click Zombie",
+					"click CloseMobChooser", "click Zoom", "click Slot0", "click ModalButton1", "click Stats", "click BodySlot", "click ModalButton2");
+				Equipment jacket = World.instance.getHero().GetEquipment(Character.BodyPart.Body);
+				Tap(s, -1, 1);
+				float landed = jacket.Durability;
+				string hits = "";
+				for (int i = 0; i < 10 && !hits.Contains("hit You"); i++)
+					hits += s.Run("click Rest");
+				Assert.Contains("hit You", hits);
+				Assert.Equal(landed, jacket.Durability);
+			}
 		}
 
 		// Job 13 (and the HP and infection bars): Use applies a potion, antiserum or makeup to the hero and spends its
