@@ -1277,9 +1277,10 @@ public class Hero : Character
         int realExp = Mathf.RoundToInt(e * (expGainRate + equipmentEffect));
         EXP += realExp;
         int newExp = getExpToNextLevel();
-        if (EXP >= newExp)
+        while (EXP >= newExp)
         {
             levelUp();
+            newExp = getExpToNextLevel();
         }
         world.heroStaticsUI.updateStatistics(this);
     }

@@ -172,7 +172,8 @@ namespace Game.Tests {
 			}
 		}
 
-		// Job 6: the experience of kills levels the hero up (the debug level buttons: ScreenTests' debug panel test).
+		// Job 6: the experience of kills levels the hero up, by as many levels as it reaches (the debug level buttons:
+		// ScreenTests' debug panel test).
 		[Fact]
 		public void ExperienceLevelsTheHeroUp() {
 			using (var s = new Session(debugBuild: true)) {
@@ -182,7 +183,9 @@ namespace Game.Tests {
 					log += s.Run("click DebugKillMob");
 				Assert.Contains("You upgraded to level 2", log);
 				Assert.Contains("Your HP, strength, hit points and critical points has increased.", log);
-				Assert.Equal("LV2", s.Text("HeroLvl"));
+				// the floor's mobs give 60, the Ultimate Form 400: its one kill passes 180 and 360, two levels
+				Assert.Contains("You upgraded to level 3", log);
+				Assert.Equal("LV3", s.Text("HeroLvl"));
 			}
 		}
 	}
