@@ -17,6 +17,7 @@ public class ArmorEffectMight : ArmorEffect {
     {
         base.GenerateRandomizeValue(variationPercentage);
         deltaMight = Mathf.RoundToInt(deltaMight.variation(variationPercentage));
+        deltaMightPercentage = deltaMightPercentage.variation(variationPercentage);
 
 
 

@@ -12,10 +12,8 @@ public class CharAttribute : MonoBehaviour
 	{
 		modifierIntegrator.Reset();
 		modifierIntegrator.Integrate(modifiers);
-		modifierIntegrator.Modify(value);
-
 		value = range.Clamp(value);
-		return value;
+		return range.Clamp(modifierIntegrator.Modify(value));
 	}
 
 	public virtual void save(ES2Writer writer)

@@ -575,7 +575,7 @@ public abstract class Character : Actor, IRewardGiver
 	{
 		int disV = world.getLevel().distance(pos, other.getPos());
 		if (other is Character)
-			disV += (other as Character).stealth;
+			disV += (other as Character).Stealth;
 		return disV;
 	}
 

@@ -35,6 +35,7 @@ public class EquipEffectCondition : MonoBehaviour, IComponentSaver
 				switch (equality)
 				{
 				case ConditionEquality.LessThan:
+				case ConditionEquality.LessAndEqualThan:
 						return "less than";
 				case ConditionEquality.GreaterThan:
 				case ConditionEquality.GreaterAndEualThan:

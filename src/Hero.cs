@@ -955,7 +955,7 @@ public class Hero : Character
             weaponDamageBonus = knife.getDamageBonus();
         }
         // infection *0%~+20% dmg
-        float infectionEffectRate = 1f + ((infection - (-maxInfectionABS)) / (2f * maxInfectionABS)) * 0.2f;
+        float infectionEffectRate = 1f + (infection / maxInfectionABS) * 0.2f;
         float buffRate = 1f;
         Buff buffAtk = findBuff(Buff.BuffType.Attack);
         if (buffAtk != null)
@@ -1320,13 +1320,13 @@ public class Hero : Character
         if (LVL <= 1)
             return;
 
-        LVL -= 1;
         int curLVL = LVL;
         unusedAttributePoints -= curLVL;
         maxHP -= 5 + (LVL / 2) * 5;
         MIGHT -= Mathf.RoundToInt((LVL + 2) * 0.4f);
         ACCURACY -= Mathf.RoundToInt((LVL + 2) * 0.2f);
         CRITICAL -= Mathf.RoundToInt((LVL + 2) * 0.1f);
+        LVL -= 1;
         updateHandDamageFormular();
         GLog.h(displayName + " down-graded to level " + LVL);
         world.effects.levelup(transform, dirFlippedX());
@@ -1647,7 +1647,7 @@ public class Hero : Character
         if (statistic <= 21)
         {
             int result = statistic / 2 - 6;
-            if (result < 0)
+            if (result < 1)
             {
                 result = 1;
             }
@@ -1677,7 +1677,7 @@ public class Hero : Character
         {
             return 20;
         }
-        else if (400 < statistic && statistic <= 500)
+        else if (400 <= statistic && statistic <= 500)
         {
             return 25;
         }
