@@ -145,6 +145,7 @@ public partial class Design:SingletonMonoBehaviour<Design> {
             swapAltsHuman(rotation);
             rotation.Shuffle();
         } else {
+            rotation = ML(0, string.Empty);
             addRareMobs(CurrentTire(), rotation);
         }
         return rotation;
@@ -352,7 +353,7 @@ public partial class Design:SingletonMonoBehaviour<Design> {
         string[] strs = list.Split(',');
         float[] chances = new float[strs.Length];
         for (int i = 0; i < chances.Length; i++) {
-            chances[i] = float.Parse(strs[i]);
+            chances[i] = float.Parse(strs[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return initno+RandomExt.chances(chances);
     }

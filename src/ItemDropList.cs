@@ -40,7 +40,7 @@ public class ItemDropList {
 			string[] pair = array[i].Split (':');
 			string itemName = pair [0].Trim();
 			int itemTire = SingletonMonoBehaviour<Design>.Instance.getItemDesign (itemName).tire - 1;
-			ItemDropRate rate = new ItemDropRate (itemName, itemTire, float.Parse (pair [1]));
+			ItemDropRate rate = new ItemDropRate (itemName, itemTire, float.Parse (pair [1], System.Globalization.CultureInfo.InvariantCulture));
 			dropRateList.Add (rate);
 		}
 		return dropRateList;

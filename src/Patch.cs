@@ -23,6 +23,8 @@ public class Patch {
         for (int i = 0; i < length; i++) {
             cells[i] = (Random.Range(0f, 1f) < seed);
         }
+        // both buffers hold the seeded outer ring, which no generation writes
+        System.Array.Copy(cells, newMap, length);
 
         for (int i = 0; i < nGen; i++) {
             // The loops skip the outer ring so that all eight neighbour offsets stay inside the

@@ -26,11 +26,9 @@ public class PathFinder {
             distance = new int[area];
             goals = new bool[area];
             queue = new int[area];
-
-            // The offsets are left, right, up, down and the four diagonals, using the width given
-            // when the buffers were last allocated.
-            PathFinder.dir = new int[] { -1, +1, -width, +width, -width - 1, -width + 1, width - 1, width + 1 };
 		}
+        // The offsets are left, right, up, down and the four diagonals, using the width given.
+        PathFinder.dir = new int[] { -1, +1, -width, +width, -width - 1, -width + 1, width - 1, width + 1 };
 	}
 
 	/// <summary>
@@ -46,7 +44,7 @@ public class PathFinder {
 		int retPos = from;
 		for (int i = 0; i < PathFinder.dir.Length; ++i) {
 			int pos = from + PathFinder.dir[i];
-            if (pos > 0 & pos < distance.Length) {
+            if (pos >= 0 & pos < distance.Length) {
                 int d = distance[pos];
                 if (d < step) {
                     step = d;
@@ -73,6 +71,9 @@ public class PathFinder {
 		int retPos = pos;
 		for (int i = 0; i < PathFinder.dir.Length; i++) {
 			int nPos = pos + PathFinder.dir[i];
+			if (nPos < 0 || nPos >= distance.Length) {
+				continue;
+			}
 			int nDis = distance[nPos];
 			if (nDis < dis) {
 				dis = nDis;

@@ -135,10 +135,10 @@ public class Tiles
         flags[EXIT] = PASSABLE;
         flags[EMBERS] = PASSABLE;
         flags[LOCKED_DOOR] = LOS_BLOCKING | SOLID | UNSTITCHABLE;
-        flags[PEDESTAL] = PASSABLE | TELEPORT;
+        flags[PEDESTAL] = PASSABLE | UNSTITCHABLE;
         flags[WALL_DECO] = flags[WALL];
         flags[BARRICADE] = FLAMABLE | SOLID | LOS_BLOCKING;
-        flags[EMPTY_SP] = PASSABLE | TELEPORT;
+        flags[EMPTY_SP] = PASSABLE | UNSTITCHABLE;
         flags[HIGH_GRASS] = PASSABLE | FLAMABLE | LOS_BLOCKING;
         flags[EMPTY_DECO] = PASSABLE;
         flags[LOCKED_EXIT] = flags[LOCKED_DOOR];
@@ -241,7 +241,7 @@ public class Tiles
         switch (cell.type)
         {
             case CHASM:
-                int aboveTileType = cell.index > level.width() ? level.map[cell.index + level.width()].type : NULL_TILE;
+                int aboveTileType = cell.index + level.width() < level.length() ? level.map[cell.index + level.width()].type : NULL_TILE;
                 result = stitchChasmTile(aboveTileType);
                 break;
             case EMPTY:
@@ -563,17 +563,17 @@ public class Tiles
             return "wall_over_" + (1 + DOOR_OVERHANG_OPEN).ToString("00");
         }
 
-        if (pos + width < length && map[pos - width].type >= DECO_TALL_01 && map[pos - width].type <= DECO_TALL_02)
+        if (pos - width >= 0 && map[pos - width].type >= DECO_TALL_01 && map[pos - width].type <= DECO_TALL_02)
         {
             return "deco_tall_over_" + (1 + map[pos - width].type - DECO_TALL_START).ToString("00");
         }
 
-        if (pos + width < length && map[pos - width].type == BARRICADE)
+        if (pos - width >= 0 && map[pos - width].type == BARRICADE)
         {
             return "wall_over_" + (1 + BARRICADE_OVERHANG).ToString("00");
         }
 
-        if (pos + width < length && map[pos - width].type == HIGH_GRASS)
+        if (pos - width >= 0 && map[pos - width].type == HIGH_GRASS)
         {
             if (map[pos - width].visualType == 1)
                 return "wall_over_" + (1 + HIGH_GRASS_OVERHANG_ALT).ToString("00");

@@ -2168,13 +2168,12 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             {
                 GLog.i(fromChar.displayName + " used " + number + " " + itemType + (number > 1 ? "s" : "") + " on " + toChar.displayName);
             }
+            return success;
 		}
-		return true;
+		return false;
 	}
 
 	public bool giveItem(Character fromChar, Character toChar, string itemType, int number) {
-        string prefix = fromChar == null ? "someone" : fromChar.displayName;
-        GLog.i(prefix + " gave " + number + " " + itemType + (number > 1 ? "s" : "") + " to " + toChar.displayName);
 		if (fromChar is Hero) {
 			Item item = hero.findItemInBag(itemType);
 			if (item == null || item.Amount < number) {
@@ -2186,6 +2185,8 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 			Item item = createItemInCell(itemType, fromChar.getPos(), number); // temporarily put it in itemsOnGround list
             item.dropAround(toChar.getPos(), false, playAnim: true);
         }
+        string prefix = fromChar == null ? "someone" : fromChar.displayName;
+        GLog.i(prefix + " gave " + number + " " + itemType + (number > 1 ? "s" : "") + " to " + toChar.displayName);
 		return true;
 	}
 

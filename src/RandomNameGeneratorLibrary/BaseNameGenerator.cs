@@ -17,9 +17,9 @@ namespace RandomNameGeneratorLibrary {
 
             string str = t.text;
 
-            // Splits on every line-break character; empty strings stay in the result, for example
+            // Splits on every line break (\r\n counts once); empty strings stay in the result, for example
             // after a final line break.
-            string[] strArr = Regex.Split(str, "\n|\r|\r\n");
+            string[] strArr = Regex.Split(str, "\r\n|\n|\r");
 
             return strArr;
         }

@@ -111,7 +111,7 @@ namespace RogueLevel
                 }
                 int extra = (w - (int)hx) / 2;
                 int cellTarget = (x + extra) + (y + i) * level.width();
-                for (int cell = cellTarget; cell <= cellTarget + Mathf.RoundToInt(hx); cell++)
+                for (int cell = cellTarget; cell < cellTarget + Mathf.RoundToInt(hx); cell++)
                 {
                     level.setCellType(cell, val, false);
                 }

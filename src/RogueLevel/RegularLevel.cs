@@ -351,9 +351,11 @@ namespace RogueLevel
                 if (canRemove)
                     zombieRoom.RemoveAt(n);
             }
-            // Each eggs story fills a randomly chosen connection room.
+            // Each eggs story fills a randomly chosen connection room, when the layout has one.
             foreach (string story in cStories)
             {
+                if (connectionRooms.Count == 0)
+                    break;
                 int n = RandomExt.IntRange(0, connectionRooms.Count - 1);
                 ConnectionRoom r = connectionRooms[n] as ConnectionRoom;
                 r.fillAsEggsRoom(this);

@@ -87,7 +87,8 @@ namespace RogueLevel
                     if (total > 3)
                     {
                         runSpecials[randomLevelIndexInTire(3)].Add(typeof(JobsRoom));
-                        runSpecials[randomLevelIndexInTire(4)].Add(typeof(MJRoom));
+                        if (total > 4)
+                            runSpecials[randomLevelIndexInTire(4)].Add(typeof(MJRoom));
                     }
                 }
             }

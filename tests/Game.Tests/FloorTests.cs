@@ -1,6 +1,7 @@
 // Issue 10 (jobs 5–10 of the game scene): new floors, stairs, moving, the turn loop, attacking and picking up, driven
 // through the start's commands on the fixed seed's floors; a debug build's panel (behind Zoom) sets situations up.
 using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -134,6 +135,17 @@ namespace Game.Tests {
 				s.Run("click Slot0", "click ModalButton1");
 				Assert.EndsWith("sprite:pistol", s.Show("Hand1Slot")[0]);
 				Assert.Contains("You shoot Zombie for", Fight(s, s.Spawn("Zombie")));
+			}
+			// on a phone whose language writes decimals with a comma, a mob's drop list ("Small Antiserum:0.2") still reads
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+			try {
+				using (var s = new Session(debugBuild: true)) {
+					s.NewGame();
+					Assert.DoesNotContain("Error parsing droplist", s.Give("Mob", "Witch"));
+				}
+			} finally {
+				CultureInfo.CurrentCulture = culture;
 			}
 			// the Queen, with the hero in view out of her reach, lays her eggs around where he is (a Continue keeps no target
 			// of hers): her turn ends and the turns go on
