@@ -954,11 +954,10 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                     Mob m2 = findRandomOpposingCampMob(m);
                     if (m2 != null) {
                         int mCount = getMobCount(m2.name);
-                        int num = 0;
+                        int num = RandomExt.IntRange(1, mCount);
                         if (mCount > 4) {
                             num = mCount / 2;
                         }
-                        num = RandomExt.IntRange(1, mCount);
                         m.setKillTarget(m2);
                         m.QuestEnemiesKillNum = num;
                         m.assignDialogue(dialogueDesignID);

@@ -129,12 +129,12 @@ namespace Game.Tests {
 				s.Run("click Choice1", "click DialogueNext");
 				for (int i = 0; i < 12 && !s.Text("QuestLog").StartsWith("<color=lime>√"); i++)
 					s.Run("click Zoom", "click DebugKillMob", "click Zoom");
-				Assert.EndsWith(" [ 3/3 ]</color>", s.Text("QuestLog"));
+				Assert.EndsWith(" [ 4/4 ]</color>", s.Text("QuestLog"));
 				s.TapCell(killGiver.getPos());
 				Assert.EndsWith("Well done! Here is your reward.", s.Text("DialogueText"));
 				string paid = s.Run("click DialogueNext");
-				Assert.Contains("You gained 27 bucks.", paid); // a Zombie's gold 3, × 3, × 3 kills
-				Assert.Contains("You gained 45 EXP.", paid);
+				Assert.Contains("You gained 36 bucks.", paid); // a Zombie's gold 3, × 3, × 4 kills
+				Assert.Contains("You gained 60 EXP.", paid);
 			}
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
