@@ -37,13 +37,13 @@ public class TouchCamera : MonoBehaviour
 		
 		//check the objective orthographic size if it were calculated without considering level bound
 		float objectiveOrthSize = Camera.main.orthographicSize - borderCellsAllowed*0.32f; //taking into account just the cells on the left and right
-		if(objectiveOrthSize > levelCenterWidth/2){ //limit ortho size to half the level width
-			objectiveOrthSize = levelCenterWidth/2;
+		if(objectiveOrthSize > levelCenterHeight/2){ //limit ortho size to half the level height
+			objectiveOrthSize = levelCenterHeight/2;
 		}
 		//check if delta Y would take over Camera bounds
 		float deltaY = objectiveOrthSize*Screen.width/Screen.height;
-		if(deltaY > levelCenterHeight/2){ //we check cameraSizeY, not the map size, because map size could be bigger for some reason
-			deltaY = levelCenterHeight/2;            //the camera will be bigger than the level ORTHOGRAPHIC SIZE
+		if(deltaY > levelCenterWidth/2){ //we check cameraSizeY, not the map size, because map size could be bigger for some reason
+			deltaY = levelCenterWidth/2;             //the camera will be bigger than the level ORTHOGRAPHIC SIZE
 		}
 		
 		panLeft = levelCenterX + deltaY - levelCenterWidth/2;

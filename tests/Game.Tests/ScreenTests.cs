@@ -57,7 +57,8 @@ namespace Game.Tests {
 		}
 
 		// Touch: a drag pans the view with the finger, turns the follow off and is no tap (the hero stays); his next step
-		// turns the follow on again; a pinch divides the size by its factor, within 1–14.
+		// turns the follow on again; a pinch divides the size by its factor, within 1–14. Zoomed out past the map (taller
+		// than wide), a drag keeps the view on its centre.
 		[Fact]
 		public void DragPansAndPinchZoomsTheCameraByTouch() {
 			using (var s = new Session()) {
@@ -75,6 +76,9 @@ namespace Game.Tests {
 				Assert.EndsWith("size:2.3", s.Show("Main Camera")[0]);
 				Assert.EndsWith("size:1.15", s.Run("pinch 2", "show Main Camera").Trim());
 				Assert.EndsWith("size:14", s.Run("pinch 0.05", "show Main Camera").Trim());
+				s.Run("drag " + cell % w + " " + cell / w + " " + cell % w + " " + (cell / w - 6));
+				Assert.Equal(w * 0.16f - 0.32f, Camera.main.transform.position.x, 3);
+				Assert.Equal(World.instance.getLevel().height() * 0.16f - 0.32f, Camera.main.transform.position.y, 3);
 				Assert.EndsWith("size:1", s.Run("pinch 20", "show Main Camera").Trim());
 			}
 		}
