@@ -32,7 +32,7 @@ public class FlowtingText : MonoBehaviour
 						rt.DOPunchScale (new Vector3 (rt.localScale.x * 2, rt.localScale.y * 2, rt.localScale.z), 0.3f, 1, 1);
 						time = 0.5f;
 				}
-				rt.DOMoveY (rt.anchoredPosition.y + moveY, time)
+				rt.DOAnchorPosY (rt.anchoredPosition.y + moveY, time)
 						.SetEase (Ease.OutExpo);
 				textComp
 						.DOFade (0f, 0.3f)

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 public class ParticleAttractor : MonoBehaviour {
     /// <summary>
-    /// Seconds the pull takes after the delay; the interpolation factor reaches 1 at delay plus
-    /// lerpTime and stays there.
+    /// Seconds the pull takes after the delay; the interpolation factor is 0 until the delay, reaches 1
+    /// at delay plus lerpTime and stays there.
     /// </summary>
     public float lerpTime = 2.5f;
 
@@ -52,8 +52,8 @@ public class ParticleAttractor : MonoBehaviour {
             currentLerpTime = lerpTime + delay;
         }
 
-        // Calculate the interpolation factor
-        float t = (currentLerpTime - delay) / lerpTime;
+        // Calculate the interpolation factor (0 until the delay ends)
+        float t = Mathf.Max(0, (currentLerpTime - delay) / lerpTime);
 
         // Loop through all the particles in our world and update their position
         Vector3 pos = targetObj ? targetObj.transform.position + targetOffset : transform.position;    
