@@ -46,6 +46,8 @@ public class HeadIcon : MonoBehaviour {
 	}
 
     private void showInfectionHeadSpeak() {
+        infectionHeadSpeak.DOKill();
+        text.DOKill();
         Color c = infectionHeadSpeak.color;
         c.a = 1;
         infectionHeadSpeak.color = c;

@@ -1,8 +1,8 @@
 /*
  * Loads the scene named in the static targetSceneName in the background after a short pause, and
  * can hold its activation until the background image fades out. Start always runs the load without
- * the fade. transout and WaitForSceneLoad form the fade path: they activate the new scene and then
- * unload the scene named loading.
+ * the fade. transout and WaitForSceneLoad form the fade path (the scene is loaded additively): they
+ * activate the new scene and then unload the scene named loading.
  */
 using UnityEngine;
 using DG.Tweening;
@@ -29,7 +29,7 @@ public class LoadingScene : MonoBehaviour {
     IEnumerator LoadNewSceneAsync(string sceneName, bool enableTransOut) {
         //The Application loads the Scene in the background as the current Scene runs.
         yield return new WaitForSeconds(0.5f);
-        AsyncOperation async  = SceneManager.LoadSceneAsync(sceneName);
+        AsyncOperation async  = SceneManager.LoadSceneAsync(sceneName, enableTransOut ? LoadSceneMode.Additive : LoadSceneMode.Single);
         if (enableTransOut) {
             async.allowSceneActivation = false;
             while (!async.isDone) {
@@ -56,8 +56,7 @@ public class LoadingScene : MonoBehaviour {
             async.allowSceneActivation = true; // release loading after anim
 
             Scene scene = SceneManager.GetSceneByName(targetSceneName);
-            SceneManager.SetActiveScene(scene);
-            StartCoroutine(WaitForSceneLoad(SceneManager.GetSceneByName(targetSceneName)));
+            StartCoroutine(WaitForSceneLoad(scene));
         });
     }
 

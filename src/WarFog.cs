@@ -47,6 +47,7 @@ public class WarFog : MonoBehaviour {
 
         fogOfWarPlane = GameObject.Instantiate(warFogPrefab) as GameObject;
 
+        Destroy(fogTexture);
         fogTexture = new Texture2D(width, height);
         for (int x = 0; x < width; x++) {
             for (int y = 0; y < height; y++) {

@@ -136,6 +136,18 @@ namespace DG.Tweening
 			}
 			return n;
 		}
+
+		// Kills the tweens running on target, their OnComplete unfired.
+		public static int DOKill(this Component target)
+		{
+			int n = 0;
+			foreach (Tween t in DOTween.Running()) {
+				if ((object)t.target != target || !t.active || t.isSequenced) continue;
+				t.active = false;
+				n++;
+			}
+			return n;
+		}
 	}
 
 	public static class ShortcutExtensions43

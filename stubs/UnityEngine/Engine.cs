@@ -400,22 +400,27 @@ namespace UnityEngine {
 
 		// ---- scenes ----
 
-		internal static void LoadSceneNow(string name, SceneData scene) {
+		// additive: the loaded scenes stay, and so does the active one.
+		internal static void LoadSceneNow(string name, SceneData scene, bool additive = false) {
 			if (!sceneBuilders.TryGetValue(name, out Action build)) {
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered.");
 				return;
 			}
-			DestroyRoots(s => s != ddolScene);
-			foreach (SceneData s in loadedScenes) s.isLoaded = false;
-			loadedScenes.Clear();
+			if (!additive) {
+				DestroyRoots(s => s != ddolScene);
+				foreach (SceneData s in loadedScenes) s.isLoaded = false;
+				loadedScenes.Clear();
+			}
 			scene = scene ?? new SceneData(name);
 			loadedScenes.Add(scene);
+			SceneData active = additive ? activeScene : scene;
 			activeScene = scene;
 			building = true;
 			try {
 				build();
 			} finally {
 				building = false;
+				activeScene = active;
 			}
 			scene.isLoaded = true;
 			// As a loaded scene's objects do: Awake and OnEnable after the whole scene exists, in creation order.

@@ -7,6 +7,7 @@ namespace UnityEngine {
 	public class AsyncOperation {
 		internal readonly string m_SceneName;
 		internal readonly SceneData m_Scene;
+		internal bool m_Additive;
 		int m_Steps;
 		float m_Progress;
 		bool m_IsDone;
@@ -32,7 +33,7 @@ namespace UnityEngine {
 				m_Steps++;
 				m_Progress = m_Steps >= 3 ? 0.9f : m_Steps * 0.3f;
 			} else if (allowSceneActivation) {
-				Engine.LoadSceneNow(m_SceneName, m_Scene);
+				Engine.LoadSceneNow(m_SceneName, m_Scene, m_Additive);
 				Finish();
 			}
 		}
@@ -40,6 +41,8 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.SceneManagement {
+	public enum LoadSceneMode { Single, Additive }
+
 	public struct Scene {
 		internal SceneData m_Data;
 
@@ -53,8 +56,8 @@ namespace UnityEngine.SceneManagement {
 			else Engine.LoadSceneNow(sceneName, null);
 		}
 
-		public static AsyncOperation LoadSceneAsync(string sceneName) {
-			var op = new AsyncOperation(sceneName, new SceneData(sceneName));
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) {
+			var op = new AsyncOperation(sceneName, new SceneData(sceneName)) { m_Additive = mode == LoadSceneMode.Additive };
 			Engine.asyncOps.Add(op);
 			return op;
 		}
