@@ -16,6 +16,7 @@ public class ArmorEffectAC : ArmorEffect {
     {
         base.GenerateRandomizeValue(variationPercentage);
         deltaAC = Mathf.RoundToInt(deltaAC.variation(variationPercentage));
+        deltaACPercentage = deltaACPercentage.variation(variationPercentage);
     }
 
     public override string GetFullDesc()

@@ -18,6 +18,7 @@ public class ArmorEffectACC : ArmorEffect {
     {
         base.GenerateRandomizeValue(variationPercentage);
         deltaACC = Mathf.RoundToInt(deltaACC.variation(variationPercentage));
+        deltaACCPercentage = deltaACCPercentage.variation(variationPercentage);
     }
 
     public override string GetFullDesc()

@@ -18,6 +18,7 @@ public class ArmorEffectCRI : ArmorEffect {
     {
         base.GenerateRandomizeValue(variationPercentage);
         deltaCRI = Mathf.RoundToInt(deltaCRI.variation(variationPercentage));
+        deltaCRIPercentage = deltaCRIPercentage.variation(variationPercentage);
     }
 
     public override string GetFullDesc()

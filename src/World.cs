@@ -886,16 +886,16 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         int humanDialogueNum = Mathf.RoundToInt (humanMobList.Count * (zombieCampChance()/100f));
         int zombieDialogueNum = Mathf.RoundToInt(zombieMobList.Count * (humanCampChance()/100f));
         Debug.Log("Try to assign dialogues for mobs:" + humanDialogueNum + "/" + zombieDialogueNum);
+		humanMobList.shuffle();
 		for (int i = 0; i < humanDialogueNum && i < humanMobList.Count; ++i) {
-			humanMobList.shuffle();
 			bool success = false;
 			int count = 10;
 			while ( ! success && count-- > 0) {
 				success = tryAssignRandomQuest(humanMobList[i]);
 			}
 		}
+        zombieMobList.shuffle();
         for (int i = 0; i < zombieDialogueNum && i < zombieMobList.Count; ++i) {
-            zombieMobList.shuffle();
             bool success = false;
             int count = 10;
             while (!success && count-- > 0) {
