@@ -125,6 +125,7 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				int items = s.Show("Items On Ground").Length;
+				s.Run("click Rest"); // a turn first: on the fixed seed's draws the Zombie then drops Gold
 				string fight = Fight(s, s.Spawn("Zombie"));
 				Assert.Contains("You hit Zombie for", fight);
 				Assert.Contains("Zombie hit You for", fight);
@@ -164,25 +165,27 @@ namespace Game.Tests {
 		}
 
 		// Job 10: ending a move on an item puts it in the bag, a stack with the same one; gold goes to the gold; a
-		// full bag leaves the item on the ground. The items come out of a container of the new floor, each drawn on the
-		// cell it lies on.
+		// full bag leaves the item on the ground. The items come out of the two containers beside the hero on the new
+		// floor (trash cans, opened after a turn's rest: Beers, Gold and a Rotten Egg), each drawn on the cell it lies on.
 		[Fact]
 		public void WalkingOntoItemsPicksThemUp() {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				World world = World.instance;
-				s.Run("click Zoom", "click DebugBombs", "click Beer", "click CloseBombChooser");
-				BaseObject container = UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)).Cast<ItemContainer>()
-					.Select(c => c.GetComponent<BaseObject>()).OrderBy(c => world.getLevel().distance(c.getPos(), world.getHero().getPos())).First();
-				s.WalkTo(container.getPos());
-				s.TapCell(container.getPos());
+				s.Run("click Zoom", "click DebugBombs", "click Beer", "click CloseBombChooser", "click Rest");
+				BaseObject[] containers = UnityEngine.Object.FindObjectsOfType(typeof(ItemContainer)).Cast<ItemContainer>()
+					.Select(c => c.GetComponent<BaseObject>()).OrderBy(c => world.getLevel().distance(c.getPos(), world.getHero().getPos())).Take(2).ToArray();
+				foreach (BaseObject container in containers) {
+					s.WalkTo(container.getPos());
+					s.TapCell(container.getPos());
+				}
 				Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(Item)).Cast<Item>().Where(i => i.Owner == null),
 					i => Assert.Equal(World.TileToWorldPos(i.getPos()), i.transform.position)); // drawn where it lies
 				s.WalkTo(world.findItemsOnGround("Gold")[0].getPos());
 				Assert.NotEqual("0", s.Text("GoldNum"));
 
 				s.Run("click DebugWeapons");
-				s.Run(Enumerable.Repeat("click Pistol", 46).ToArray());
+				s.Run(Enumerable.Repeat("click Pistol", 45).ToArray()); // the Beer and the Rotten Egg (it lay with the Gold) fill the rest
 				Assert.Equal(47, s.Bag().Length);
 				Assert.Contains("You picked up 1 Beer", s.WalkTo(world.findItemsOnGround("Beer")[0].getPos()));
 				Assert.Contains("beer \"2\"", s.Bag());

@@ -137,7 +137,9 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
-				s.Run("click DebugKillMob", "click DebugMoveHero", "click Zoom"); // the boss's death opens the exit
+				// the boss's death opens the exit: the Rocker comes fourth in the floor's mobs, after a Butcher, a Cerberus and a
+				// Zkateboarder, so the fourth kill is his
+				s.Run("click DebugKillMob", "click DebugKillMob", "click DebugKillMob", "click DebugKillMob", "click DebugMoveHero", "click Zoom");
 				int exit = World.instance.getLevel().exit;
 				s.TapCell(Session.Beside(exit));
 				Assert.Contains("You Win!", s.TapCell(exit));
@@ -145,8 +147,8 @@ namespace Game.Tests {
 
 				s.Run("click WinStatistics");
 				int[] statistics = s.Text("StatisticsText").Split("\\n").Select(int.Parse).ToArray();
-				Assert.Equal(new[] { 0, 0, 1 }, statistics.Skip(1).Take(3)); // people saved, zombies created, enemies killed
-				Assert.Equal((int)Math.Round(5 * 200f * 6 / statistics[0]), statistics[4]);
+				Assert.Equal(new[] { 0, 0, 4 }, statistics.Skip(1).Take(3)); // people saved, zombies created, enemies killed
+				Assert.Equal((int)Math.Round(4 * 5 * 200f * 6 / statistics[0]), statistics[4]);
 				s.Run("click WinToMenu");
 				Assert.DoesNotContain(s.Show(), l => l.StartsWith("Continue"));
 			}
