@@ -45,7 +45,7 @@ namespace Game.Tests {
 				Assert.Contains("No active button named Beer", s.Run("click Beer"));
 				s.Run("click DebugBombs", "click Beer", "click Beer", "click Trap", "click Antiserum", "click CloseBombChooser",
 					"click DebugItems", "click Handbag", "click Zombie Makeup", "click Scarecrow", "click CloseItemChooser",
-					"click DebugWeapons", "click Cleaver", "click Freeze Ray", "click CloseWeaponChooser");
+					"click DebugWeapons", "click Freeze Ray", "click Cleaver", "click CloseWeaponChooser");
 				string closed = Line(s, "BagPanel");
 				s.Run("click Bag");
 				Assert.NotEqual(closed, Line(s, "BagPanel"));
@@ -54,8 +54,8 @@ namespace Game.Tests {
 
 				Assert.EndsWith("sprite:beer", Line(s, "Slot0"));
 				Assert.Equal("2", s.Text("Slot0"));
-				Assert.Equal("32%", s.Text("Slot6"));
-				Assert.Equal(GameColors.uiOrange, Find<Text>("Slot6", "Text").color);
+				Assert.Equal("28%", s.Text("Slot7"));
+				Assert.Equal(GameColors.uiOrange, Find<Text>("Slot7", "Text").color);
 
 				s.Run("click Slot0");
 				string dialog = All(s, "ModalBox");
@@ -63,7 +63,7 @@ namespace Game.Tests {
 					Assert.Contains(part, dialog);
 				s.Run("click ModalClose");
 				Assert.Equal("", All(s, "ModalBox"));
-				s.Run("click Slot6");
+				s.Run("click Slot7");
 				Assert.Contains("\"EQUIP\"", All(s, "ModalBox"));
 				s.Run("click ModalTop");
 				Assert.EndsWith("sprite:cleaver", Line(s, "Slot0"));
@@ -159,12 +159,14 @@ namespace Game.Tests {
 		}
 
 		// Job 14: Throw, then a tapped cell: an antiserum turns the zombie there back to human, a beer breaks into liquid
-		// and leaves its bottle, the worn weapon flies to a mob and hits it.
+		// and leaves its bottle, the worn weapon flies to a mob and hits it (a Beer Bottle from the debug panel, put on for it:
+		// the hero's own, at 7 of 12, would break on the hit).
 		[Fact]
 		public void ThrowItems() {
 			using (var s = Start()) {
 				s.Run("click DebugLevelUp5", "click DebugBombs", "click Antiserum", "click Beer", "click CloseBombChooser",
-					"click DebugMobs", "click Zombie", "click CloseMobChooser", "click Bag", "click Slot0", "click ModalButton2");
+					"click DebugMobs", "click Zombie", "click CloseMobChooser", "click DebugWeapons", "click Beer Bottle",
+					"click CloseWeaponChooser", "click Bag", "click Slot0", "click ModalButton2");
 				Assert.Contains("\"Choose where to throw\"", All(s, "ModalBox"));
 				Assert.Contains("Zombie turned into Man", Tap(s, 1, 0));
 				s.Run("click Slot0", "click ModalButton2");
@@ -174,7 +176,8 @@ namespace Game.Tests {
 				Assert.Contains(s.Show("Items On Ground"), l => l.StartsWith("Beer Bottle"));
 
 				Tap(s, 0, 1);
-				s.Run("click DebugMobs", "click Robot", "click CloseMobChooser", "click Stats", "click Hand1Slot", "click ModalButton2");
+				s.Run("click Slot0", "click ModalButton1", "click DebugMobs", "click Robot", "click CloseMobChooser", "click Stats",
+					"click Hand1Slot", "click ModalButton2");
 				Tap(s, 1, 0);
 				Assert.Contains("HPBar", All(s, "Robot"));
 				Assert.DoesNotContain("sprite", Line(s, "Hand1Slot"));
@@ -189,18 +192,18 @@ namespace Game.Tests {
 			using (var s = Start()) {
 				s.Run("click DebugBombs", "click Molotov Cocktail", "click Bomb Plus", "click Trap", "click CloseBombChooser",
 					"click DebugMobs", "click Robot", "click CloseMobChooser");
-				Tap(s, -2, 1);
+				Tap(s, -2, 2);
 				s.Run("click Bag", "click Slot0");
-				Assert.Contains("The Molotov Cocktail caused Robot", Tap(s, 3, -1));
+				Assert.Contains("The Molotov Cocktail caused Robot", Tap(s, 3, -2));
 				s.Run("wait");
 				Assert.Contains("Beer Bottle" + Line(s, "Robot").Substring("Robot".Length), s.Show("Items On Ground"));
 
 				s.Run("click Slot0");
-				Assert.DoesNotContain("caused", Tap(s, 3, -1));
+				Assert.DoesNotContain("caused", Tap(s, 3, -2));
 				s.Run("quit"); // the planted bomb is saved, and goes off once loaded back
 				s.Restart();
 				s.Run("click Continue", "click Bag", "click Slot0");
-				Tap(s, 1, 2);
+				Tap(s, 0, -1);
 				string log = s.Run("click Rest", "click Rest", "click Rest");
 				Assert.Contains("The Bomb Plus caused Robot", log);
 				Assert.Contains("The Trap caused Zombie", log);
