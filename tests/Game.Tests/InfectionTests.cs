@@ -68,6 +68,8 @@ namespace Game.Tests {
 		[Fact]
 		public void PotionsBuffTheHeroUntilTheyWearOff() {
 			using (var s = Game()) {
+				// On floor 2, where no mob comes to him while he rests (floor 1's zombies wander up to the stairs and kill him).
+				s.Run("click Zoom", "click DebugNextLevel", "click Zoom");
 				s.Give("Bomb", "Energy Drink", "Adrenaline", "Iron Skin Pill", "Ice Beer");
 				for (int i = 0; i < 4; i++)
 					Use(s);
