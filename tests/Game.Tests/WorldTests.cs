@@ -25,10 +25,11 @@ namespace Game.Tests {
 			}
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click Zoom");
-				Assert.Contains("You hit Wood Box ", s.Run("tap 7 15"));
-				Assert.DoesNotContain(s.Show("Destroyable Objs"), l => l.StartsWith("Wood Box"));
-				Assert.Contains("Zombie (2.24, 4.8)", s.Show("Mobs"));
+				// floor 3: the hero steps next to the wood box at (42, 5); it takes two of his bare-handed hits
+				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click Zoom", "tap 42 4");
+				Assert.Contains("You hit Wood Box ", s.Run("tap 42 5", "tap 42 5"));
+				Assert.DoesNotContain(s.Show("Destroyable Objs"), l => l.StartsWith("Wood Box(Clone) (13.44, 1.6)"));
+				Assert.Contains("Zombie (13.44, 1.6)", s.Show("Mobs"));
 			}
 		}
 
@@ -138,7 +139,7 @@ namespace Game.Tests {
 			}
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				Mob giver = Floor5(s, 2, 4, 1005);
+				Mob giver = Floor5(s, 9, 3, 1005);
 				Mob target = (Mob)giver.QuestKillTarget.Ref();
 				s.WalkTo(giver.getPos());
 				s.TapCell(giver.getPos());
@@ -155,7 +156,7 @@ namespace Game.Tests {
 			}
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				Mob giver = Floor5(s, 5, 2, 1007);
+				Mob giver = Floor5(s, 8, 9, 1007);
 				int marked = giver.questTargetPos;
 				Level level = World.instance.getLevel();
 				for (int i = 0; i < 30 && !level.adjacent(giver.getPos(), World.instance.getHero().getPos()); i++)
@@ -210,19 +211,19 @@ namespace Game.Tests {
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
 				Arm(s);
-				Assert.Equal("32%", s.Text("Hand1Slot"));
+				Assert.Equal("57%", s.Text("Hand1Slot"));
 				Mob worker = s.Spawn("Worker");
 				s.Run("click Zoom", "click DebugAddGold", "click Zoom");
 				s.TapCell(worker.getPos());
-				Assert.Contains("You spent $162.", s.Run("click Choice1"));
+				Assert.Contains("You spent $104.", s.Run("click Choice1"));
 				Assert.EndsWith("Done. It is as good as new.", s.Text("DialogueText"));
 				Assert.Equal("100%", s.Text("Hand1Slot"));
 			}
-			// a robot the level activated for a zombie (floor 4) outlives him, and goes on after Continue with no master, as
-			// does a Turret α from the debug panel
+			// a robot the level activated for a zombie (floor 4 as the seed builds it after one rest) outlives him, and goes on
+			// after Continue with no master, as does a Turret α from the debug panel
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				s.Run("click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
+				s.Run("click Rest", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel");
 				Mob robot = Object.FindObjectsOfType(typeof(MobRobot)).Cast<Mob>().First(r => r.isPetOrHired());
 				for (int i = 0; i < 30 && robot.isPetOrHired(); i++)
 					s.Run("click DebugKillMob");
@@ -235,7 +236,7 @@ namespace Game.Tests {
 		// Job 5: the shopkeeper (floor 1, seed 1: Peppa, reached in zombie makeup, worn off by resting) sells her items; a
 		// map tap while talking after two trades is still taken by the dialogue (the close button must count one click
 		// block off per close), and a reopened shop lists just her items. A vendor (World.createVendorECS: floor 4 as the
-		// seed builds it after one rest) sells too.
+		// seed builds it after seven rests) sells too.
 		[Fact]
 		public void TradingWithTheShopkeeperSellsHerItems() {
 			using (var s = new Session(debugBuild: true)) {
@@ -269,16 +270,17 @@ namespace Game.Tests {
 			}
 			using (var s = new Session(debugBuild: true)) {
 				s.NewGame();
-				s.Run("click Rest", "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel", "click DebugAddGold", "click DebugLevelUp5", "click Zoom");
+				s.Run(Enumerable.Repeat("click Rest", 7).Concat(new[] { "click Zoom", "click DebugNextLevel", "click DebugNextLevel", "click DebugNextLevel",
+					"click DebugAddGold", "click DebugLevelUp5", "click Zoom" }).ToArray());
 				int vendor = Object.FindObjectOfType<InteractItemSeller>().GetComponent<BaseObject>().getPos();
 				s.WalkTo(vendor);
 				s.TapCell(vendor);
 				Assert.Equal("Vendor", s.Text("ShopTitle"));
-				Assert.Equal(new[] { "Antiserum", "$60" }, s.Show("ShopItem(Clone)").Skip(2).Take(2).Select(l => l.Split('"')[1]));
+				Assert.Equal(new[] { "Beer", "$10" }, s.Show("ShopItem(Clone)").Skip(2).Take(2).Select(l => l.Split('"')[1]));
 				int gold = int.Parse(s.Text("ShopGold").Substring(1));
-				Assert.Contains("You spent $60.", s.Run("click ShopItem(Clone)"));
-				Assert.Equal("$" + (gold - 60), s.Text("ShopGold"));
-				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Antiserum");
+				Assert.Contains("You spent $10.", s.Run("click ShopItem(Clone)"));
+				Assert.Equal("$" + (gold - 10), s.Text("ShopGold"));
+				Assert.Contains(World.instance.getHero().getBagItems(), i => i.name == "Beer");
 			}
 		}
 
