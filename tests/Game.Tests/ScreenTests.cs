@@ -10,10 +10,12 @@ namespace Game.Tests {
 			return AudioManager.Instance.GetComponentsInChildren<AudioSource>();
 		}
 
-		// Job 7: the game log shows the last six lines; the full log shows all of them, newest first, and closes.
+		// Job 7: the game log shows the last six lines; the full log shows all of them, newest first, and closes. On seed
+		// 2's first floor no zombie comes to the stairs up in the twelve turns the steps take (on seed 1's they do, and
+		// their hits fill the log).
 		[Fact]
 		public void GameLogShowsTheLastSixLinesAndTheFullLogAllOfThem() {
-			using (var s = new Session()) {
+			using (var s = new Session(seed: 2)) {
 				s.NewGame();
 				int stairsUp = World.instance.getHero().getPos();
 				for (int i = 0; i < 6; i++) {

@@ -16,19 +16,22 @@ namespace Game.Tests {
 		readonly string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		readonly TextWriter console = Console.Out;
 		readonly StringWriter output = new StringWriter();
+		readonly int seed;
 
-		// debugBuild: as a development build (Debug.isDebugBuild), with the debug panel behind the Zoom button.
-		public Session(bool debugBuild = false) {
+		// debugBuild: as a development build (Debug.isDebugBuild), with the debug panel behind the Zoom button; seed: the
+		// floors' random seed.
+		public Session(bool debugBuild = false, int seed = 1) {
+			this.seed = seed;
 			Directory.CreateDirectory(dir);
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 			Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", debugBuild ? "1" : null);
 			Console.SetOut(output);
-			Boot.Init(1);
+			Boot.Init(seed);
 		}
 
 		// Starts the program again on the same saves, as the player opening the app again.
 		public void Restart() {
-			Boot.Init(1);
+			Boot.Init(seed);
 		}
 
 		// Runs the command lines; returns what they printed.
