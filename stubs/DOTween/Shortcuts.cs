@@ -143,7 +143,7 @@ namespace DG.Tweening
 			int n = 0;
 			foreach (Tween t in DOTween.Running()) {
 				if ((object)t.target != target || !t.active || t.isSequenced) continue;
-				t.active = false;
+				t.Kill();
 				n++;
 			}
 			return n;
