@@ -132,7 +132,7 @@ namespace GameStart {
 			ui.bagUI = ui.bagPanelObj.AddComponent<BagUI>();
 			Btn("Bag", canvas, ui.switchBagPanel);
 			ui.bagButtonArrow = Add<Image>("BagArrow", canvas).gameObject;
-			for (int i = 0; i < 47; i++)
+			for (int i = 0; i < Design.BagCapacity; i++)
 				Slot("Slot" + i, ui.bagPanelObj.transform, i < 7 ? "Thumb" + i : null);
 			ui.bagUI.chooseCellUI = Panel("ChooseCell", canvas);
 
