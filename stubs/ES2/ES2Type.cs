@@ -61,9 +61,9 @@ namespace ES2Types
 			if (types == null) {
 				types = new Dictionary<Type, ES2Type>();
 				Type baseType = typeof(ES2Type);
-				string me = baseType.Assembly.GetName().Name;
+				string es2AssemblyName = baseType.Assembly.GetName().Name;
 				foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies()) {
-					if (assembly != baseType.Assembly && !assembly.GetReferencedAssemblies().Any(a => a.Name == me)) continue;
+					if (assembly != baseType.Assembly && !assembly.GetReferencedAssemblies().Any(a => a.Name == es2AssemblyName)) continue;
 					foreach (Type t in assembly.GetTypes()) {
 						if (t.IsSubclassOf(baseType) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null) {
 							ES2Type es2Type = (ES2Type)Activator.CreateInstance(t);
