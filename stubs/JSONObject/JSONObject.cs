@@ -20,8 +20,7 @@ public class JSONObject
 
 	public bool ContainsKey(string key)
 	{
-		JsonElement value;
-		return element.TryGetProperty(key, out value);
+		return element.TryGetProperty(key, out _);
 	}
 
 	public JSONValue GetValue(string key)
