@@ -217,7 +217,8 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		// As DOTween's, a call on a null tween does nothing (a trap loaded planted has no flicker to kill).
+		// As DOTween's, a call on a null tween does nothing (a trap loaded from a save already planted has no flicker
+		// sequence to kill).
 		public static void Kill(this Tween t)
 		{
 			if (t != null)
