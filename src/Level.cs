@@ -66,7 +66,7 @@ public abstract class Level : MonoBehaviour, RogueLevel.ILevelTheme
             for (int j = 0; j < WIDTH; j++)
             {
                 int cell = j + i * WIDTH;
-                LevelCell l = world.createLevelCell(cell, 4);
+                LevelCell l = world.createLevelCell(cell, LevelCellType.HOLE);
                 map.Add(l);
             }
         }

@@ -20,8 +20,8 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
         {
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 14);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY_SP);
 
             int tire = Design.CurrentTire();
             int n = RandomExt.IntRange(2, 4);

@@ -42,17 +42,17 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
         {
-            Painter.fill(level, this, 4);
+            Painter.fill(level, this, Tiles.WALL);
 
             Vector2INT c = new Vector2INT((left + right) / 2, (top + bottom) / 2);
-            Painter.set(level, c, 1);
+            Painter.set(level, c, Tiles.EMPTY);
             foreach (Door d in connected.Values)
             {
                 // From the cell inside the door straight in, then along to the middle.
                 Vector2INT inside = Painter.drawInside(level, this, d, 0, -1);
                 Vector2INT turn = (d.x == left || d.x == right) ? new Vector2INT(c.x, inside.y) : new Vector2INT(inside.x, c.y);
-                Painter.drawLine(level, inside, turn, 1);
-                Painter.drawLine(level, turn, c, 1);
+                Painter.drawLine(level, inside, turn, Tiles.EMPTY);
+                Painter.drawLine(level, turn, c, Tiles.EMPTY);
             }
         }
     }

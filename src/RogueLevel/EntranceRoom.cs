@@ -20,14 +20,14 @@ namespace RogueLevel
         public override void paint(ILevelTheme level)
         {
 
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 1);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY);
             foreach (Door d in connected.Values)
             {
                 d.set(Door.DoorType.REGULAR);
             }
             level.setEntrance(level.point2Cell(random(2)));
-            Painter.set(level, level.getEntrance(), 7);
+            Painter.set(level, level.getEntrance(), Tiles.ENTRANCE);
         }
     }
 }

@@ -27,15 +27,15 @@ namespace RogueLevel
         public override void paint(ILevelTheme level)
         {
 
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 1);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY);
 
             foreach (Door d in connected.Values)
             {
                 d.set(Door.DoorType.REGULAR);
             }
             level.setExit(level.point2Cell(random(2)));
-            Painter.set(level, level.getExit(), 8);
+            Painter.set(level, level.getExit(), Tiles.EXIT);
         }
     }
 }

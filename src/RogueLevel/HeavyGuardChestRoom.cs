@@ -10,8 +10,8 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
         {
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 14);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY_SP);
             entrance().set(Door.DoorType.REGULAR);
 
             Vector2INT c = new Vector2INT((left + right) / 2, (top + bottom) / 2);

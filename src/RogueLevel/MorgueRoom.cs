@@ -20,8 +20,8 @@ namespace RogueLevel
         public override void paint(ILevelTheme level)
         {
 
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 1);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY);
             Door entrance = this.entrance();
             if (RandomExt.Float() < 0.6f)
             {

@@ -9,8 +9,8 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
         {
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 14);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY_SP);
 
             Vector2INT c = new Vector2INT((left + right) / 2, (top + bottom) / 2);
             int pos = level.point2Cell(c);

@@ -24,8 +24,8 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
 		{
-			Painter.fill(level, this, 4);
-			Painter.fill(level, this, 1, 1);
+			Painter.fill(level, this, Tiles.WALL);
+			Painter.fill(level, this, 1, Tiles.EMPTY);
 			foreach (Door d in connected.Values)
 			{
 				d.set(Door.DoorType.REGULAR);
@@ -46,10 +46,10 @@ namespace RogueLevel
 					x = left + 1 + m;
 					y = RandomExt.IntRange(top + 1 + m, bottom - pillarSize - m);
 				}
-				Painter.fill(level, x, y, pillarSize, pillarSize, 4);
+				Painter.fill(level, x, y, pillarSize, pillarSize, Tiles.WALL);
 				x = right - (x - left + pillarSize - 1);
 				y = bottom - (y - top + pillarSize - 1);
-				Painter.fill(level, x, y, pillarSize, pillarSize, 4);
+				Painter.fill(level, x, y, pillarSize, pillarSize, Tiles.WALL);
 			}
 			else
 			{
@@ -59,10 +59,10 @@ namespace RogueLevel
 				float p2 = height() - 2 * m - pillarSize - 2;
 				float pos = Mathf.Min(p1, p2);
 				float skewness = Mathf.Round(RandomExt.Float() * pos) / pos;
-				Painter.fill(level, left + 1 + m + Mathf.RoundToInt(skewness * p1), top + 1 + m, pillarSize, pillarSize, 4);
-				Painter.fill(level, right - pillarSize - m, top + 1 + m + Mathf.RoundToInt(skewness * p2), pillarSize, pillarSize, 4);
-				Painter.fill(level, right - pillarSize - m - Mathf.RoundToInt(skewness * p1), bottom - pillarSize - m, pillarSize, pillarSize, 4);
-				Painter.fill(level, left + 1 + m, bottom - pillarSize - m - Mathf.RoundToInt(skewness * p2), pillarSize, pillarSize, 4);
+				Painter.fill(level, left + 1 + m + Mathf.RoundToInt(skewness * p1), top + 1 + m, pillarSize, pillarSize, Tiles.WALL);
+				Painter.fill(level, right - pillarSize - m, top + 1 + m + Mathf.RoundToInt(skewness * p2), pillarSize, pillarSize, Tiles.WALL);
+				Painter.fill(level, right - pillarSize - m - Mathf.RoundToInt(skewness * p1), bottom - pillarSize - m, pillarSize, pillarSize, Tiles.WALL);
+				Painter.fill(level, left + 1 + m, bottom - pillarSize - m - Mathf.RoundToInt(skewness * p2), pillarSize, pillarSize, Tiles.WALL);
 			}
 		}
 	}

@@ -17,17 +17,17 @@ namespace RogueLevel
             switch (d)
             {
                 default:
-                    return 1;
+                    return Tiles.EMPTY;
                 case '.':
-                    return 1;
+                    return Tiles.EMPTY;
                 case '#':
-                    return 4;
+                    return Tiles.WALL;
                 case 'H':
-                    return 15;
+                    return Tiles.HIGH_GRASS;
                 case 'D':
-                    return 130;
+                    return Tiles.DECO_01;
                 case 'G':
-                    return 2;
+                    return Tiles.GRASS;
             }
         }
 

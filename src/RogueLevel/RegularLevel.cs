@@ -460,9 +460,9 @@ namespace RogueLevel
             // for stats usage
             for (int i = 0; i < map.Count; ++i)
             {
-                if (map[i].type == 15) // all barrel containers
+                if (map[i].type == Tiles.HIGH_GRASS) // all barrel containers
                 {
-					world.itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[0], 1);
+					world.itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[(int)ItemContainerType.SmallChest], 1);
                 }
             }
 

@@ -24,11 +24,11 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
 		{
-			Painter.fill(level, this, 4);
-			Painter.fill(level, this, 1, 1);
+			Painter.fill(level, this, Tiles.WALL);
+			Painter.fill(level, this, 1, Tiles.EMPTY);
 			int s = Mathf.Min(width(), height());
 			int m = (int)Mathf.Floor(0.25f * (s + 1));
-			Painter.fill(level, this, m+1, 4);
+			Painter.fill(level, this, m+1, Tiles.WALL);
 			foreach (Door d in connected.Values)
 			{
 				d.set(Door.DoorType.REGULAR);

@@ -8,8 +8,8 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
         {
-            Painter.fill(level, this, 4);
-            Painter.fill(level, this, 1, 1);
+            Painter.fill(level, this, Tiles.WALL);
+            Painter.fill(level, this, 1, Tiles.EMPTY);
             Door entrance = this.entrance();
             Mob rocker = World.instance.createMob("Rocker", level.point2Cell(random(1)), false);
             rocker.rarity = Mob.Rarity.Regular;
@@ -20,7 +20,7 @@ namespace RogueLevel
                 do
                 {
                     cell = level.point2Cell(random());
-                } while (level.getCellType(cell) != 1 || level.hasItem(cell));
+                } while (level.getCellType(cell) != Tiles.EMPTY || level.hasItem(cell));
                 level.createItemInCell(LevelItemGenerator.dropPowerupPotion(Design.CurrentTire()), cell, 1);
             }
             entrance.set(Door.DoorType.LOCKED);
