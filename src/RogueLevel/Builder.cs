@@ -200,7 +200,7 @@ namespace RogueLevel
         protected static float angleBetweenPoints(Vector2 from, Vector2 to)
         {
             var k = (to.y - from.y) / (to.x - from.x);
-            var angle = (float) (57.2957763671875 * (Mathf.Atan(k) + 1.5707963705062866));
+            var angle = (float) (RAD_TO_DEG * (Mathf.Atan(k) + 1.5707963705062866));
             if (from.x > to.x) angle -= 180;
             
             return angle;

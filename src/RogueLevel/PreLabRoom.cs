@@ -13,22 +13,22 @@ namespace RogueLevel
 
         public override int minWidth()
         {
-            return 8;
+            return fixedWidth;
         }
 
         public override int maxWidth()
         {
-            return 8;
+            return fixedWidth;
         }
 
         public override int minHeight()
         {
-            return 7;
+            return fixedHeight;
         }
 
         public override int maxHeight()
         {
-            return 7;
+            return fixedHeight;
         }
 
         protected override List<char> getData()

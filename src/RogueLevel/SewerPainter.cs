@@ -25,7 +25,7 @@ namespace RogueLevel
 
         protected override void decorate(ILevelTheme level, List<Room> rooms)
         {
-            if (RandomExt.Float() < 0.2f)
+            if (RandomExt.Float() < Design.VendorChancePerLevel)
             {
                 Room pickedRoom = null;
                 // Keeps drawing until it hits a StandardRoom or SpecialRoom, so the room list must

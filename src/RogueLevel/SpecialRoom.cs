@@ -46,7 +46,7 @@ namespace RogueLevel
 
         public override int minConnections(int direction)
         {
-            if (direction == 0)
+            if (direction == ALL)
             {
                 return 1;
             }
@@ -73,7 +73,7 @@ namespace RogueLevel
             {
                 runSpecials[i] = new List<Type>();
             }
-            int total = Design.TotalLevel / 3;
+            int total = Design.TotalLevel / Design.LevelPerTire;
             for (int i = 0; i < total; i++)
             {
                 runSpecials[randomLevelIndexInTire(i)].Add(typeof(ShopRoom));
@@ -114,7 +114,7 @@ namespace RogueLevel
         private static int randomLevelIndexInTire(int tire)
         {
             //3 == number of levels in each tire
-            return tire * 3 + RandomExt.Int(3);
+            return tire * Design.LevelPerTire + RandomExt.Int(Design.LevelPerTire);
         }
 
         public static void initForFloor()
