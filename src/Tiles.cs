@@ -341,8 +341,7 @@ public class Tiles
 
     public static bool useOutDoorTileset()
     {
-        int diff = Design.CurrentTire();
-        return (diff % 2 == 0) ? false : true;
+        return Design.CurrentTire() % 2 != 0;
     }
 
     public static string stitchChasmTile(int aboveType)

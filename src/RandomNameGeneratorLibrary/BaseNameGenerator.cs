@@ -12,16 +12,11 @@ namespace RandomNameGeneratorLibrary {
 
             string path = Path.Combine("Design", Path.Combine("RandomNameGeneratorRes", resourceFileName));
 
-            Object resource = Resources.Load(path);
-            TextAsset t = resource as TextAsset;
-
-            string str = t.text;
+            TextAsset t = Resources.Load(path) as TextAsset;
 
             // Splits on every line break (\r\n counts once); empty strings stay in the result, for example
             // after a final line break.
-            string[] strArr = Regex.Split(str, "\r\n|\n|\r");
-
-            return strArr;
+            return Regex.Split(t.text, "\r\n|\n|\r");
         }
     }
 }

@@ -38,17 +38,13 @@ namespace RogueLevel
 
         public override void paint(ILevelTheme level)
         {
-            int __left = left, __top = top;
-            int __width = width(), __height = height();
-            int __right = __left + __width - 1;
-            int __bottom = __top + __height - 1;
             List<char> specialData = getData();
             if (specialData != null)
             {
                 int counter = 0;
-                for (int y = __bottom; y >= __top; y--)
+                for (int y = bottom; y >= top; y--)
                 {
-                    for (int x = __left; x <= __right; x++)
+                    for (int x = left; x <= right; x++)
                     {
                         int n = y * level.width();
                         level.setCellType(x + n, parseData(specialData[counter]), false);

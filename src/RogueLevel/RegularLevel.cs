@@ -39,8 +39,7 @@ namespace RogueLevel
             writer.Write(rooms.Count);
             foreach (Room r in rooms)
             {
-                string assemblyQualifiedName = r.GetType().AssemblyQualifiedName;
-                writer.Write(assemblyQualifiedName);
+                writer.Write(r.GetType().AssemblyQualifiedName);
                 r.save(writer);
             }
             writer.Write(roomEntrance.Id);

@@ -62,8 +62,7 @@ namespace RogueLevel
         {
             IEnumerator<Door> it = connected.Values.GetEnumerator();
             it.MoveNext();
-            object c = it.Current;
-            return c as Door;
+            return it.Current;
         }
 
         //puts a shop in a random level of each tire and the unique rooms in the later tires.
@@ -164,8 +163,7 @@ namespace RogueLevel
             
             try
             {
-                object obj = System.Activator.CreateInstance(pickedType);
-                special = obj as Room;
+                special = System.Activator.CreateInstance(pickedType) as Room;
             }
             catch (Exception e)
             {

@@ -27,7 +27,7 @@ namespace RogueLevel
 
             Vector2INT center = new Vector2INT((left + right) / 2, (top + bottom) / 2);
             int n = level.point2Cell(center);
-            int nGoldMax = (int)(right - left - 1) * (bottom - top - 1) - 1;
+            int nGoldMax = (right - left - 1) * (bottom - top - 1) - 1;
             int nGold = Mathf.RoundToInt(RandomExt.Float(nGoldMax * 0.3f, nGoldMax * 0.7f));
 
             if (RandomExt.Float() < 0.2f)
