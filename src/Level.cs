@@ -122,8 +122,8 @@ public abstract class Level : MonoBehaviour, RogueLevel.ILevelTheme
             reader.Read<LevelCell>(map[i]);
         }
         doors.Clear();
-        int nd = reader.Read<int>();
-        for (int i = 0; i < nd; i++)
+        int doorCount = reader.Read<int>();
+        for (int i = 0; i < doorCount; i++)
         {
             Door d = new Door();
             d.load(reader);
@@ -191,11 +191,11 @@ public abstract class Level : MonoBehaviour, RogueLevel.ILevelTheme
             bool discoverable = false;
             for (int j = 0; j < NEIGHBOURS9.Length; j++)
             {
-                int neighbour8 = i + NEIGHBOURS9[j];                  //7 8 9
-                if (neighbour8 >= 0 && neighbour8 < LENGTH)         //4 5 6
+                int neighbour9 = i + NEIGHBOURS9[j];                  //7 8 9
+                if (neighbour9 >= 0 && neighbour9 < LENGTH)         //4 5 6
                 {                                                   //1 2 3
 
-                    if (map[neighbour8].type != LevelCellType.HOLE && map[neighbour8].type != LevelCellType.ROAD_HOLE)
+                    if (map[neighbour9].type != LevelCellType.HOLE && map[neighbour9].type != LevelCellType.ROAD_HOLE)
                     {
                         discoverable = true;
                         break;
@@ -350,20 +350,20 @@ public abstract class Level : MonoBehaviour, RogueLevel.ILevelTheme
                 //If I don't have any item that collide with cell o if the item is me
                 //I'm looking for if the cell hasn't a collider object.
 
-                bool foundNoItemCollideWith = false;
+                bool foundItemCollider = false;
                 foreach (BaseObject o in objList)
                 {
                     if (o != obj && o != centerObjToBeDestroy && o.ObjCollision != null)
                     {
                         if (o.ObjCollision.CollideWith(CollisionType.Item))
                         {
-                            foundNoItemCollideWith = true;
+                            foundItemCollider = true;
                             break;
                         }
                     }
 
                 }
-                if (!foundNoItemCollideWith)
+                if (!foundItemCollider)
                     return cell;
             }
         }

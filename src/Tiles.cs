@@ -535,9 +535,9 @@ public class Tiles
                 int rightTileType = ((pos + 1) % width != 0) ? level.map[pos + 1].type : NULL_TILE;
                 int rightBelowTileType = ((pos + 1) % width != 0 && pos - width >= 0) ? level.map[pos + 1 - width].type : NULL_TILE;
                 int belowTileType = ((pos - width) >= 0) ? level.map[pos - width].type : NULL_TILE;
-                int leftTileType = (pos % width != 0 && (pos - width) >= 0) ? level.map[pos - 1 - width].type : NULL_TILE;
-                int leftBelowTileType = (pos % width != 0) ? level.map[pos - 1].type : NULL_TILE;
-                return stitchInternalWallTile(tile, rightTileType, rightBelowTileType, belowTileType, leftTileType, leftBelowTileType);
+                int leftBelowTileType = (pos % width != 0 && (pos - width) >= 0) ? level.map[pos - 1 - width].type : NULL_TILE;
+                int leftTileType = (pos % width != 0) ? level.map[pos - 1].type : NULL_TILE;
+                return stitchInternalWallTile(tile, rightTileType, rightBelowTileType, belowTileType, leftBelowTileType, leftTileType);
             }
         }
 
