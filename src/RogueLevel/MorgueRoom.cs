@@ -31,15 +31,15 @@ namespace RogueLevel
             {
                 entrance.set(Door.DoorType.REGULAR);
             }
-            int iter = 2 + Utils.randomChoose(20, 40, 30, 10);
-            int fakeIter = Utils.randomChoose(45, 40, 10, 5);
+            int corpses = 2 + Utils.randomChoose(20, 40, 30, 10);
+            int fakeCorpses = Utils.randomChoose(45, 40, 10, 5);
 
-            for (int i = 0; i < iter; i++)
+            for (int i = 0; i < corpses; i++)
             {
                 ChestSize size = (ChestSize)Utils.randomChoose(75, 20, 5);
                 int cell = 0;
-                int iter_p = 100;
-                while (iter_p-- > 0)
+                int maxTry = 100;
+                while (maxTry-- > 0)
                 {
                     cell = level.point2Cell(random(1));
                     if (World.instance.findInCell<BaseObject>(cell) == null)
@@ -50,11 +50,11 @@ namespace RogueLevel
                 World.instance.createCorpseECS(cell, size);
             }
 
-            for (int i = 0; i < fakeIter; i++)
+            for (int i = 0; i < fakeCorpses; i++)
             {
                 int cell = 0;
-                int iter_p = 100;
-                while (iter_p-- > 0)
+                int maxTry = 100;
+                while (maxTry-- > 0)
                 {
                     cell = level.point2Cell(random(1));
                     if (World.instance.findInCell<BaseObject>(cell) == null)

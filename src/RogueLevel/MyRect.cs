@@ -19,7 +19,7 @@ namespace RogueLevel
         public MyRect():this(0,0,0,0) {
         }
 
-        public MyRect( MyRect MyRect ) : this(MyRect.left, MyRect.top, MyRect.right, MyRect.bottom) {
+        public MyRect( MyRect other ) : this(other.left, other.top, other.right, other.bottom) {
         }
 
         public MyRect( int left, int top, int right, int bottom ) {
@@ -49,8 +49,8 @@ namespace RogueLevel
             return this;
         }
 
-        public virtual MyRect set( MyRect MyRect ) {
-            return set(MyRect.left, MyRect.top, MyRect.right, MyRect.bottom);
+        public virtual MyRect set( MyRect other ) {
+            return set(other.left, other.top, other.right, other.bottom);
         }
 
         /// <summary>

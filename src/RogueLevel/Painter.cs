@@ -44,12 +44,12 @@ namespace RogueLevel
             }
         }
 
-        public static void fill(ILevelTheme level, MyRect MyRect, int value) { fill(level, MyRect.left, MyRect.top, MyRect.width(), MyRect.height(), value); }
+        public static void fill(ILevelTheme level, MyRect rect, int value) { fill(level, rect.left, rect.top, rect.width(), rect.height(), value); }
         /// <summary>
         /// The margin shrinks every side, so the width and the height each lose twice the margin.
         /// </summary>
-        public static void fill(ILevelTheme level, MyRect MyRect, int margin, int value) { fill(level, MyRect.left + margin, MyRect.top + margin, MyRect.width() - margin * 2, MyRect.height() - margin * 2, value); }
-        public static void fill(ILevelTheme level, MyRect MyRect, int l, int t, int r, int b, int value) { fill(level, MyRect.left + l, MyRect.top + t, MyRect.width() - (l + r), MyRect.height() - (t + b), value); }
+        public static void fill(ILevelTheme level, MyRect rect, int margin, int value) { fill(level, rect.left + margin, rect.top + margin, rect.width() - margin * 2, rect.height() - margin * 2, value); }
+        public static void fill(ILevelTheme level, MyRect rect, int l, int t, int r, int b, int value) { fill(level, rect.left + l, rect.top + t, rect.width() - (l + r), rect.height() - (t + b), value); }
 
         /// <summary>
         /// Moves one unit per step along the longer axis and a fraction along the other, rounding
@@ -87,8 +87,8 @@ namespace RogueLevel
             }
         }
 
-        public static void fillEllipse(ILevelTheme level, MyRect MyRect, int value) { fillEllipse(level, MyRect.left, MyRect.top, MyRect.width(), MyRect.height(), value); }
-        public static void fillEllipse(ILevelTheme level, MyRect MyRect, int m, int value) { fillEllipse(level, MyRect.left + m, MyRect.top + m, MyRect.width() - m * 2, MyRect.height() - m * 2, value); }
+        public static void fillEllipse(ILevelTheme level, MyRect rect, int value) { fillEllipse(level, rect.left, rect.top, rect.width(), rect.height(), value); }
+        public static void fillEllipse(ILevelTheme level, MyRect rect, int m, int value) { fillEllipse(level, rect.left + m, rect.top + m, rect.width() - m * 2, rect.height() - m * 2, value); }
         public static void fillEllipse(ILevelTheme level, int x, int y, int w, int h, int val)
         {
             // For each row i, vy is the row's centre height relative to the ellipse centre and hx

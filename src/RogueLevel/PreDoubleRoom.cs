@@ -63,13 +63,13 @@ namespace RogueLevel
             base.placeMobs(level);
             int tire = Design.CurrentTire();
             float[] weights = { 2.0f, 6.0f, 2.0f };
-            int iter = tire + RandomExt.chances(weights);
-            if (iter <= 0) iter = 1;
-            iter = Mathf.Clamp(iter, 1, 4);
+            int pairs = tire + RandomExt.chances(weights);
+            if (pairs <= 0) pairs = 1;
+            pairs = Mathf.Clamp(pairs, 1, 4);
             Vector2INT[] c1 = new Vector2INT[] { new Vector2INT(left + 1, top + 1), new Vector2INT(left + 5, top + 1), new Vector2INT(left + 1, top + 5), new Vector2INT(left + 5, top + 5) };
             Vector2INT[] c2 = new Vector2INT[] { new Vector2INT(left + 11, top + 1), new Vector2INT(left + 7, top + 1), new Vector2INT(left + 11, top + 5), new Vector2INT(left + 7, top + 5) };
 
-            for (int i = 0; i < iter; i++)
+            for (int i = 0; i < pairs; i++)
             {
                 int pos = level.point2Cell(c1[i]);
                 int pos2 = level.point2Cell(c2[i]);

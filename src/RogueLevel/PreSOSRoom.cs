@@ -79,10 +79,10 @@ namespace RogueLevel
             World.instance.createMob("Commando", level.point2Cell(c1), false);
 
             int tire = Design.CurrentTire();
-            int val = 1 + tire + RandomExt.IntRange(0, 2);
-            for (int i = 0; i < val; i++)
+            int officers = 1 + tire + RandomExt.IntRange(0, 2);
+            for (int i = 0; i < officers; i++)
             {
-                Vector2INT c = new Vector2INT(left + 8, ((top + bottom) / 2) - val / 2 + i);
+                Vector2INT c = new Vector2INT(left + 8, ((top + bottom) / 2) - officers / 2 + i);
                 World.instance.createMob("Police Officer", level.point2Cell(c), false);
             }
         }

@@ -57,8 +57,8 @@ namespace RogueLevel
             rooms = new List<Room>(n);
             for (int i = 0; i < n; i++)
             {
-                string str1 = reader.Read<string>();
-                var type = System.Type.GetType(str1);
+                string typeName = reader.Read<string>();
+                var type = System.Type.GetType(typeName);
                 Room room = Activator.CreateInstance(type) as Room;
                 room.load(reader);
                 rooms.Add(room);
@@ -103,10 +103,10 @@ namespace RogueLevel
             do
             {
                 /* clear neighbours and connected at the begining, for builder reuse the code */
-                foreach (Room i in initialRooms)
+                foreach (Room room in initialRooms)
                 {
-                    i.neigbours.Clear();
-                    i.connected.Clear();
+                    room.neigbours.Clear();
+                    room.connected.Clear();
                 }
 
                 this.rooms = builder.build(new List<Room>(initialRooms));
@@ -409,8 +409,8 @@ namespace RogueLevel
 							if (robot.Activate(toBuff, chip.GetComponent<ActivatorChip>()))
                             {
                                 // we should spawn the robot nearby the mob after this event
-                                int roomPos = findEmptyCellAround(toBuff.getPos());
-                                robot.setAndMoveToPos(roomPos);
+                                int freeCell = findEmptyCellAround(toBuff.getPos());
+                                robot.setAndMoveToPos(freeCell);
                                 buffed = true;
                             }
                         }
@@ -450,8 +450,8 @@ namespace RogueLevel
             // Common items may land in any room, not just standard ones.
             foreach (var cm in commonItemsOnGround)
             {
-                int cellOf = randomDropCellInAllRooms();
-                createItemInCell(cm, cellOf, 1);
+                int cell = randomDropCellInAllRooms();
+                createItemInCell(cm, cell, 1);
             }
 
             Debug.Log("Common items on ground:" + commonItemsOnGround.Count);

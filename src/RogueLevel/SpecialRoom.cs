@@ -193,8 +193,8 @@ namespace RogueLevel
                 int count = reader.Read<int>();
                 for (int j = 0; j < count; j++)
                 {
-                    string loadString = reader.Read<string>();
-                    Type t = Type.GetType(loadString);
+                    string typeName = reader.Read<string>();
+                    Type t = Type.GetType(typeName);
                     runSpecials[i].Add(t);
                 }
             }
