@@ -39,8 +39,7 @@ namespace RogueLevel
             writer.Write(rooms.Count);
             foreach (Room r in rooms)
             {
-                string assemblyQualifiedName = r.GetType().AssemblyQualifiedName;
-                writer.Write(assemblyQualifiedName);
+                writer.Write(r.GetType().AssemblyQualifiedName);
                 r.save(writer);
             }
             writer.Write(roomEntrance.Id);
@@ -58,8 +57,8 @@ namespace RogueLevel
             rooms = new List<Room>(n);
             for (int i = 0; i < n; i++)
             {
-                string str1 = reader.Read<string>();
-                var type = System.Type.GetType(str1);
+                string typeName = reader.Read<string>();
+                var type = System.Type.GetType(typeName);
                 Room room = Activator.CreateInstance(type) as Room;
                 room.load(reader);
                 rooms.Add(room);
@@ -104,10 +103,10 @@ namespace RogueLevel
             do
             {
                 /* clear neighbours and connected at the begining, for builder reuse the code */
-                foreach (Room i in initialRooms)
+                foreach (Room room in initialRooms)
                 {
-                    i.neigbours.Clear();
-                    i.connected.Clear();
+                    room.neigbours.Clear();
+                    room.connected.Clear();
                 }
 
                 this.rooms = builder.build(new List<Room>(initialRooms));
@@ -410,8 +409,8 @@ namespace RogueLevel
 							if (robot.Activate(toBuff, chip.GetComponent<ActivatorChip>()))
                             {
                                 // we should spawn the robot nearby the mob after this event
-                                int roomPos = findEmptyCellAround(toBuff.getPos());
-                                robot.setAndMoveToPos(roomPos);
+                                int freeCell = findEmptyCellAround(toBuff.getPos());
+                                robot.setAndMoveToPos(freeCell);
                                 buffed = true;
                             }
                         }
@@ -451,8 +450,8 @@ namespace RogueLevel
             // Common items may land in any room, not just standard ones.
             foreach (var cm in commonItemsOnGround)
             {
-                int cellOf = randomDropCellInAllRooms();
-                createItemInCell(cm, cellOf, 1);
+                int cell = randomDropCellInAllRooms();
+                createItemInCell(cm, cell, 1);
             }
 
             Debug.Log("Common items on ground:" + commonItemsOnGround.Count);
@@ -460,9 +459,9 @@ namespace RogueLevel
             // for stats usage
             for (int i = 0; i < map.Count; ++i)
             {
-                if (map[i].type == 15) // all barrel containers
+                if (map[i].type == Tiles.HIGH_GRASS) // all barrel containers
                 {
-					world.itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[0], 1);
+					world.itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[(int)ItemContainerType.SmallChest], 1);
                 }
             }
 

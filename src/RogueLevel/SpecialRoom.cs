@@ -46,7 +46,7 @@ namespace RogueLevel
 
         public override int minConnections(int direction)
         {
-            if (direction == 0)
+            if (direction == ALL)
             {
                 return 1;
             }
@@ -62,8 +62,7 @@ namespace RogueLevel
         {
             IEnumerator<Door> it = connected.Values.GetEnumerator();
             it.MoveNext();
-            object c = it.Current;
-            return c as Door;
+            return it.Current;
         }
 
         //puts a shop in a random level of each tire and the unique rooms in the later tires.
@@ -73,7 +72,7 @@ namespace RogueLevel
             {
                 runSpecials[i] = new List<Type>();
             }
-            int total = Design.TotalLevel / 3;
+            int total = Design.TotalLevel / Design.LevelPerTire;
             for (int i = 0; i < total; i++)
             {
                 runSpecials[randomLevelIndexInTire(i)].Add(typeof(ShopRoom));
@@ -114,7 +113,7 @@ namespace RogueLevel
         private static int randomLevelIndexInTire(int tire)
         {
             //3 == number of levels in each tire
-            return tire * 3 + RandomExt.Int(3);
+            return tire * Design.LevelPerTire + RandomExt.Int(Design.LevelPerTire);
         }
 
         public static void initForFloor()
@@ -164,8 +163,7 @@ namespace RogueLevel
             
             try
             {
-                object obj = System.Activator.CreateInstance(pickedType);
-                special = obj as Room;
+                special = System.Activator.CreateInstance(pickedType) as Room;
             }
             catch (Exception e)
             {
@@ -195,8 +193,8 @@ namespace RogueLevel
                 int count = reader.Read<int>();
                 for (int j = 0; j < count; j++)
                 {
-                    string loadString = reader.Read<string>();
-                    Type t = Type.GetType(loadString);
+                    string typeName = reader.Read<string>();
+                    Type t = Type.GetType(typeName);
                     runSpecials[i].Add(t);
                 }
             }
