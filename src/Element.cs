@@ -69,7 +69,7 @@ public class Element : BaseObject
                 return false;
             }
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
 

@@ -589,7 +589,7 @@ public class Mob : Character
 
         charHUD.changeTipOnHead(CharHUD.TipsOnHead.Alarm);
         pushAiState(MobAiState.Hunting);
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         alerted = true;
         Debug.Log(gameObject.name + " is awaken by attack ---.....>>");
     }
@@ -672,7 +672,7 @@ public class Mob : Character
                 pushAiState(MobAiState.Hunting);
                 targetPos = enemy.getPos();
                 charHUD.changeTipOnHead(CharHUD.TipsOnHead.Alarm);
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
             }
         }
         else {
@@ -702,7 +702,7 @@ public class Mob : Character
             }
 
             enemySeen = false;
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
         }
 
         endMyTurn();
@@ -720,7 +720,7 @@ public class Mob : Character
             pushAiState(MobAiState.Hunting);
             targetPos = enemy.getPos();
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
         else {
@@ -741,7 +741,7 @@ public class Mob : Character
                 targetPos = world.getLevel().randomDestination();
             }
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
 
@@ -757,7 +757,7 @@ public class Mob : Character
             pushAiState(MobAiState.Hunting);
             targetPos = enemy.getPos();
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
         else {
@@ -766,7 +766,7 @@ public class Mob : Character
             targetPos = questTargetPos;
 
             if (!world.Visible(pos)) {
-                spendTime(1000 * RandomExt.IntRange(1, 3));
+                spendTime(R.TIME_UNIT * RandomExt.IntRange(1, 3));
                 endMyTurn();
             }
             else {
@@ -774,7 +774,7 @@ public class Mob : Character
                     return true;
                 }
 
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
 
                 if (world.getLevel().distance(pos, questTargetPos) < 1) {
@@ -871,14 +871,14 @@ public class Mob : Character
             if (master != null && charRef != null && charRef.isAlive()) {
                 targetPos = charRef.LastPos;
                 if (!getCloser(targetPos)) {
-                    spendTime(1000);
+                    spendTime(R.TIME_UNIT);
                     endMyTurn();
                 }
             }
             else {
                 state = MobAiState.Wandering;
                 roundsInWandering = 0;
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
             }
         }
@@ -911,7 +911,7 @@ public class Mob : Character
     bool aiPassive(bool enemyInFOV, bool justAlerted)
     {
         enemySeen = false;
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
 
         return true;
@@ -937,7 +937,7 @@ public class Mob : Character
             return true;
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         targetPos = world.getHeroBase().getPos();
 
         endMyTurn();

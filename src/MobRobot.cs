@@ -113,7 +113,7 @@ public class MobRobot : RangedMob
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("powerdown");
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
     }
 

@@ -90,7 +90,7 @@ public class MobRocker : MobBoss
 
         if (turnCounter % TurnsPerDesicion < 5)
         {
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
             return true;
         }

@@ -101,7 +101,7 @@ public class Pet : Character
                 aiHunting(enemyInFOV);
                 break;
             case PetAI.Passive:
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
                 break;
         }
@@ -114,7 +114,7 @@ public class Pet : Character
             return doAttack(enemy);
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
         return true;
     }

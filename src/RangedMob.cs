@@ -106,7 +106,7 @@ public class RangedMob : Mob
             }
             else
             {
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
             }
             return true;
@@ -136,7 +136,7 @@ public class RangedMob : Mob
             targetPos = world.getLevel().randomDestination(); ;
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
         return true;
     }

@@ -54,7 +54,7 @@ public class Trap : BaseObject{
         {
             return false;
         }
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
 
         return result;

@@ -173,7 +173,7 @@ public class TurnMgr : MonoBehaviour
                 this.sortUnitList();
 
 
-                if (worldTime < unitList[0].getMyTime() + 1000)
+                if (worldTime < unitList[0].getMyTime() + R.TIME_UNIT)
                 {
                     this.advanceWorldTime();
                 }
@@ -206,7 +206,7 @@ public class TurnMgr : MonoBehaviour
         {
             if (worldTime < unitList[unitList.Count - 1].getMyTime() + 1)
             {
-                worldTime += 1000;
+                worldTime += R.TIME_UNIT;
                 delegator.onAdvanceWorldTime();
             }
 
