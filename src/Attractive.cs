@@ -6,6 +6,6 @@ public class Attractive : MonoBehaviour {
     [EnumFlag]
     protected AttractType attractMask;
 
-    public bool CanAttract(Character ch) => !((this.attractMask & ch.AttractableType) == 0);
+    public bool CanAttract(Character ch) => (attractMask & ch.AttractableType) != 0;
 
 }

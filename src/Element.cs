@@ -228,8 +228,6 @@ public class Fire : Element
             return false;
         }
 
-        bool rVal = true;
-
         for (int i = 0; i < Level.NEIGHBOURS8.Length; ++i)
         {
             int c = pos + i;
@@ -244,7 +242,7 @@ public class Fire : Element
             dieOut();
         }
 
-        return rVal;
+        return true;
     }
 
 } // class Fire

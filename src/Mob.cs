@@ -122,7 +122,7 @@ public class Mob : Character
     {
         base.Awake();
 
-        var chrslotObj = (GameObject) Instantiate(world.mobHUDPrefab);
+        var chrslotObj = Instantiate(world.mobHUDPrefab);
         charHUD = chrslotObj.GetComponent<CharHUD>();
         chrslotObj.transform.SetParent(gameObject.transform);
         chrslotObj.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
@@ -293,7 +293,7 @@ public class Mob : Character
         List<string> itemNames = list.dropAll();
         if (itemNames != null) {
             for (int i = 0; i < itemNames.Count; i++) {
-                Item item = world.createItemInCharBag(itemNames[i], this);
+                world.createItemInCharBag(itemNames[i], this);
             }
         }
     }
@@ -346,7 +346,7 @@ public class Mob : Character
     public override bool damage(Damage dmg, BaseObject src)
     {
         if (isPetOrHired()) {
-            dmg.points = Mathf.RoundToInt((float) dmg.points * 2f);
+            dmg.points = Mathf.RoundToInt(dmg.points * 2f);
         }
 
         bool success = base.damage(dmg, src);
@@ -365,7 +365,7 @@ public class Mob : Character
     {
         damage.points = Mathf.RoundToInt(getAttackBonus());
         if (isPetOrHired()) {
-            damage.points = Mathf.RoundToInt((float) damage.points * 0.5f);
+            damage.points = Mathf.RoundToInt(damage.points * 0.5f);
         }
     }
 
@@ -954,10 +954,9 @@ public class Mob : Character
     {
         base.move(step);
 
-        int to = step;
         int fromPos = pos;
 
-        if (world.Visible(fromPos) || world.Visible(to)
+        if (world.Visible(fromPos) || world.Visible(step)
                                    || (world.getHero() && world.getHero().isDead())
         ) {
             setPos(step); //move immediately; important!
@@ -981,7 +980,7 @@ public class Mob : Character
             endMyTurn();
         }
         else {
-            setAndMoveToPos(to);
+            setAndMoveToPos(step);
 
             onMoveComplete(fromPos);
         }

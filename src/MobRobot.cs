@@ -183,7 +183,7 @@ public class MobRobot : RangedMob
 
     protected void chooseRandomType()
     {
-        robotType = (MobRobot.RobotType)RandomExt.chances(new float[]{33, 33, 11, 11, 11});
+        robotType = (RobotType)RandomExt.chances(new float[]{33, 33, 11, 11, 11});
     }
 
     protected void setAttributesByType(Character newMaster)

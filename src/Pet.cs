@@ -237,8 +237,7 @@ public class Pet : Character
             {
                 charSpriteObj.transform.DOShakeScale(0.1f, 0.5f, 2, 30, true);
 
-                RangedWeapon rangedWeapon2 = weapon as RangedWeapon;
-                rangedWeapon2.fireBullet(enemy);
+                (weapon as RangedWeapon).fireBullet(enemy);
                 attackMsg = SingletonMonoBehaviour<Design>.Instance.rangedAttackMsg;
             }
             else //melee

@@ -133,7 +133,7 @@ public class RangedMob : Mob
         {
             state = MobAiState.Wandering;
             roundsInWandering = 0;
-            targetPos = world.getLevel().randomDestination(); ;
+            targetPos = world.getLevel().randomDestination();
         }
 
         spendTime(R.TIME_UNIT);

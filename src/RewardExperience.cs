@@ -39,7 +39,7 @@ public class RewardExperience : QuestReward
                     if (qMonster != null)
                     {
                         // For example, design exp 4 and a kill count of 3 add 4 × 3 × 3 = 36.
-                        exp += ((qMonster.DesignData as MobDesign).exp *3) * sourceMob.QuestEnemiesKillNum;
+                        exp += (qMonster.DesignData as MobDesign).exp * 3 * sourceMob.QuestEnemiesKillNum;
                     }
                     break;
                 case ExpRewardBy.Depth:
