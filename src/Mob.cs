@@ -346,7 +346,7 @@ public class Mob : Character
     public override bool damage(Damage dmg, BaseObject src)
     {
         if (isPetOrHired()) {
-            dmg.points = Mathf.RoundToInt(dmg.points * 2f);
+            dmg.points = Mathf.RoundToInt(dmg.points * Design.PetDamageIncrease);
         }
 
         bool success = base.damage(dmg, src);
@@ -365,7 +365,7 @@ public class Mob : Character
     {
         damage.points = Mathf.RoundToInt(getAttackBonus());
         if (isPetOrHired()) {
-            damage.points = Mathf.RoundToInt(damage.points * 0.5f);
+            damage.points = Mathf.RoundToInt(damage.points * Design.PetAttackRecuce);
         }
     }
 
@@ -480,7 +480,7 @@ public class Mob : Character
         }
 
         if (!targetLocked) {
-            attractiveTarget = world.findNearestAttractiveObj(this, pos, 5);
+            attractiveTarget = world.findNearestAttractiveObj(this, pos, Design.AttractRange);
         }
 
         return enemy;
@@ -666,7 +666,7 @@ public class Mob : Character
             if (!enemySeen) {
                 enemySeen = true;
                 charHUD.changeTipOnHead(CharHUD.TipsOnHead.Notice);
-                spendTime(2000);
+                spendTime(Design.TIME_TO_WAKE_UP);
             }
             else {
                 pushAiState(MobAiState.Hunting);
@@ -679,7 +679,7 @@ public class Mob : Character
             //Notice some objects if standing on them
             bool hasObj = false;
             List<BaseObject> baseObjs = world.getBaseObjectsInCell(pos);
-            if (world.getLevel().map[pos].type == 6) {
+            if (world.getLevel().map[pos].type == Tiles.OPEN_DOOR) {
                 hasObj = true;
             }
             else if (baseObjs != null) {
@@ -1013,7 +1013,7 @@ public class Mob : Character
             if (infectionBuff != null) {
                 BuffInfected infection = infectionBuff as BuffInfected;
                 Mob newForm = turnForm(true);
-                newForm.hp = Mathf.RoundToInt(newForm.MaxHP * 0.2f);
+                newForm.hp = Mathf.RoundToInt(newForm.MaxHP * Design.HPInfectedReborn);
                 Character srcCharR = infection.srcCharRef.Ref() as Character;
                 if (srcCharR != null) {
                     newForm.pet(srcCharR);
@@ -1052,8 +1052,8 @@ public class Mob : Character
     {
         BaseObject excludedDropper = hasFlesh ? null : this;
 
-        if (UnityEngine.Random.Range(0f, 1f) < 0.35f) {
-            Gold gold = (Gold) world.createItemInCell("Gold", pos);
+        if (UnityEngine.Random.Range(0f, 1f) < Design.MobGoldDropRate) {
+            Gold gold = (Gold) world.createItemInCell(Design.GoldName, pos);
             gold.setAmountType(this, Gold.AmountType.small);
             gold.dropAround(pos, false, true, excludedDropper);
         }
@@ -1061,7 +1061,7 @@ public class Mob : Character
         float goldRate =
             world.getHero() == null ? 0 : world.getHero().chanceToDropExtraGoldWhenKill();
         if (RandomExt.Float() < goldRate) {
-            Gold gold = (Gold) world.createItemInCell("Gold", pos);
+            Gold gold = (Gold) world.createItemInCell(Design.GoldName, pos);
             gold.setAmountType(this, Gold.AmountType.small);
             gold.dropAround(pos, false, true, excludedDropper);
         }
@@ -1074,14 +1074,14 @@ public class Mob : Character
         }
 
         if (camp == Camp.Human) {
-            if (world.Depth <= 15 && RandomExt.Float() < 0.1f) {
+            if (world.Depth <= 15 && RandomExt.Float() < Design.HumanDropSerumChance) {
                 Item item = world.createItemInCell("Antiserum", pos);
                 item.dropAround(pos, false, true, excludedDropper);
             }
         }
         else if (camp == Camp.Zombie) {
             float noItemRate = 0.81f;
-            int v = Utils.randomChoose(new[] {0.15f, 0.04f, noItemRate});
+            int v = Utils.randomChoose(new[] {Design.ZombieDropBrainChance, Design.ZombieDropStrangeBrainChance, noItemRate});
             if (v == 0) {
                 Item item = world.createItemInCell("Brain", pos);
                 item.dropAround(pos, false, true, excludedDropper);
@@ -1093,7 +1093,7 @@ public class Mob : Character
         }
 
         int quality = Utils.randomChoose(new[] {80, 18, 2});
-        world.itemGenerator.mobDropRandomItems(quality, Design.CurrentTire(), pos, 0.05f, this);
+        world.itemGenerator.mobDropRandomItems(quality, Design.CurrentTire(), pos, Design.MobDropRate, this);
         if (itemCount > 0) {
             world.itemGenerator.mobDropRandomItems(itemCount, Design.CurrentTire(), pos, 1, this);
         }

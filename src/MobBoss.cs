@@ -29,7 +29,7 @@ public class MobBoss : Mob {
     protected override void OnFirstTimeSeeHero() {
         base.OnFirstTimeSeeHero();
         int alt_tire = Design.CurrentTire();
-        int talkID = bossTalkID > 0 ? bossTalkID :  8000000 + alt_tire;
+        int talkID = bossTalkID > 0 ? bossTalkID :  Design.BOSS_TALK_ID + alt_tire;
         Dialogue dialogue = world.DialogueMgr.createDialogue(this, talkID);
         if (dialogue != null) {
             world.ui.showDialogueBubble(this, dialogue.DialogueID, 1.5f);

@@ -23,7 +23,7 @@ public class MobMafiaBoss : Mob {
             if (amount > goldToDrop)
                 amount = goldToDrop;
             goldToDrop -= amount;            
-            Gold gold = world.createItemInCell("Gold", pos) as Gold;
+            Gold gold = world.createItemInCell(Design.GoldName, pos) as Gold;
             gold.goldAmount = amount;
             gold.dropAround(pos);
         }

@@ -39,7 +39,7 @@ public class MobQueen : Mob {
     }
 
     void spawnEggAround(int cell) {
-        List<Item> items = world.findItemsOnGround("Egg");
+        List<Item> items = world.findItemsOnGround(Design.ItemEggName);
         if (items != null && items.Count >= 5)
             return;
         int x = cell % world.getLevel().width();
@@ -58,7 +58,7 @@ public class MobQueen : Mob {
         if (world.existItem(back))
             return;
 
-        world.createItemInCell("Egg", back);
+        world.createItemInCell(Design.ItemEggName, back);
         
     }
 }

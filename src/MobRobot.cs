@@ -15,7 +15,7 @@ public class MobRobot : RangedMob
     private Sprite assistEnemySprite;
     private Sprite assistAllySprite;
 
-    protected int LifeTime = 100000;
+    protected int LifeTime = Design.HERO_ROBOT_LIFE_TIME;
 
     public enum RobotType
     {
@@ -137,11 +137,11 @@ public class MobRobot : RangedMob
         }
 
         Armor chip = activatorChip.GetComponent<Armor>();
-        if (chip.decreaseDurability(60))
+        if (chip.decreaseDurability(Design.DurabilityLoss_Activate))
         {
             activated = true;
             activateTime = myTime;
-            LifeTime = newMaster is Hero ? 100000 : 9999000;
+            LifeTime = newMaster is Hero ? Design.HERO_ROBOT_LIFE_TIME : Design.NPC_ROBOT_LIFE_TIME;
             pet(newMaster);
             setCamp(newMaster.Camp);
             baseMoveSpeedRate = 1.5f;

@@ -34,7 +34,7 @@ public class RangedMobBoss : RangedMob
         base.OnFirstTimeSeeHero();
 
         int area = Design.CurrentTire();
-        int id = bossTalkID > 0 ? bossTalkID : 8000000 + area;
+        int id = bossTalkID > 0 ? bossTalkID : Design.BOSS_TALK_ID + area;
         Dialogue talk = world.DialogueMgr.createDialogue(this, id);
         if (talk != null)
         {

@@ -6,7 +6,7 @@ public class ZombieCamouflage : MiscItem, ICanUseFromBag
     public override bool use(Actor src, Actor target)
     {
         var cp = Camp.Zombie;
-        if (name == "Human Makeup")
+        if (name == Design.HumanCamouflage)
         {
             cp = Camp.Human;
         }
