@@ -160,15 +160,15 @@ public class ElementLiquid : Element
         }
         
         
-        Level map = world.getLevel();
+        Level level = world.getLevel();
         int center = pos;
-        int[] neighbourOffsets = map.getNeighbours8();
+        int[] neighbourOffsets = level.getNeighbours8();
         for (int i = 0; i < neighbourOffsets.Length; ++i)
         {
             int c = center + neighbourOffsets[i];
-            if (map.isCellValid(c) == true)
+            if (level.isCellValid(c) == true)
             {
-                if (map.map[c].passable == true)
+                if (level.map[c].passable == true)
                 {
                     Actor actor = world.findInCell<Actor>(c);
                     if (actor == null)

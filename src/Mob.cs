@@ -122,10 +122,10 @@ public class Mob : Character
     {
         base.Awake();
 
-        var chrslotObj = Instantiate(world.mobHUDPrefab);
-        charHUD = chrslotObj.GetComponent<CharHUD>();
-        chrslotObj.transform.SetParent(gameObject.transform);
-        chrslotObj.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        var hud = Instantiate(world.mobHUDPrefab);
+        charHUD = hud.GetComponent<CharHUD>();
+        hud.transform.SetParent(gameObject.transform);
+        hud.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
         enemy = null;
         enemySeen = false;
@@ -349,7 +349,7 @@ public class Mob : Character
             dmg.points = Mathf.RoundToInt(dmg.points * Design.PetDamageIncrease);
         }
 
-        bool success = base.damage(dmg, src);
+        bool killed = base.damage(dmg, src);
         if (src is Character) {
             attractiveTarget = null;
             enemy = src as Character;
@@ -358,7 +358,7 @@ public class Mob : Character
 
         charHUD.showHPBar();
 
-        return success;
+        return killed;
     }
 
     public override void calcDamage(Damage damage)
@@ -1014,9 +1014,9 @@ public class Mob : Character
                 BuffInfected infection = infectionBuff as BuffInfected;
                 Mob newForm = turnForm(true);
                 newForm.hp = Mathf.RoundToInt(newForm.MaxHP * Design.HPInfectedReborn);
-                Character srcCharR = infection.srcCharRef.Ref() as Character;
-                if (srcCharR != null) {
-                    newForm.pet(srcCharR);
+                Character infector = infection.srcCharRef.Ref() as Character;
+                if (infector != null) {
+                    newForm.pet(infector);
                 }
 
                 formTurned = true;
@@ -1081,12 +1081,12 @@ public class Mob : Character
         }
         else if (camp == Camp.Zombie) {
             float noItemRate = 0.81f;
-            int v = Utils.randomChoose(new[] {Design.ZombieDropBrainChance, Design.ZombieDropStrangeBrainChance, noItemRate});
-            if (v == 0) {
+            int brainDrop = Utils.randomChoose(new[] {Design.ZombieDropBrainChance, Design.ZombieDropStrangeBrainChance, noItemRate});
+            if (brainDrop == 0) {
                 Item item = world.createItemInCell("Brain", pos);
                 item.dropAround(pos, false, true, excludedDropper);
             }
-            else if (v == 1) {
+            else if (brainDrop == 1) {
                 Item item = world.createItemInCell("Strange Brain", pos);
                 item.dropAround(pos, false, true, excludedDropper);
             }

@@ -28,8 +28,8 @@ public class MobBoss : Mob {
 
     protected override void OnFirstTimeSeeHero() {
         base.OnFirstTimeSeeHero();
-        int alt_tire = Design.CurrentTire();
-        int talkID = bossTalkID > 0 ? bossTalkID :  Design.BOSS_TALK_ID + alt_tire;
+        int tier = Design.CurrentTire();
+        int talkID = bossTalkID > 0 ? bossTalkID :  Design.BOSS_TALK_ID + tier;
         Dialogue dialogue = world.DialogueMgr.createDialogue(this, talkID);
         if (dialogue != null) {
             world.ui.showDialogueBubble(this, dialogue.DialogueID, 1.5f);

@@ -17,7 +17,7 @@ public class MobMafiaBoss : Mob {
     }
 
     public override bool damage(Damage dmg, BaseObject src) {
-        bool r = base.damage(dmg, src);
+        bool killed = base.damage(dmg, src);
         int amount = Mathf.RoundToInt(getTotalGoldToDrop() * RandomExt.Float(0.05f, 0.2f));
         if (goldToDrop > 0 && amount > 0) {  
             if (amount > goldToDrop)
@@ -27,7 +27,7 @@ public class MobMafiaBoss : Mob {
             gold.goldAmount = amount;
             gold.dropAround(pos);
         }
-        return r;
+        return killed;
     }
 
     public override void save(ES2Writer writer) {

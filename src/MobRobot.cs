@@ -267,12 +267,12 @@ public class MobRobot : RangedMob
                 {
                     if (obj is Character && (obj as Character).Camp == Camp)
                     {
-                        Character car = obj as Character;
-                        BuffAttack att = car.addBuff(Buff.BuffType.Attack) as BuffAttack;
+                        Character ally = obj as Character;
+                        BuffAttack att = ally.addBuff(Buff.BuffType.Attack) as BuffAttack;
                         att.deltaAttackRate = 0.15f;
                         att.apply();
 
-                        BuffAC ac = car.addBuff(Buff.BuffType.AC) as BuffAC;
+                        BuffAC ac = ally.addBuff(Buff.BuffType.AC) as BuffAC;
                         ac.deltaAC = 2;
                         ac.apply();
                     }
@@ -305,9 +305,9 @@ public class MobRobot : RangedMob
                 {
                     if (obj is Character && (obj as Character).Camp == Camp)
                     {
-                        Character car = obj as Character;
-                        BuffHP hp = car.addBuff(Buff.BuffType.HP) as BuffHP;
-                        hp.deltaHP = car.MaxHP * 0.01f;
+                        Character ally = obj as Character;
+                        BuffHP hp = ally.addBuff(Buff.BuffType.HP) as BuffHP;
+                        hp.deltaHP = ally.MaxHP * 0.01f;
                         hp.apply();
                     }
                 }

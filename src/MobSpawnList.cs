@@ -27,17 +27,17 @@ public class MobSpawnList {
 			mobNames = new List<string> (0);
 			return ;
 		}
-		string[] array = str.Split (',');
+		string[] entries = str.Split (',');
 		mobNames = new List<string> ();
-		string[] names = new string[array.Length];
-		float[] rates = new float[array.Length];
+		string[] names = new string[entries.Length];
+		float[] rates = new float[entries.Length];
 
 		float totalRate = 0.0f;
 
-		for (int i = 0; i < array.Length; i++) {
-			if (array [i].Trim() == string.Empty)
+		for (int i = 0; i < entries.Length; i++) {
+			if (entries [i].Trim() == string.Empty)
 				continue;	// ignore empty string
-			string[] pair = array[i].Split (':');
+			string[] pair = entries[i].Split (':');
 			names [i] = pair [0].Trim();
 			float rate = float.Parse (pair [1]);
 			rates [i] = rate;

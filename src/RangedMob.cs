@@ -34,9 +34,9 @@ public class RangedMob : Mob
         }
         if (design is MobDesign)
         {
-            MobDesign rd = design as MobDesign;
-            attackRange = rd.attackRange;
-            bulletPrefab = (GameObject)Resources.Load(Path.Combine(Path.Combine("Prefabs", "Bullets"), rd.bullet));
+            MobDesign mobDesign = design as MobDesign;
+            attackRange = mobDesign.attackRange;
+            bulletPrefab = (GameObject)Resources.Load(Path.Combine(Path.Combine("Prefabs", "Bullets"), mobDesign.bullet));
         }
         return true;
     }

@@ -5,13 +5,13 @@ public class ZombieCamouflage : MiscItem, ICanUseFromBag
     public int duration = 10000;
     public override bool use(Actor src, Actor target)
     {
-        var cp = Camp.Zombie;
+        var camp = Camp.Zombie;
         if (name == Design.HumanCamouflage)
         {
-            cp = Camp.Human;
+            camp = Camp.Human;
         }
 
-        world.getHero().putOnCamouflage(cp, duration);
+        world.getHero().putOnCamouflage(camp, duration);
         world.effects.smoke(world.getHero().transform.position);
 
         return base.use(src, target);
