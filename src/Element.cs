@@ -69,7 +69,7 @@ public class Element : BaseObject
                 return false;
             }
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
 
@@ -160,15 +160,15 @@ public class ElementLiquid : Element
         }
         
         
-        Level map = world.getLevel();
+        Level level = world.getLevel();
         int center = pos;
-        int[] neighbourOffsets = map.getNeighbours8();
+        int[] neighbourOffsets = level.getNeighbours8();
         for (int i = 0; i < neighbourOffsets.Length; ++i)
         {
             int c = center + neighbourOffsets[i];
-            if (map.isCellValid(c) == true)
+            if (level.isCellValid(c) == true)
             {
-                if (map.map[c].passable == true)
+                if (level.map[c].passable == true)
                 {
                     Actor actor = world.findInCell<Actor>(c);
                     if (actor == null)
@@ -228,8 +228,6 @@ public class Fire : Element
             return false;
         }
 
-        bool rVal = true;
-
         for (int i = 0; i < Level.NEIGHBOURS8.Length; ++i)
         {
             int c = pos + i;
@@ -244,7 +242,7 @@ public class Fire : Element
             dieOut();
         }
 
-        return rVal;
+        return true;
     }
 
 } // class Fire

@@ -122,10 +122,10 @@ public class Mob : Character
     {
         base.Awake();
 
-        var chrslotObj = (GameObject) Instantiate(world.mobHUDPrefab);
-        charHUD = chrslotObj.GetComponent<CharHUD>();
-        chrslotObj.transform.SetParent(gameObject.transform);
-        chrslotObj.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        var hud = Instantiate(world.mobHUDPrefab);
+        charHUD = hud.GetComponent<CharHUD>();
+        hud.transform.SetParent(gameObject.transform);
+        hud.GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
         enemy = null;
         enemySeen = false;
@@ -293,7 +293,7 @@ public class Mob : Character
         List<string> itemNames = list.dropAll();
         if (itemNames != null) {
             for (int i = 0; i < itemNames.Count; i++) {
-                Item item = world.createItemInCharBag(itemNames[i], this);
+                world.createItemInCharBag(itemNames[i], this);
             }
         }
     }
@@ -346,10 +346,10 @@ public class Mob : Character
     public override bool damage(Damage dmg, BaseObject src)
     {
         if (isPetOrHired()) {
-            dmg.points = Mathf.RoundToInt((float) dmg.points * 2f);
+            dmg.points = Mathf.RoundToInt(dmg.points * Design.PetDamageIncrease);
         }
 
-        bool success = base.damage(dmg, src);
+        bool killed = base.damage(dmg, src);
         if (src is Character) {
             attractiveTarget = null;
             enemy = src as Character;
@@ -358,14 +358,14 @@ public class Mob : Character
 
         charHUD.showHPBar();
 
-        return success;
+        return killed;
     }
 
     public override void calcDamage(Damage damage)
     {
         damage.points = Mathf.RoundToInt(getAttackBonus());
         if (isPetOrHired()) {
-            damage.points = Mathf.RoundToInt((float) damage.points * 0.5f);
+            damage.points = Mathf.RoundToInt(damage.points * Design.PetAttackRecuce);
         }
     }
 
@@ -480,7 +480,7 @@ public class Mob : Character
         }
 
         if (!targetLocked) {
-            attractiveTarget = world.findNearestAttractiveObj(this, pos, 5);
+            attractiveTarget = world.findNearestAttractiveObj(this, pos, Design.AttractRange);
         }
 
         return enemy;
@@ -589,7 +589,7 @@ public class Mob : Character
 
         charHUD.changeTipOnHead(CharHUD.TipsOnHead.Alarm);
         pushAiState(MobAiState.Hunting);
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         alerted = true;
         Debug.Log(gameObject.name + " is awaken by attack ---.....>>");
     }
@@ -666,20 +666,20 @@ public class Mob : Character
             if (!enemySeen) {
                 enemySeen = true;
                 charHUD.changeTipOnHead(CharHUD.TipsOnHead.Notice);
-                spendTime(2000);
+                spendTime(Design.TIME_TO_WAKE_UP);
             }
             else {
                 pushAiState(MobAiState.Hunting);
                 targetPos = enemy.getPos();
                 charHUD.changeTipOnHead(CharHUD.TipsOnHead.Alarm);
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
             }
         }
         else {
             //Notice some objects if standing on them
             bool hasObj = false;
             List<BaseObject> baseObjs = world.getBaseObjectsInCell(pos);
-            if (world.getLevel().map[pos].type == 6) {
+            if (world.getLevel().map[pos].type == Tiles.OPEN_DOOR) {
                 hasObj = true;
             }
             else if (baseObjs != null) {
@@ -702,7 +702,7 @@ public class Mob : Character
             }
 
             enemySeen = false;
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
         }
 
         endMyTurn();
@@ -720,7 +720,7 @@ public class Mob : Character
             pushAiState(MobAiState.Hunting);
             targetPos = enemy.getPos();
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
         else {
@@ -741,7 +741,7 @@ public class Mob : Character
                 targetPos = world.getLevel().randomDestination();
             }
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
 
@@ -757,7 +757,7 @@ public class Mob : Character
             pushAiState(MobAiState.Hunting);
             targetPos = enemy.getPos();
 
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             endMyTurn();
         }
         else {
@@ -766,7 +766,7 @@ public class Mob : Character
             targetPos = questTargetPos;
 
             if (!world.Visible(pos)) {
-                spendTime(1000 * RandomExt.IntRange(1, 3));
+                spendTime(R.TIME_UNIT * RandomExt.IntRange(1, 3));
                 endMyTurn();
             }
             else {
@@ -774,7 +774,7 @@ public class Mob : Character
                     return true;
                 }
 
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
 
                 if (world.getLevel().distance(pos, questTargetPos) < 1) {
@@ -871,14 +871,14 @@ public class Mob : Character
             if (master != null && charRef != null && charRef.isAlive()) {
                 targetPos = charRef.LastPos;
                 if (!getCloser(targetPos)) {
-                    spendTime(1000);
+                    spendTime(R.TIME_UNIT);
                     endMyTurn();
                 }
             }
             else {
                 state = MobAiState.Wandering;
                 roundsInWandering = 0;
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
             }
         }
@@ -911,7 +911,7 @@ public class Mob : Character
     bool aiPassive(bool enemyInFOV, bool justAlerted)
     {
         enemySeen = false;
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
 
         return true;
@@ -937,7 +937,7 @@ public class Mob : Character
             return true;
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         targetPos = world.getHeroBase().getPos();
 
         endMyTurn();
@@ -954,10 +954,9 @@ public class Mob : Character
     {
         base.move(step);
 
-        int to = step;
         int fromPos = pos;
 
-        if (world.Visible(fromPos) || world.Visible(to)
+        if (world.Visible(fromPos) || world.Visible(step)
                                    || (world.getHero() && world.getHero().isDead())
         ) {
             setPos(step); //move immediately; important!
@@ -981,7 +980,7 @@ public class Mob : Character
             endMyTurn();
         }
         else {
-            setAndMoveToPos(to);
+            setAndMoveToPos(step);
 
             onMoveComplete(fromPos);
         }
@@ -1014,10 +1013,10 @@ public class Mob : Character
             if (infectionBuff != null) {
                 BuffInfected infection = infectionBuff as BuffInfected;
                 Mob newForm = turnForm(true);
-                newForm.hp = Mathf.RoundToInt(newForm.MaxHP * 0.2f);
-                Character srcCharR = infection.srcCharRef.Ref() as Character;
-                if (srcCharR != null) {
-                    newForm.pet(srcCharR);
+                newForm.hp = Mathf.RoundToInt(newForm.MaxHP * Design.HPInfectedReborn);
+                Character infector = infection.srcCharRef.Ref() as Character;
+                if (infector != null) {
+                    newForm.pet(infector);
                 }
 
                 formTurned = true;
@@ -1053,8 +1052,8 @@ public class Mob : Character
     {
         BaseObject excludedDropper = hasFlesh ? null : this;
 
-        if (UnityEngine.Random.Range(0f, 1f) < 0.35f) {
-            Gold gold = (Gold) world.createItemInCell("Gold", pos);
+        if (UnityEngine.Random.Range(0f, 1f) < Design.MobGoldDropRate) {
+            Gold gold = (Gold) world.createItemInCell(Design.GoldName, pos);
             gold.setAmountType(this, Gold.AmountType.small);
             gold.dropAround(pos, false, true, excludedDropper);
         }
@@ -1062,7 +1061,7 @@ public class Mob : Character
         float goldRate =
             world.getHero() == null ? 0 : world.getHero().chanceToDropExtraGoldWhenKill();
         if (RandomExt.Float() < goldRate) {
-            Gold gold = (Gold) world.createItemInCell("Gold", pos);
+            Gold gold = (Gold) world.createItemInCell(Design.GoldName, pos);
             gold.setAmountType(this, Gold.AmountType.small);
             gold.dropAround(pos, false, true, excludedDropper);
         }
@@ -1075,26 +1074,26 @@ public class Mob : Character
         }
 
         if (camp == Camp.Human) {
-            if (world.Depth <= 15 && RandomExt.Float() < 0.1f) {
+            if (world.Depth <= 15 && RandomExt.Float() < Design.HumanDropSerumChance) {
                 Item item = world.createItemInCell("Antiserum", pos);
                 item.dropAround(pos, false, true, excludedDropper);
             }
         }
         else if (camp == Camp.Zombie) {
             float noItemRate = 0.81f;
-            int v = Utils.randomChoose(new[] {0.15f, 0.04f, noItemRate});
-            if (v == 0) {
+            int brainDrop = Utils.randomChoose(new[] {Design.ZombieDropBrainChance, Design.ZombieDropStrangeBrainChance, noItemRate});
+            if (brainDrop == 0) {
                 Item item = world.createItemInCell("Brain", pos);
                 item.dropAround(pos, false, true, excludedDropper);
             }
-            else if (v == 1) {
+            else if (brainDrop == 1) {
                 Item item = world.createItemInCell("Strange Brain", pos);
                 item.dropAround(pos, false, true, excludedDropper);
             }
         }
 
         int quality = Utils.randomChoose(new[] {80, 18, 2});
-        world.itemGenerator.mobDropRandomItems(quality, Design.CurrentTire(), pos, 0.05f, this);
+        world.itemGenerator.mobDropRandomItems(quality, Design.CurrentTire(), pos, Design.MobDropRate, this);
         if (itemCount > 0) {
             world.itemGenerator.mobDropRandomItems(itemCount, Design.CurrentTire(), pos, 1, this);
         }

@@ -17,17 +17,17 @@ public class MobMafiaBoss : Mob {
     }
 
     public override bool damage(Damage dmg, BaseObject src) {
-        bool r = base.damage(dmg, src);
+        bool killed = base.damage(dmg, src);
         int amount = Mathf.RoundToInt(getTotalGoldToDrop() * RandomExt.Float(0.05f, 0.2f));
         if (goldToDrop > 0 && amount > 0) {  
             if (amount > goldToDrop)
                 amount = goldToDrop;
             goldToDrop -= amount;            
-            Gold gold = world.createItemInCell("Gold", pos) as Gold;
+            Gold gold = world.createItemInCell(Design.GoldName, pos) as Gold;
             gold.goldAmount = amount;
             gold.dropAround(pos);
         }
-        return r;
+        return killed;
     }
 
     public override void save(ES2Writer writer) {

@@ -15,7 +15,7 @@ public class MobRobot : RangedMob
     private Sprite assistEnemySprite;
     private Sprite assistAllySprite;
 
-    protected int LifeTime = 100000;
+    protected int LifeTime = Design.HERO_ROBOT_LIFE_TIME;
 
     public enum RobotType
     {
@@ -113,7 +113,7 @@ public class MobRobot : RangedMob
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("powerdown");
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
     }
 
@@ -137,11 +137,11 @@ public class MobRobot : RangedMob
         }
 
         Armor chip = activatorChip.GetComponent<Armor>();
-        if (chip.decreaseDurability(60))
+        if (chip.decreaseDurability(Design.DurabilityLoss_Activate))
         {
             activated = true;
             activateTime = myTime;
-            LifeTime = newMaster is Hero ? 100000 : 9999000;
+            LifeTime = newMaster is Hero ? Design.HERO_ROBOT_LIFE_TIME : Design.NPC_ROBOT_LIFE_TIME;
             pet(newMaster);
             setCamp(newMaster.Camp);
             baseMoveSpeedRate = 1.5f;
@@ -183,7 +183,7 @@ public class MobRobot : RangedMob
 
     protected void chooseRandomType()
     {
-        robotType = (MobRobot.RobotType)RandomExt.chances(new float[]{33, 33, 11, 11, 11});
+        robotType = (RobotType)RandomExt.chances(new float[]{33, 33, 11, 11, 11});
     }
 
     protected void setAttributesByType(Character newMaster)
@@ -267,12 +267,12 @@ public class MobRobot : RangedMob
                 {
                     if (obj is Character && (obj as Character).Camp == Camp)
                     {
-                        Character car = obj as Character;
-                        BuffAttack att = car.addBuff(Buff.BuffType.Attack) as BuffAttack;
+                        Character ally = obj as Character;
+                        BuffAttack att = ally.addBuff(Buff.BuffType.Attack) as BuffAttack;
                         att.deltaAttackRate = 0.15f;
                         att.apply();
 
-                        BuffAC ac = car.addBuff(Buff.BuffType.AC) as BuffAC;
+                        BuffAC ac = ally.addBuff(Buff.BuffType.AC) as BuffAC;
                         ac.deltaAC = 2;
                         ac.apply();
                     }
@@ -305,9 +305,9 @@ public class MobRobot : RangedMob
                 {
                     if (obj is Character && (obj as Character).Camp == Camp)
                     {
-                        Character car = obj as Character;
-                        BuffHP hp = car.addBuff(Buff.BuffType.HP) as BuffHP;
-                        hp.deltaHP = car.MaxHP * 0.01f;
+                        Character ally = obj as Character;
+                        BuffHP hp = ally.addBuff(Buff.BuffType.HP) as BuffHP;
+                        hp.deltaHP = ally.MaxHP * 0.01f;
                         hp.apply();
                     }
                 }

@@ -101,7 +101,7 @@ public class Pet : Character
                 aiHunting(enemyInFOV);
                 break;
             case PetAI.Passive:
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
                 break;
         }
@@ -114,7 +114,7 @@ public class Pet : Character
             return doAttack(enemy);
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
         return true;
     }
@@ -237,8 +237,7 @@ public class Pet : Character
             {
                 charSpriteObj.transform.DOShakeScale(0.1f, 0.5f, 2, 30, true);
 
-                RangedWeapon rangedWeapon2 = weapon as RangedWeapon;
-                rangedWeapon2.fireBullet(enemy);
+                (weapon as RangedWeapon).fireBullet(enemy);
                 attackMsg = SingletonMonoBehaviour<Design>.Instance.rangedAttackMsg;
             }
             else //melee

@@ -34,9 +34,9 @@ public class RangedMob : Mob
         }
         if (design is MobDesign)
         {
-            MobDesign rd = design as MobDesign;
-            attackRange = rd.attackRange;
-            bulletPrefab = (GameObject)Resources.Load(Path.Combine(Path.Combine("Prefabs", "Bullets"), rd.bullet));
+            MobDesign mobDesign = design as MobDesign;
+            attackRange = mobDesign.attackRange;
+            bulletPrefab = (GameObject)Resources.Load(Path.Combine(Path.Combine("Prefabs", "Bullets"), mobDesign.bullet));
         }
         return true;
     }
@@ -106,7 +106,7 @@ public class RangedMob : Mob
             }
             else
             {
-                spendTime(1000);
+                spendTime(R.TIME_UNIT);
                 endMyTurn();
             }
             return true;
@@ -133,10 +133,10 @@ public class RangedMob : Mob
         {
             state = MobAiState.Wandering;
             roundsInWandering = 0;
-            targetPos = world.getLevel().randomDestination(); ;
+            targetPos = world.getLevel().randomDestination();
         }
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
         return true;
     }
