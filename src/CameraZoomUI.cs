@@ -4,12 +4,12 @@ public class CameraZoomUI : MonoBehaviour
 {
 	void Awake () 
 	{
-		CameraZoomLevel.OnZoomChanged += new CameraZoomLevel.OnZoomChangeDelegate(updateText);
+		CameraZoomLevel.OnZoomChanged += updateText;
 	}
 	
 	void OnDestroy () 
 	{
-		CameraZoomLevel.OnZoomChanged -= new CameraZoomLevel.OnZoomChangeDelegate(updateText);
+		CameraZoomLevel.OnZoomChanged -= updateText;
 	}
 
 	void updateText(string zoomLevelName)

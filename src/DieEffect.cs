@@ -21,7 +21,7 @@ public class DieEffect : MonoBehaviour
 		public virtual void playEffect()
 		{
 				//instantiate die effect
-				GameObject effObj = Instantiate(bloodPrefab) as GameObject;
+				GameObject effObj = Instantiate(bloodPrefab);
 				effObj.transform.position = transform.position + offset;
 
 				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(soundName, false);

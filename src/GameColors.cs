@@ -10,6 +10,6 @@ public class GameColors
 
 		///ui
 		public static readonly Color uiOrange = new Color (255f / 255, 0.65f, 0);
-		public static readonly Color uiYellow = new Color (255f / 255, (float)255f / 255, 0);
+		public static readonly Color uiYellow = new Color (255f / 255, 255f / 255, 0);
 		public static readonly Color uiRed = UnityEngine.Color.red;
 }

@@ -51,7 +51,7 @@ public class LoadingScene : MonoBehaviour {
     }
     public void transout(AsyncOperation async) {
         Debug.Log("anim start");
-        bg.GetComponent<Image>().DOFade(.0f, 3.5f).OnComplete(() => {
+        bg.DOFade(.0f, 3.5f).OnComplete(() => {
             Debug.Log("anim finish");
             async.allowSceneActivation = true; // release loading after anim
 

@@ -45,7 +45,7 @@ public class WarFog : MonoBehaviour {
             GameObject.Destroy(fogOfWarPlane);
         }
 
-        fogOfWarPlane = GameObject.Instantiate(warFogPrefab) as GameObject;
+        fogOfWarPlane = GameObject.Instantiate(warFogPrefab);
 
         Destroy(fogTexture);
         fogTexture = new Texture2D(width, height);
