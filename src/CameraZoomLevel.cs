@@ -43,7 +43,7 @@ public class CameraZoomLevel : MonoBehaviour
 	public void switchZoomLevel()
 	{ 
 		zoomLevel = (ZoomLevel)((int)zoomLevel + 1);
-		if((int)zoomLevel >3) {
+		if(zoomLevel > ZoomLevel.x4) {
 			zoomLevel = ZoomLevel.x0_point_5;
 		}
 		UpdateCamera();

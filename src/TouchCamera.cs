@@ -30,13 +30,13 @@ public class TouchCamera : MonoBehaviour
 
 	void updateCameraBounds(){
 		
-		float levelCenterWidth = World.instance ? 0.32f*World.instance.getLevel().width() : 10; //if the world exists then use its size
-		float levelCenterHeight = World.instance ? 0.32f*World.instance.getLevel().height() : 10;
-		float levelCenterX = levelCenterWidth/2f - 0.32f; //0.32 is cell width 
-		float levelCenterY = levelCenterHeight/2f - 0.32f;
+		float levelCenterWidth = World.instance ? World.TileSize*World.instance.getLevel().width() : 10; //if the world exists then use its size
+		float levelCenterHeight = World.instance ? World.TileSize*World.instance.getLevel().height() : 10;
+		float levelCenterX = levelCenterWidth/2f - World.TileSize; //0.32 is cell width 
+		float levelCenterY = levelCenterHeight/2f - World.TileSize;
 		
 		//check the objective orthographic size if it were calculated without considering level bound
-		float objectiveOrthSize = Camera.main.orthographicSize - borderCellsAllowed*0.32f; //taking into account just the cells on the left and right
+		float objectiveOrthSize = Camera.main.orthographicSize - borderCellsAllowed*World.TileSize; //taking into account just the cells on the left and right
 		if(objectiveOrthSize > levelCenterHeight/2){ //limit ortho size to half the level height
 			objectiveOrthSize = levelCenterHeight/2;
 		}

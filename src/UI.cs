@@ -356,7 +356,7 @@ public class UI : MonoBehaviour {
         ModalPanelManager.Instance().ClosePanel();
         ClickBlockCount -= 1;
         Debug.Log("click on restart button");
-        if((int)SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == 0 && Design.CurrentTire() > 0) //checkpoint mode
+        if(SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == GameMode.Simple && Design.CurrentTire() > 0) //checkpoint mode
         {
             World.instance.restartFromCheckpoint();
         }
@@ -591,7 +591,7 @@ public class UI : MonoBehaviour {
         gameoverPanel.SetActive(true);
         gameoverTipText.text = "TIP: " + Design.gameoverTips.element();
 
-        if((int)SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == 0
+        if(SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == GameMode.Simple
             && Design.CurrentTire() > 0) //checkpoint mode
         {
             gameoverRestarText.text = "Load from Checkpoint";

@@ -57,10 +57,10 @@ public class WarFog : MonoBehaviour {
 
         fogTexture.filterMode = FilterMode.Point;
 
-        var scaleX = width * 0.32f;
-        var scaleZ = height * 0.32f;
+        var scaleX = width * World.TileSize;
+        var scaleZ = height * World.TileSize;
         fogOfWarPlane.transform.localScale = new Vector3(scaleX, 1, scaleZ);
-        fogOfWarPlane.transform.position = new Vector3(scaleX / 2 - 0.32f, scaleZ / 2 - 0.16f, 0);
+        fogOfWarPlane.transform.position = new Vector3(scaleX / 2 - World.TileSize, scaleZ / 2 - 0.16f, 0);
         fogOfWarPlane.GetComponent<Renderer>().material.SetTexture("_MainTex", fogTexture);
         fogOfWarPlane.GetComponent<Renderer>().material.color = Color.white;
 
