@@ -25,7 +25,6 @@ public class BagUI : MonoBehaviour {
             slot.clearItem();
         }
         for(int i = 0; i < items.Count; i++) {
-            Item item = items[i];
             bool available = i < 7;
             slots[i].putItem(items[i], available);
         }

@@ -272,8 +272,7 @@ public class CharHUD : MonoBehaviour {
 
 	public void updateNamePanel(string n, Camp heroCamp, Camp myCamp, bool isAllyOfHero, bool isPassiveAI) {
 		namePanelText.text = n;
-		Color c = chooseHPBarColor(heroCamp, myCamp, isAllyOfHero);
-		namePanelText.color = c;
+		namePanelText.color = chooseHPBarColor(heroCamp, myCamp, isAllyOfHero);
 	}
 
 	public void changeTipOnHead(TipsOnHead tip) {

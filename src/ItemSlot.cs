@@ -26,7 +26,6 @@ public class ItemSlot : MonoBehaviour
     {
         string s = string.Empty;
         Color c = Color.white;
-        c = Color.white; 
         if (currentItem is IStackable)
         {
             s = string.Empty + currentItem.Amount;

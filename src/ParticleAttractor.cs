@@ -94,7 +94,6 @@ public class ParticleAttractor : MonoBehaviour {
         if (m_Particles == null || m_Particles.Length < m_System.main.maxParticles)
             m_Particles = new ParticleSystem.Particle[m_System.main.maxParticles];
 
-        var trigger = m_System.trigger;
         // Trigger slot 0 is filled once with the target's BoxCollider2D, and OnParticleTrigger
         // depends on it for its Enter events.
         if (m_System.trigger.GetCollider(0) == null && targetObj != null) {

@@ -479,8 +479,7 @@ public class UI : MonoBehaviour {
         List<string> fullLogs = GLog.getFullLogs();
         for(int i = 0; i < fullLogs.Count; ++i) {
 
-            string next = "\n";
-            fullLogsToShow = fullLogsToShow + "[" + (fullLogs.Count - (i)) + "]" + fullLogs[fullLogs.Count - 1 - i] + next;
+            fullLogsToShow = fullLogsToShow + "[" + (fullLogs.Count - i) + "]" + fullLogs[fullLogs.Count - 1 - i] + "\n";
         }
 
         return fullLogsToShow;
@@ -562,8 +561,7 @@ public class UI : MonoBehaviour {
 
         ClickBlockCount += 1;
 
-        System.Object diaNode = Instantiate(testDialogue);
-        DialoguePanel.Instance().ShowDialogueNode((System.Object)diaNode as DialogueSO);
+        DialoguePanel.Instance().ShowDialogueNode(Instantiate(testDialogue) as DialogueSO);
     }
 
     public void showTipDialogue(string content) {
