@@ -288,13 +288,13 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
 
     public static IEnumerator FadeIn(AudioSource audioSource, float FadeTime)
     {
-        float startVolume = 0.2f;
+        float volumePerFadeTime = 0.2f;
 
         audioSource.volume = 0;
         audioSource.Play();
         while (audioSource.volume < 1.0f)
         {
-            audioSource.volume += startVolume * Time.deltaTime / FadeTime;
+            audioSource.volume += volumePerFadeTime * Time.deltaTime / FadeTime;
             yield return null;
 
         }

@@ -289,10 +289,10 @@ public class CharHUD : MonoBehaviour {
 		bool questCompleted = mob.questCompleted();
 		bool questAccepted = mob.questAccepted();
         Character persuader = mob.Master.Ref();
-        bool isMasterOfHero = persuader != null && persuader == hero;
+        bool isHerosFollower = persuader != null && persuader == hero;
 
 		if (isAlly) {
-			if (canInteractive && !isMasterOfHero) {
+			if (canInteractive && !isHerosFollower) {
 				if (questAccepted) {
 					if (questCompleted) {
 						this.changeTipOnHead(TipsOnHead.QuestCompleted);

@@ -92,8 +92,8 @@ public class GLog : MonoBehaviour
     public static void load(ES2Reader reader)
     {
         clear();
-        int N = reader.Read<int>();
-        for (int i = 0; i < N; i++)
+        int count = reader.Read<int>();
+        for (int i = 0; i < count; i++)
         {
             logs.Add(reader.Read<string>());
         }

@@ -32,25 +32,25 @@ public class ItemSlot : MonoBehaviour
         }
         else if (currentItem is Equipment)
         {
-            int broken = Mathf.RoundToInt(((Equipment)currentItem).getDurabilityPercentage() * 100);
-            s = broken + "%";
+            int durability = Mathf.RoundToInt(((Equipment)currentItem).getDurabilityPercentage() * 100);
+            s = durability + "%";
 
-            if (broken < 25)
+            if (durability < 25)
             {
                 c = GameColors.uiRed;
             }
-            else if (broken < 50)
+            else if (durability < 50)
             {
                 c = GameColors.uiOrange;
             }
-            else if (broken < 75)
+            else if (durability < 75)
             {
                 c = GameColors.uiYellow;
             }
 
             if (thumb != null)
             {
-                if (broken < 50)
+                if (durability < 50)
                 {
                     thumb.show();
                 }

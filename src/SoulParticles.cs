@@ -25,14 +25,14 @@ public class SoulParticles : MonoBehaviour {
 
         // Bursts are copied out into an array, changed and written back as a whole. The system
         // needs at least one burst, because index 0 is used.
-        ParticleSystem.Burst[] tempBursts = new ParticleSystem.Burst[m_System.emission.burstCount];
-        m_System.emission.GetBursts(tempBursts);
+        ParticleSystem.Burst[] bursts = new ParticleSystem.Burst[m_System.emission.burstCount];
+        m_System.emission.GetBursts(bursts);
 
         // Setting min and max to the same value makes the count exact. Values above the range of
         // short wrap when cast.
-        tempBursts[0].minCount = tempBursts[0].maxCount = (short)soulNum;
+        bursts[0].minCount = bursts[0].maxCount = (short)soulNum;
 
-        m_System.emission.SetBursts(tempBursts);
+        m_System.emission.SetBursts(bursts);
 
         var main = m_System.main;
         // Human souls are red and every other camp is blue.

@@ -665,10 +665,10 @@ public class UI : MonoBehaviour {
     public void updateSkillButtons(List<Skill> skillList) {
         //update cooldown image
         float cooldownPercent = skillList[0].getCooldownPercentage();
-        float support = 100 - cooldownPercent * 100;
+        float readyPercent = 100 - cooldownPercent * 100;
         infectButtonActiveBG.fillAmount = 1 - cooldownPercent;
         infectButtonActiveIcon.fillAmount = 1 - cooldownPercent;
-        if(support >= 100)
+        if(readyPercent >= 100)
             infectButton.interactable = true;
         else
             infectButton.interactable = false;
