@@ -272,8 +272,7 @@ public class CharHUD : MonoBehaviour {
 
 	public void updateNamePanel(string n, Camp heroCamp, Camp myCamp, bool isAllyOfHero, bool isPassiveAI) {
 		namePanelText.text = n;
-		Color c = chooseHPBarColor(heroCamp, myCamp, isAllyOfHero);
-		namePanelText.color = c;
+		namePanelText.color = chooseHPBarColor(heroCamp, myCamp, isAllyOfHero);
 	}
 
 	public void changeTipOnHead(TipsOnHead tip) {
@@ -290,10 +289,10 @@ public class CharHUD : MonoBehaviour {
 		bool questCompleted = mob.questCompleted();
 		bool questAccepted = mob.questAccepted();
         Character persuader = mob.Master.Ref();
-        bool isMasterOfHero = persuader != null && persuader == hero;
+        bool isHerosFollower = persuader != null && persuader == hero;
 
 		if (isAlly) {
-			if (canInteractive && !isMasterOfHero) {
+			if (canInteractive && !isHerosFollower) {
 				if (questAccepted) {
 					if (questCompleted) {
 						this.changeTipOnHead(TipsOnHead.QuestCompleted);

@@ -356,7 +356,7 @@ public class UI : MonoBehaviour {
         ModalPanelManager.Instance().ClosePanel();
         ClickBlockCount -= 1;
         Debug.Log("click on restart button");
-        if((int)SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == 0 && Design.CurrentTire() > 0) //checkpoint mode
+        if(SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == GameMode.Simple && Design.CurrentTire() > 0) //checkpoint mode
         {
             World.instance.restartFromCheckpoint();
         }
@@ -479,8 +479,7 @@ public class UI : MonoBehaviour {
         List<string> fullLogs = GLog.getFullLogs();
         for(int i = 0; i < fullLogs.Count; ++i) {
 
-            string next = "\n";
-            fullLogsToShow = fullLogsToShow + "[" + (fullLogs.Count - (i)) + "]" + fullLogs[fullLogs.Count - 1 - i] + next;
+            fullLogsToShow = fullLogsToShow + "[" + (fullLogs.Count - i) + "]" + fullLogs[fullLogs.Count - 1 - i] + "\n";
         }
 
         return fullLogsToShow;
@@ -562,8 +561,7 @@ public class UI : MonoBehaviour {
 
         ClickBlockCount += 1;
 
-        System.Object diaNode = Instantiate(testDialogue);
-        DialoguePanel.Instance().ShowDialogueNode((System.Object)diaNode as DialogueSO);
+        DialoguePanel.Instance().ShowDialogueNode(Instantiate(testDialogue) as DialogueSO);
     }
 
     public void showTipDialogue(string content) {
@@ -591,7 +589,7 @@ public class UI : MonoBehaviour {
         gameoverPanel.SetActive(true);
         gameoverTipText.text = "TIP: " + Design.gameoverTips.element();
 
-        if((int)SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == 0
+        if(SingletonPersistMonoBehaviour<GameLogic>.Instance.gameMode == GameMode.Simple
             && Design.CurrentTire() > 0) //checkpoint mode
         {
             gameoverRestarText.text = "Load from Checkpoint";
@@ -667,10 +665,10 @@ public class UI : MonoBehaviour {
     public void updateSkillButtons(List<Skill> skillList) {
         //update cooldown image
         float cooldownPercent = skillList[0].getCooldownPercentage();
-        float support = 100 - cooldownPercent * 100;
+        float readyPercent = 100 - cooldownPercent * 100;
         infectButtonActiveBG.fillAmount = 1 - cooldownPercent;
         infectButtonActiveIcon.fillAmount = 1 - cooldownPercent;
-        if(support >= 100)
+        if(readyPercent >= 100)
             infectButton.interactable = true;
         else
             infectButton.interactable = false;
