@@ -104,8 +104,6 @@ public  class Dialogue : MonoBehaviour
 	#region parse speak & choices text
 	//static parse method shared via a speaker mob
 	//useful for certain npc, such as blacksmith, let him offer a same dialogue for repairing hand1 weapon.
-	static Dictionary<string, int> keywordIds;
-	
 	public static string parse (Mob sourceMob, string txt)
 	{
 		string[] sections = txt.Split (' ');

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 public class GameEvent  {
 	protected int failedToId = -1; //dialog id
 
-	static Dictionary<string, int> es;
 	public GameEvent(JSONObject json) {
 		if (json.ContainsKey("failedToId"))
 			failedToId = (int)json.GetNumber("failedToId");

@@ -113,7 +113,6 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 	// static
 	public static bool touchOnUI = false;
-	private static Dictionary<string, int> gf;
 
 	void Awake() {
 		BaseObject.WillDestroy += removeObjectByEvent;
