@@ -86,7 +86,7 @@ public class RewardGoldByKillTarget : RewardGold
     {
         base.Create(sourceMob);
         // Uses the bounty from the target's design data.
-        gold = ((sourceMob.QuestKillTarget.Ref().DesignData as MobDesign).Bounty);
+        gold = (sourceMob.QuestKillTarget.Ref().DesignData as MobDesign).Bounty;
     }
 
     public override void Reward(IRewardGiver giver)

@@ -312,7 +312,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 
 	private void createHeroObj() {
-		GameObject player = (GameObject)Instantiate(heroPrefab);
+		GameObject player = Instantiate(heroPrefab);
 		hero = player.GetComponent<Hero>();
 	}
 
@@ -819,7 +819,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 			return null;
 		}
 		if (actorDesign is MobDesign) {
-			GameObject go = (GameObject)Instantiate(mobPrefab);
+			GameObject go = Instantiate(mobPrefab);
 			go.transform.SetParent(sceneMobsGroup.transform);
 			Mob mob = Mob.addMobComponent(go, actorDesign.name);
 			if (mob == null) {
@@ -987,7 +987,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
     public void assignQuest1007(Mob m)
     {
-        RogueLevel.RegularLevel rl = (level as RogueLevel.RegularLevel);
+        RogueLevel.RegularLevel rl = level as RogueLevel.RegularLevel;
         RogueLevel.Vector2INT p = rl.getRandomDestinationInOtherRoom(level.cell2Point(m.getPos()), false);
         if (p == null)
         {
@@ -1041,7 +1041,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
 	public BaseObject createDamageableObjFoodECS(GameObject prefab, int cell) {
-		BaseObject obj = (Instantiate(prefab) as GameObject).GetComponent<BaseObject>();
+		BaseObject obj = Instantiate(prefab).GetComponent<BaseObject>();
 		obj.Create(prefab);
 		addObject(obj);
 
@@ -1065,7 +1065,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         }
 
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1083,7 +1083,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		string path = "Sign";
 
 		GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-		BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+		BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
 		addObject(obj);
 
@@ -1098,7 +1098,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public BaseObject createCorpseECS(int cell, ChestSize size) {
         string path = "Corpse";
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1115,7 +1115,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public BaseObject createFakeCorpseECS(int cell) {
         string path = "FakeCorpse";
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1133,7 +1133,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         string path = "Wood Box";
 
 		GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-		BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+		BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
 		addObject(obj);
 
@@ -1170,7 +1170,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public BaseObject createTrashCanECS(int cell) {
         string path = "TrashCan";
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1188,7 +1188,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         string path = "Vendor";
 
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1256,10 +1256,10 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		GameObject itemGO = null;
 		GameObject itemPf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Items"), data.name)) as GameObject;
 		if (itemPf != null) {
-			itemGO = (GameObject)Instantiate(itemPf);
+			itemGO = Instantiate(itemPf);
 			item = itemGO.GetComponent<Item>();
 		} else {
-			itemGO = (GameObject)Instantiate(itemPrefab);
+			itemGO = Instantiate(itemPrefab);
 			switch (data.name) {
 				case "Scarecrow":
 					item = itemGO.AddComponent<ItemDeadBody>();
@@ -1690,12 +1690,12 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 				}
 				break;
 			case Tiles.SlimePoolFloor:
-				if ((ch.Camp == Camp.Human || ch.Camp == Camp.Hybrid)) {
-					ch.damage(new Damage((float)((Depth * 2) + UnityEngine.Random.Range(-Depth, Depth)), false,Damage.DamageType.Attack), null);
+				if (ch.Camp == Camp.Human || ch.Camp == Camp.Hybrid) {
+					ch.damage(new Damage(Depth * 2 + UnityEngine.Random.Range(-Depth, Depth), false,Damage.DamageType.Attack), null);
 				}
 				break;
             case Tiles.ChasmFloor:
-                ch.damage(new Damage((float)((Depth * 3) + UnityEngine.Random.Range(-Depth, Depth)), false, Damage.DamageType.Attack), null);
+                ch.damage(new Damage(Depth * 3 + UnityEngine.Random.Range(-Depth, Depth), false, Damage.DamageType.Attack), null);
                 break;
             case Tiles.AutoDoor:
                 break;
@@ -1706,7 +1706,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             case Tiles.CrateDoor:
                 if (ch as Mob)
                 {
-                    ch.damage(new Damage((float)((Depth * 5) + UnityEngine.Random.Range(-Depth, Depth)), false, Damage.DamageType.Attack), null);
+                    ch.damage(new Damage(Depth * 5 + UnityEngine.Random.Range(-Depth, Depth), false, Damage.DamageType.Attack), null);
                 }
                 else if (ch as Hero)
                 {
@@ -1886,7 +1886,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 	public void highlightCell(int cell) {
 		if (level.isCellValid(cell)) {
-			GameObject haloGO = (GameObject)Instantiate(locationHaloPrefab);
+			GameObject haloGO = Instantiate(locationHaloPrefab);
 			haloGO.name = "cellHalo";
 			haloGO.transform.SetParent(level.map[cell].transform);
 			haloGO.transform.localPosition = Vector3.zero;
@@ -2073,7 +2073,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         if (n == null || n == string.Empty) return null;
         foreach (Character ch in allChars)
         {
-            if (ch is Mob && ((ch as Mob).displayName == n))
+            if (ch is Mob && (ch as Mob).displayName == n)
             {
                 return ch as Mob;
             }
@@ -2095,7 +2095,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public List<Mob> findAllMobsInUnlockedRooms()
     {
         if (!(level is RogueLevel.RegularLevel)) return null;
-        RogueLevel.RegularLevel rl = (level as RogueLevel.RegularLevel);
+        RogueLevel.RegularLevel rl = level as RogueLevel.RegularLevel;
         List<Mob> l = new List<Mob>();
         foreach (Character c in allChars)
         {
@@ -2189,7 +2189,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
 	public LevelCell createLevelCell(int index, int type) {
-		GameObject go = Instantiate(tilePrefab, TileToWorldPos(index), tilePrefab.transform.rotation) as GameObject;
+		GameObject go = Instantiate(tilePrefab, TileToWorldPos(index), tilePrefab.transform.rotation);
 		go.name = "cell" + index;
 		go.transform.SetParent(levelGO.transform);
 		LevelCell cell = go.AddComponent<LevelCell>();
@@ -2216,12 +2216,12 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                 bloodPf = machineBloodPrefab;
                 break;
         }
-        GameObject bgo = Instantiate(bloodPf) as GameObject;
+        GameObject bgo = Instantiate(bloodPf);
         bgo.transform.position = trans.position;
     }
 
     public void createBloodAnim(Character ch) {
-        GameObject bgo = Instantiate(bloodAnimPrefabs[UnityEngine.Random.Range(0, bloodAnimPrefabs.Length)]) as GameObject;
+        GameObject bgo = Instantiate(bloodAnimPrefabs[UnityEngine.Random.Range(0, bloodAnimPrefabs.Length)]);
         bgo.transform.position = ch.transform.position;
 	}
 
@@ -2341,7 +2341,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                     if (ch is Mob) {
                         (ch as Mob).alertByAttack();
                     }
-					ch.damage(new Damage((float)damage, false,Damage.DamageType.Attack), sourceObj);
+					ch.damage(new Damage(damage, false,Damage.DamageType.Attack), sourceObj);
 				}
 			} else if (obj is EggPowerup) {
 				(obj as EggPowerup).stepOnByChar(hero);
@@ -2349,7 +2349,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 				Damageable damageable = obj.GetComponent<Damageable>();
 				if (damageable != null) {
 					GLog.i("The " + sourceObj.displayName + " caused " + obj.displayName + " " + damage + " damage points.");
-					damageable.Damage(new Damage((float)damage, false, Damage.DamageType.Attack));
+					damageable.Damage(new Damage(damage, false, Damage.DamageType.Attack));
 				}
 			}
 		}
@@ -2391,7 +2391,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             if (targetChar is Mob) {
                 (targetChar as Mob).alertByAttack();
             }
-            targetChar.damage(new Damage((float)damagePoints, false, Damage.DamageType.Attack), sourceObj);
+            targetChar.damage(new Damage(damagePoints, false, Damage.DamageType.Attack), sourceObj);
 
 		} else {
 			targetChar.addHP(damagePoints/2);
