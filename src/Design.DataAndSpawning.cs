@@ -130,7 +130,7 @@ public partial class Design:SingletonMonoBehaviour<Design> {
         int tire = CurrentTire();
         if (depth==1)
             return RandomExt.IntRange(8, 10);
-        return 10+(depth-1)%3+RandomExt.Int(4)+tire*3;
+        return 10+(depth-1)%LevelPerTire+RandomExt.Int(4)+tire*3;
     }
 
     public static MobSpawnList getMobSpawnList(int depth, Camp camp) {

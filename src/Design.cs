@@ -111,7 +111,7 @@ public partial class Design : SingletonMonoBehaviour<Design> {
 	    85, 90, 90, 85,
         90, 90, 85, 90,
 	    85, 80, 70, 20,
-	    TotalZombieLevel ,10
+	    15 ,10
 	};
 	public static readonly string[] GuardianMobForEachTire = { "Witch", "Butcher", "Polize Offizz", "Bodyguarbie", "Zombie Mechanic", "Death Worm" };
 	public static string[] TurnBackToHumanSpeech={

@@ -229,7 +229,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		}
 
 		// save game for TIRE mode
-		if (GameLogic.Instance.gameMode == GameMode.Simple && (Depth % 3 == 1)) {
+		if (GameLogic.Instance.gameMode == GameMode.Simple && (Depth % Design.LevelPerTire == 1)) {
 			simpleModeSaveGameForTire();
 		}
         GLog.clear();
@@ -415,7 +415,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         readyToPlay();
         if (!loadingLevel)
         {
-            StartCoroutine(showIntroSpeakBubble(9000000+ (Depth - 1)));
+            StartCoroutine(showIntroSpeakBubble(Design.LEVEL_INTRO_ID + (Depth - 1)));
             ui.showLevelIntroText(LevelIndex);
         }
 	}
@@ -704,7 +704,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
     public bool useLinearBuilder() {
-        if (LevelIndex % 3 == 2)
+        if (LevelIndex % Design.LevelPerTire == 2)
             return true;
         return RandomExt.Float() < 0.5f;
     }
@@ -805,7 +805,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 			mob.setAndMoveToPos(cell);
 
             mob.createBagItemsFromDropList();
-            itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[2], 4);
+            itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[(int)ItemContainerType.BigChest], Design.GlobalItemDropPerMob);
 
 			if (hasEffect) {
 				effects.smoke(mob.transform.position);
@@ -837,7 +837,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	public void spawnMobsByTime() {
 		if (turnManager.getWorldTime() - spawnMobTime > 5000) {
 			spawnMobTime = turnManager.getWorldTime();
-			if (turnManager.getUnitCount() < 8) {
+			if (turnManager.getUnitCount() < Design.MIN_MOBS_TO_RESPAWN_MORE) {
 			}
 		}
 	}
@@ -2439,7 +2439,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 	public void onAdvanceWorldTime() {
 		spawnMobsByTime();
-        ui.updateTurnsText(turnManager.getWorldTime()/1000);
+        ui.updateTurnsText(turnManager.getWorldTime()/R.TIME_UNIT);
 	}
 
 	// Player and Hero share / actors =====
