@@ -10,9 +10,8 @@ public class EventHireMe : GameEvent {
         if (!base.trigger(mob))
             return false;
 
-        Mob hirer = mob;
         Hero hero = World.instance.getHero();
         
-        return hirer.hireBy(hero);
+        return mob.hireBy(hero);
     }
 }

@@ -43,8 +43,7 @@ public class Utils : MonoBehaviour {
 
     public static T randomEnum<T>() {
         Array values = Enum.GetValues(typeof(T));
-        T val = (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
-        return val;
+        return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
     }
 
     public static int randomChoose(params float[] possibilities) {

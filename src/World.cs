@@ -994,8 +994,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             Debug.LogWarning("can't find dest point for mob:" + m.displayName);
             return;
         }
-        int c = level.point2Cell(p);
-        m.questTargetPos = c;
+        m.questTargetPos = level.point2Cell(p);
         m.assignDialogue(1007);
 
     }
@@ -1566,9 +1565,8 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
 	public int worldPosToTile(Vector3 position, bool wallAssist) {
-		float worldY = position.y;
 		float tileFloatX = position.x/TileSize;
-		float tileFloadY = worldY / TileSize;
+		float tileFloadY = position.y / TileSize;
 		int tileX = Mathf.RoundToInt(tileFloatX);
 		int tileY = Mathf.RoundToInt(tileFloadY);
 		int tileWithoutAssist = tileX + tileY * level.width();
