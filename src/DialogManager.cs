@@ -73,10 +73,10 @@ public class DialogManager : MonoBehaviour
 	{
 		for (int i = 0; i < dialogues.Count; i++) {
 			if (dialogues [i].DialogueID == id) {
-				Dialogue temp = dialogues [i];
+				Dialogue dialogue = dialogues [i];
 				dialogues.RemoveAt (i);
-				if (temp != null) {
-					GameObject.Destroy (temp.gameObject);
+				if (dialogue != null) {
+					GameObject.Destroy (dialogue.gameObject);
 				}
 				break;
 			}

@@ -185,8 +185,8 @@ public  class Dialogue : MonoBehaviour
 	{
 		DialogueID = reader.Read<string> ();
 		questID = reader.Read<string> ();
-		int states = reader.Read<int> ();
-		gotoContent (states);
+		int contentId = reader.Read<int> ();
+		gotoContent (contentId);
 		Debug.Log ("loaded dialogue: " + DialogueID);
 	}
 	#endregion

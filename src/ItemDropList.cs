@@ -79,14 +79,14 @@ public class ItemDropList {
 		return nameList;
 	}
 
-	List<ItemDropRate> getTempList(int minTire, int maxTire){
-		List<ItemDropRate> tempList = new List<ItemDropRate> ();
+	List<ItemDropRate> getRatesInTires(int minTire, int maxTire){
+		List<ItemDropRate> ratesInTires = new List<ItemDropRate> ();
 		foreach(ItemDropRate item in dropRateList){
 			if (item.tire < 0 || (item.tire >= minTire && item.tire <= maxTire)) {
-				tempList.Add (item);
+				ratesInTires.Add (item);
 			}
 		}
-		return tempList;
+		return ratesInTires;
 	}
 
 
@@ -109,18 +109,18 @@ public class ItemDropList {
 		minTire = Mathf.Clamp (minTire, 0, 5);
 		maxTire = Mathf.Clamp (maxTire, 0, 5);
 
-		List<ItemDropRate> tempList = getTempList (minTire, maxTire);
+		List<ItemDropRate> ratesInTires = getRatesInTires (minTire, maxTire);
 
-		float[] chances = new float[tempList.Count];
+		float[] chances = new float[ratesInTires.Count];
 		for (int i = 0; i < chances.Length; i++)
-			chances [i] = tempList [i].chance;
+			chances [i] = ratesInTires [i].chance;
 		
 		int index = RandomExt.chances (chances);
 		if (index == -1) {
 			Debug.LogWarning ("empty drop list.");
 			return null;
 		}
-		return tempList[index];
+		return ratesInTires[index];
 	}
 }
 

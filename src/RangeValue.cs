@@ -11,23 +11,23 @@ public class RangeValue
     }
 
     public float RandomValue => RandomExt.Float(min, max);
-    public RangeValue Add(RangeValue var)
+    public RangeValue Add(RangeValue other)
     {
-        min += var.min;
-        max += var.max;
+        min += other.min;
+        max += other.max;
         return this;
     }
-    public RangeValue Multiply(RangeValue var)
+    public RangeValue Multiply(RangeValue other)
     {
-        min *= var.min;
-        max *= var.max;
+        min *= other.min;
+        max *= other.max;
         return this;
     }
 
     //数值检查
-    public float Clamp(float var)
+    public float Clamp(float value)
     {
-        return Mathf.Clamp(var, min, max);
+        return Mathf.Clamp(value, min, max);
     }
 
     #region Save & Load

@@ -56,10 +56,10 @@ public class Utils : MonoBehaviour {
         }
         var r = UnityEngine.Random.Range(0, sum);
         var result = 0;
-        var sum2 = 0f;
+        var reached = 0f;
         for (var i = 0; i < possibilities.Length; ++i) {
-            sum2 += possibilities[i];
-            if (sum2 > r) {
+            reached += possibilities[i];
+            if (reached > r) {
                 result = i;
                 break;
             }
@@ -74,10 +74,10 @@ public class Utils : MonoBehaviour {
         }
         var r = UnityEngine.Random.Range(0, sum);
         var result = 0;
-        var sum2 = 0;
+        var reached = 0;
         for (var i = 0; i < possibilities.Length; ++i) {
-            sum2 += possibilities[i];
-            if (sum2 > r) {
+            reached += possibilities[i];
+            if (reached > r) {
                 result = i;
                 break;
             }

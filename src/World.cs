@@ -598,8 +598,8 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                 objectsArray[i] = new List<BaseObject>();
             }
             // actors
-            int resNum = reader.Read<int>();
-            for (int i = 0; i < resNum; ++i)
+            int actorNum = reader.Read<int>();
+            for (int i = 0; i < actorNum; ++i)
             {
                 // create actors by type
                 string actorType = reader.Read<string>();
@@ -637,9 +637,9 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
             // items on ground
             allItemsOnGround = new List<Item>();
-            int itemNum2 = reader.Read<int>();
+            int itemNum = reader.Read<int>();
 
-            for (int i = 0; i < itemNum2; ++i)
+            for (int i = 0; i < itemNum; ++i)
             {
                 string itemName = reader.Read<string>();
                 Item item = initItem(itemName, 1);
@@ -902,14 +902,14 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             }
         }
 
-        Character cY = World.instance.findCharByName("Climan");
-        if(cY){
-            assignQuest1007(cY as Mob);
+        Character climan = World.instance.findCharByName("Climan");
+        if(climan){
+            assignQuest1007(climan as Mob);
         }
-        Character csz = World.instance.findCharByName("Satoru Zata");
-        if (csz)
+        Character satoruZata = World.instance.findCharByName("Satoru Zata");
+        if (satoruZata)
         {
-            assignQuest1007(csz as Mob);
+            assignQuest1007(satoruZata as Mob);
         }
     }
 
@@ -1439,7 +1439,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         // mark onMouseClick isn't work because of poly of mouse event
         if (Input.GetMouseButtonDown(0)) // onMouseDown
         {
-            if (IsPointerOverUIObject2() || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)))
+            if (IsPointerOverUIObject() || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)))
             {
                 touchOnUI = true;
             }
@@ -1476,7 +1476,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		//Check if the cursor is over a UI element
 		return EventSystem.current.IsPointerOverGameObject() || EventSystem.current.currentSelectedGameObject != null;
 	}
-    private bool IsPointerOverUIObject2()
+    private bool IsPointerOverUIObject()
     {
        PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current);
        eventDataCurrentPosition.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
@@ -2023,13 +2023,13 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		List<Character> result = null;
 		for (int i = 0; i < allChars.Count; ++i) {
 			if (allChars[i] != origin) {
-				Character temp = allChars[i];
-				if (temp.Camp != origin.Camp && level.map[temp.getPos()].fieldOfView && 
-					temp.Camp != Camp.NeutralFriendly) {
+				Character other = allChars[i];
+				if (other.Camp != origin.Camp && level.map[other.getPos()].fieldOfView && 
+					other.Camp != Camp.NeutralFriendly) {
 					if (result == null) {
 						result = new List<Character>();
 					}
-					result.Add(temp);
+					result.Add(other);
 				}
 			}
 		}
