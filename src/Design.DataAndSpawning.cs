@@ -136,12 +136,12 @@ public partial class Design:SingletonMonoBehaviour<Design> {
     public static MobSpawnList getMobSpawnList(int depth, Camp camp) {
         MobSpawnList rotation = null;
         if (camp == Camp.Zombie) {
-            rotation = standardZombies1(depth, mobNumToSpawn(depth));
+            rotation = standardZombies(depth, mobNumToSpawn(depth));
             swapZombieAlts(rotation);
             altEliteToHordes(depth, rotation);
             rotation.Shuffle();
         } else if (camp == Camp.Human) {
-            rotation = standardHumans1(CurrentTire(), mobNumToSpawn(depth));
+            rotation = standardHumans(CurrentTire(), mobNumToSpawn(depth));
             swapAltsHuman(rotation);
             rotation.Shuffle();
         } else {
@@ -150,7 +150,7 @@ public partial class Design:SingletonMonoBehaviour<Design> {
         }
         return rotation;
     }
-    private static MobSpawnList standardZombies1(int depth, int mobNum) {
+    private static MobSpawnList standardZombies(int depth, int mobNum) {
         switch (depth) {
             case 1:
             default:
@@ -258,7 +258,7 @@ public partial class Design:SingletonMonoBehaviour<Design> {
     }
     private static void altEliteToHordes(int depth, MobSpawnList list) {
     }
-    private static MobSpawnList standardHumans1(int depth, int num) {
+    private static MobSpawnList standardHumans(int depth, int num) {
         switch (depth) {
             case 1:
             case 2:

@@ -24,7 +24,7 @@ namespace QuestSystem
             }
 
 
-            public int CollectionAmount
+            public int TotalAmount
             {
                 get
                 {
