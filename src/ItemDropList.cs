@@ -91,12 +91,12 @@ public class ItemDropList {
 
 
 	public string dropOne(float rateToDrop){
-		var item = dropOne (rateToDrop, 0, 5);
+		var item = dropOne (rateToDrop, 0, Design.MaxTire);
 		return item == null ? null : item.itemName;
 	}
 
 	public ItemDropRate dropOneDesc(float rateToDrop){
-		return dropOne (rateToDrop, 0, 5);
+		return dropOne (rateToDrop, 0, Design.MaxTire);
 	}
 
 	public ItemDropRate dropOne(float rateToDrop, int minTire, int maxTire){
@@ -106,8 +106,8 @@ public class ItemDropList {
 			return null;
 		//按照概率进行掉落，只掉一个
 		//stepA:按照个人出现概率掉落
-		minTire = Mathf.Clamp (minTire, 0, 5);
-		maxTire = Mathf.Clamp (maxTire, 0, 5);
+		minTire = Mathf.Clamp (minTire, 0, Design.MaxTire);
+		maxTire = Mathf.Clamp (maxTire, 0, Design.MaxTire);
 
 		List<ItemDropRate> ratesInTires = getRatesInTires (minTire, maxTire);
 
