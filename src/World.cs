@@ -1194,7 +1194,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         obj.setAndMoveToPos(cell);
 
         // set sell list
-        InteractItemSeller b = obj.GetComponent<InteractItemSeller>();
+        InteractItemSeller seller = obj.GetComponent<InteractItemSeller>();
         
         // potion and scroll
 		List<ObjectDesc> saleList = new List<ObjectDesc>();
@@ -1217,7 +1217,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         }
 
         // batch
-        b.addItemsForSale(saleList);
+        seller.addItemsForSale(saleList);
 
         return obj;
     }
