@@ -79,24 +79,24 @@ public class ItemDropList {
 		return nameList;
 	}
 
-	List<ItemDropRate> getTempList(int minTire, int maxTire){
-		List<ItemDropRate> tempList = new List<ItemDropRate> ();
+	List<ItemDropRate> getRatesInTires(int minTire, int maxTire){
+		List<ItemDropRate> ratesInTires = new List<ItemDropRate> ();
 		foreach(ItemDropRate item in dropRateList){
 			if (item.tire < 0 || (item.tire >= minTire && item.tire <= maxTire)) {
-				tempList.Add (item);
+				ratesInTires.Add (item);
 			}
 		}
-		return tempList;
+		return ratesInTires;
 	}
 
 
 	public string dropOne(float rateToDrop){
-		var item = dropOne (rateToDrop, 0, 5);
+		var item = dropOne (rateToDrop, 0, Design.MaxTire);
 		return item == null ? null : item.itemName;
 	}
 
 	public ItemDropRate dropOneDesc(float rateToDrop){
-		return dropOne (rateToDrop, 0, 5);
+		return dropOne (rateToDrop, 0, Design.MaxTire);
 	}
 
 	public ItemDropRate dropOne(float rateToDrop, int minTire, int maxTire){
@@ -106,21 +106,21 @@ public class ItemDropList {
 			return null;
 		//按照概率进行掉落，只掉一个
 		//stepA:按照个人出现概率掉落
-		minTire = Mathf.Clamp (minTire, 0, 5);
-		maxTire = Mathf.Clamp (maxTire, 0, 5);
+		minTire = Mathf.Clamp (minTire, 0, Design.MaxTire);
+		maxTire = Mathf.Clamp (maxTire, 0, Design.MaxTire);
 
-		List<ItemDropRate> tempList = getTempList (minTire, maxTire);
+		List<ItemDropRate> ratesInTires = getRatesInTires (minTire, maxTire);
 
-		float[] chances = new float[tempList.Count];
+		float[] chances = new float[ratesInTires.Count];
 		for (int i = 0; i < chances.Length; i++)
-			chances [i] = tempList [i].chance;
+			chances [i] = ratesInTires [i].chance;
 		
 		int index = RandomExt.chances (chances);
 		if (index == -1) {
 			Debug.LogWarning ("empty drop list.");
 			return null;
 		}
-		return tempList[index];
+		return ratesInTires[index];
 	}
 }
 

@@ -43,8 +43,7 @@ public class Utils : MonoBehaviour {
 
     public static T randomEnum<T>() {
         Array values = Enum.GetValues(typeof(T));
-        T val = (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
-        return val;
+        return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
     }
 
     public static int randomChoose(params float[] possibilities) {
@@ -57,10 +56,10 @@ public class Utils : MonoBehaviour {
         }
         var r = UnityEngine.Random.Range(0, sum);
         var result = 0;
-        var sum2 = 0f;
+        var reached = 0f;
         for (var i = 0; i < possibilities.Length; ++i) {
-            sum2 += possibilities[i];
-            if (sum2 > r) {
+            reached += possibilities[i];
+            if (reached > r) {
                 result = i;
                 break;
             }
@@ -75,10 +74,10 @@ public class Utils : MonoBehaviour {
         }
         var r = UnityEngine.Random.Range(0, sum);
         var result = 0;
-        var sum2 = 0;
+        var reached = 0;
         for (var i = 0; i < possibilities.Length; ++i) {
-            sum2 += possibilities[i];
-            if (sum2 > r) {
+            reached += possibilities[i];
+            if (reached > r) {
                 result = i;
                 break;
             }

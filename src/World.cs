@@ -113,7 +113,6 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 	// static
 	public static bool touchOnUI = false;
-	private static Dictionary<string, int> gf;
 
 	void Awake() {
 		BaseObject.WillDestroy += removeObjectByEvent;
@@ -230,7 +229,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		}
 
 		// save game for TIRE mode
-		if (GameLogic.Instance.gameMode == GameMode.Simple && (Depth % 3 == 1)) {
+		if (GameLogic.Instance.gameMode == GameMode.Simple && (Depth % Design.LevelPerTire == 1)) {
 			simpleModeSaveGameForTire();
 		}
         GLog.clear();
@@ -313,7 +312,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 
 	private void createHeroObj() {
-		GameObject player = (GameObject)Instantiate(heroPrefab);
+		GameObject player = Instantiate(heroPrefab);
 		hero = player.GetComponent<Hero>();
 	}
 
@@ -416,7 +415,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         readyToPlay();
         if (!loadingLevel)
         {
-            StartCoroutine(showIntroSpeakBubble(9000000+ (Depth - 1)));
+            StartCoroutine(showIntroSpeakBubble(Design.LEVEL_INTRO_ID + (Depth - 1)));
             ui.showLevelIntroText(LevelIndex);
         }
 	}
@@ -599,8 +598,8 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                 objectsArray[i] = new List<BaseObject>();
             }
             // actors
-            int resNum = reader.Read<int>();
-            for (int i = 0; i < resNum; ++i)
+            int actorNum = reader.Read<int>();
+            for (int i = 0; i < actorNum; ++i)
             {
                 // create actors by type
                 string actorType = reader.Read<string>();
@@ -638,9 +637,9 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
             // items on ground
             allItemsOnGround = new List<Item>();
-            int itemNum2 = reader.Read<int>();
+            int itemNum = reader.Read<int>();
 
-            for (int i = 0; i < itemNum2; ++i)
+            for (int i = 0; i < itemNum; ++i)
             {
                 string itemName = reader.Read<string>();
                 Item item = initItem(itemName, 1);
@@ -705,7 +704,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
     public bool useLinearBuilder() {
-        if (LevelIndex % 3 == 2)
+        if (LevelIndex % Design.LevelPerTire == 2)
             return true;
         return RandomExt.Float() < 0.5f;
     }
@@ -806,7 +805,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 			mob.setAndMoveToPos(cell);
 
             mob.createBagItemsFromDropList();
-            itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[2], 4);
+            itemGenerator.addTotalDropperNum(LevelItemGenerator.ContainerCategoryChances[(int)ItemContainerType.BigChest], Design.GlobalItemDropPerMob);
 
 			if (hasEffect) {
 				effects.smoke(mob.transform.position);
@@ -820,7 +819,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 			return null;
 		}
 		if (actorDesign is MobDesign) {
-			GameObject go = (GameObject)Instantiate(mobPrefab);
+			GameObject go = Instantiate(mobPrefab);
 			go.transform.SetParent(sceneMobsGroup.transform);
 			Mob mob = Mob.addMobComponent(go, actorDesign.name);
 			if (mob == null) {
@@ -838,7 +837,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	public void spawnMobsByTime() {
 		if (turnManager.getWorldTime() - spawnMobTime > 5000) {
 			spawnMobTime = turnManager.getWorldTime();
-			if (turnManager.getUnitCount() < 8) {
+			if (turnManager.getUnitCount() < Design.MIN_MOBS_TO_RESPAWN_MORE) {
 			}
 		}
 	}
@@ -903,14 +902,14 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             }
         }
 
-        Character cY = World.instance.findCharByName("Climan");
-        if(cY){
-            assignQuest1007(cY as Mob);
+        Character climan = World.instance.findCharByName("Climan");
+        if(climan){
+            assignQuest1007(climan as Mob);
         }
-        Character csz = World.instance.findCharByName("Satoru Zata");
-        if (csz)
+        Character satoruZata = World.instance.findCharByName("Satoru Zata");
+        if (satoruZata)
         {
-            assignQuest1007(csz as Mob);
+            assignQuest1007(satoruZata as Mob);
         }
     }
 
@@ -988,15 +987,14 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
     public void assignQuest1007(Mob m)
     {
-        RogueLevel.RegularLevel rl = (level as RogueLevel.RegularLevel);
+        RogueLevel.RegularLevel rl = level as RogueLevel.RegularLevel;
         RogueLevel.Vector2INT p = rl.getRandomDestinationInOtherRoom(level.cell2Point(m.getPos()), false);
         if (p == null)
         {
             Debug.LogWarning("can't find dest point for mob:" + m.displayName);
             return;
         }
-        int c = level.point2Cell(p);
-        m.questTargetPos = c;
+        m.questTargetPos = level.point2Cell(p);
         m.assignDialogue(1007);
 
     }
@@ -1042,7 +1040,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
 	public BaseObject createDamageableObjFoodECS(GameObject prefab, int cell) {
-		BaseObject obj = (Instantiate(prefab) as GameObject).GetComponent<BaseObject>();
+		BaseObject obj = Instantiate(prefab).GetComponent<BaseObject>();
 		obj.Create(prefab);
 		addObject(obj);
 
@@ -1066,7 +1064,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         }
 
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1084,7 +1082,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		string path = "Sign";
 
 		GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-		BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+		BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
 		addObject(obj);
 
@@ -1099,7 +1097,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public BaseObject createCorpseECS(int cell, ChestSize size) {
         string path = "Corpse";
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1116,7 +1114,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public BaseObject createFakeCorpseECS(int cell) {
         string path = "FakeCorpse";
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1134,7 +1132,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         string path = "Wood Box";
 
 		GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-		BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+		BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
 		addObject(obj);
 
@@ -1171,7 +1169,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public BaseObject createTrashCanECS(int cell) {
         string path = "TrashCan";
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
@@ -1189,14 +1187,14 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         string path = "Vendor";
 
         GameObject pf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Actors"), path)) as GameObject;
-        BaseObject obj = (Instantiate(pf) as GameObject).GetComponent<BaseObject>();
+        BaseObject obj = Instantiate(pf).GetComponent<BaseObject>();
 		obj.Create(pf);
         addObject(obj);
 
         obj.setAndMoveToPos(cell);
 
         // set sell list
-        InteractItemSeller b = obj.GetComponent<InteractItemSeller>();
+        InteractItemSeller seller = obj.GetComponent<InteractItemSeller>();
         
         // potion and scroll
 		List<ObjectDesc> saleList = new List<ObjectDesc>();
@@ -1219,7 +1217,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         }
 
         // batch
-        b.addItemsForSale(saleList);
+        seller.addItemsForSale(saleList);
 
         return obj;
     }
@@ -1257,10 +1255,10 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		GameObject itemGO = null;
 		GameObject itemPf = Resources.Load(Path.Combine(Path.Combine("Prefabs", "Items"), data.name)) as GameObject;
 		if (itemPf != null) {
-			itemGO = (GameObject)Instantiate(itemPf);
+			itemGO = Instantiate(itemPf);
 			item = itemGO.GetComponent<Item>();
 		} else {
-			itemGO = (GameObject)Instantiate(itemPrefab);
+			itemGO = Instantiate(itemPrefab);
 			switch (data.name) {
 				case "Scarecrow":
 					item = itemGO.AddComponent<ItemDeadBody>();
@@ -1441,7 +1439,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         // mark onMouseClick isn't work because of poly of mouse event
         if (Input.GetMouseButtonDown(0)) // onMouseDown
         {
-            if (IsPointerOverUIObject2() || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)))
+            if (IsPointerOverUIObject() || (Input.touchCount > 0 && EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)))
             {
                 touchOnUI = true;
             }
@@ -1478,7 +1476,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		//Check if the cursor is over a UI element
 		return EventSystem.current.IsPointerOverGameObject() || EventSystem.current.currentSelectedGameObject != null;
 	}
-    private bool IsPointerOverUIObject2()
+    private bool IsPointerOverUIObject()
     {
        PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current);
        eventDataCurrentPosition.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
@@ -1567,9 +1565,8 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
 	public int worldPosToTile(Vector3 position, bool wallAssist) {
-		float worldY = position.y;
 		float tileFloatX = position.x/TileSize;
-		float tileFloadY = worldY / TileSize;
+		float tileFloadY = position.y / TileSize;
 		int tileX = Mathf.RoundToInt(tileFloatX);
 		int tileY = Mathf.RoundToInt(tileFloadY);
 		int tileWithoutAssist = tileX + tileY * level.width();
@@ -1691,12 +1688,12 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 				}
 				break;
 			case Tiles.SlimePoolFloor:
-				if ((ch.Camp == Camp.Human || ch.Camp == Camp.Hybrid)) {
-					ch.damage(new Damage((float)((Depth * 2) + UnityEngine.Random.Range(-Depth, Depth)), false,Damage.DamageType.Attack), null);
+				if (ch.Camp == Camp.Human || ch.Camp == Camp.Hybrid) {
+					ch.damage(new Damage(Depth * 2 + UnityEngine.Random.Range(-Depth, Depth), false,Damage.DamageType.Attack), null);
 				}
 				break;
             case Tiles.ChasmFloor:
-                ch.damage(new Damage((float)((Depth * 3) + UnityEngine.Random.Range(-Depth, Depth)), false, Damage.DamageType.Attack), null);
+                ch.damage(new Damage(Depth * 3 + UnityEngine.Random.Range(-Depth, Depth), false, Damage.DamageType.Attack), null);
                 break;
             case Tiles.AutoDoor:
                 break;
@@ -1707,7 +1704,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             case Tiles.CrateDoor:
                 if (ch as Mob)
                 {
-                    ch.damage(new Damage((float)((Depth * 5) + UnityEngine.Random.Range(-Depth, Depth)), false, Damage.DamageType.Attack), null);
+                    ch.damage(new Damage(Depth * 5 + UnityEngine.Random.Range(-Depth, Depth), false, Damage.DamageType.Attack), null);
                 }
                 else if (ch as Hero)
                 {
@@ -1887,7 +1884,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 	public void highlightCell(int cell) {
 		if (level.isCellValid(cell)) {
-			GameObject haloGO = (GameObject)Instantiate(locationHaloPrefab);
+			GameObject haloGO = Instantiate(locationHaloPrefab);
 			haloGO.name = "cellHalo";
 			haloGO.transform.SetParent(level.map[cell].transform);
 			haloGO.transform.localPosition = Vector3.zero;
@@ -2026,13 +2023,13 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 		List<Character> result = null;
 		for (int i = 0; i < allChars.Count; ++i) {
 			if (allChars[i] != origin) {
-				Character temp = allChars[i];
-				if (temp.Camp != origin.Camp && level.map[temp.getPos()].fieldOfView && 
-					temp.Camp != Camp.NeutralFriendly) {
+				Character other = allChars[i];
+				if (other.Camp != origin.Camp && level.map[other.getPos()].fieldOfView && 
+					other.Camp != Camp.NeutralFriendly) {
 					if (result == null) {
 						result = new List<Character>();
 					}
-					result.Add(temp);
+					result.Add(other);
 				}
 			}
 		}
@@ -2074,7 +2071,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
         if (n == null || n == string.Empty) return null;
         foreach (Character ch in allChars)
         {
-            if (ch is Mob && ((ch as Mob).displayName == n))
+            if (ch is Mob && (ch as Mob).displayName == n)
             {
                 return ch as Mob;
             }
@@ -2096,7 +2093,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
     public List<Mob> findAllMobsInUnlockedRooms()
     {
         if (!(level is RogueLevel.RegularLevel)) return null;
-        RogueLevel.RegularLevel rl = (level as RogueLevel.RegularLevel);
+        RogueLevel.RegularLevel rl = level as RogueLevel.RegularLevel;
         List<Mob> l = new List<Mob>();
         foreach (Character c in allChars)
         {
@@ -2190,7 +2187,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 	}
 
 	public LevelCell createLevelCell(int index, int type) {
-		GameObject go = Instantiate(tilePrefab, TileToWorldPos(index), tilePrefab.transform.rotation) as GameObject;
+		GameObject go = Instantiate(tilePrefab, TileToWorldPos(index), tilePrefab.transform.rotation);
 		go.name = "cell" + index;
 		go.transform.SetParent(levelGO.transform);
 		LevelCell cell = go.AddComponent<LevelCell>();
@@ -2217,12 +2214,12 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                 bloodPf = machineBloodPrefab;
                 break;
         }
-        GameObject bgo = Instantiate(bloodPf) as GameObject;
+        GameObject bgo = Instantiate(bloodPf);
         bgo.transform.position = trans.position;
     }
 
     public void createBloodAnim(Character ch) {
-        GameObject bgo = Instantiate(bloodAnimPrefabs[UnityEngine.Random.Range(0, bloodAnimPrefabs.Length)]) as GameObject;
+        GameObject bgo = Instantiate(bloodAnimPrefabs[UnityEngine.Random.Range(0, bloodAnimPrefabs.Length)]);
         bgo.transform.position = ch.transform.position;
 	}
 
@@ -2342,7 +2339,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
                     if (ch is Mob) {
                         (ch as Mob).alertByAttack();
                     }
-					ch.damage(new Damage((float)damage, false,Damage.DamageType.Attack), sourceObj);
+					ch.damage(new Damage(damage, false,Damage.DamageType.Attack), sourceObj);
 				}
 			} else if (obj is EggPowerup) {
 				(obj as EggPowerup).stepOnByChar(hero);
@@ -2350,7 +2347,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 				Damageable damageable = obj.GetComponent<Damageable>();
 				if (damageable != null) {
 					GLog.i("The " + sourceObj.displayName + " caused " + obj.displayName + " " + damage + " damage points.");
-					damageable.Damage(new Damage((float)damage, false, Damage.DamageType.Attack));
+					damageable.Damage(new Damage(damage, false, Damage.DamageType.Attack));
 				}
 			}
 		}
@@ -2392,7 +2389,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
             if (targetChar is Mob) {
                 (targetChar as Mob).alertByAttack();
             }
-            targetChar.damage(new Damage((float)damagePoints, false, Damage.DamageType.Attack), sourceObj);
+            targetChar.damage(new Damage(damagePoints, false, Damage.DamageType.Attack), sourceObj);
 
 		} else {
 			targetChar.addHP(damagePoints/2);
@@ -2440,7 +2437,7 @@ public class World : MonoBehaviour, TurnMgrDelegate, IGenerator {
 
 	public void onAdvanceWorldTime() {
 		spawnMobsByTime();
-        ui.updateTurnsText(turnManager.getWorldTime()/1000);
+        ui.updateTurnsText(turnManager.getWorldTime()/R.TIME_UNIT);
 	}
 
 	// Player and Hero share / actors =====
