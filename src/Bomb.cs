@@ -84,7 +84,7 @@ public class Bomb : Item, IStackable {
         if (!hasTurn)
             return false;
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
 
         // explode cause by time
         if (bombDesign.trigger == "timing" && myTime >= plantTime + time)

@@ -71,7 +71,7 @@ public class Buff
 	
 	public virtual void apply()
 	{
-		startTime = owner.getMyTime() - 1000;
+		startTime = owner.getMyTime() - R.TIME_UNIT;
 		
 		UnityEngine.Debug.Log("apply buff -->" + this.startTime);
 	}

@@ -308,8 +308,8 @@ public abstract class Character : Actor, IRewardGiver
 	public int moveTime()
 	{
 		if (moveSpeed() <= 0)
-			return 1000;
-		return Mathf.RoundToInt(1 * 1f / moveSpeed() * 1000);
+			return Design.TIME_TO_MOVE;
+		return Mathf.RoundToInt(1f / moveSpeed() * Design.TIME_TO_MOVE);
 	}
 	
 	
@@ -437,7 +437,7 @@ public abstract class Character : Actor, IRewardGiver
 			Buff b = findBuff(Buff.BuffType.Stun);
 			if (b != null)
 			{
-				spendTime(1000);
+				spendTime(R.TIME_UNIT);
 				endMyTurn();
 				ret = false;
 			}
@@ -514,7 +514,7 @@ public abstract class Character : Actor, IRewardGiver
 
 	protected virtual int attackTime ()
 	{
-		return Mathf.RoundToInt (1 * 1f / attackSpeed() * 1000);
+		return Mathf.RoundToInt (1f / attackSpeed() * Design.TIME_TO_ATTACK);
 	}
 
 	// add now for subclass invoke
@@ -534,7 +534,7 @@ public abstract class Character : Actor, IRewardGiver
 
 	public virtual void onThrowComplete(Item item)
 	{
-		spendTime (1 * 1000);
+		spendTime (Design.TIME_TO_THROW);
 		endMyTurn ();
 	}
 
@@ -625,7 +625,7 @@ public abstract class Character : Actor, IRewardGiver
 		spriteTransform.DOComplete(true);
 		spriteTransform.DOShakeScale(0.1f, 0.5f, 2, 30, true);
 		eatable.Interact(this);
-		spendTime(1 * 1000);
+		spendTime(R.TIME_UNIT);
 		endMyTurn();
 		return true;
 	}
@@ -695,7 +695,7 @@ public abstract class Character : Actor, IRewardGiver
 		if (weapon != null)
 		{
 			if ((weapon is MeleeWeapon && attacked) || weapon is RangedWeapon)
-				weapon.decreaseDurability(2);
+				weapon.decreaseDurability(Design.DURABILITY_LOSS_ATTACK);
 		}
 
 		// fight back for esily been killed object
@@ -990,7 +990,7 @@ public abstract class Character : Actor, IRewardGiver
 		else
 		{
 			// put into bag, till has space...
-			if (bagItems.Count >= 47)
+			if (bagItems.Count >= Design.BagCapacity)
 			{
 				item.showHideSelf(true);
 				// drop it for npc
@@ -1068,7 +1068,7 @@ public abstract class Character : Actor, IRewardGiver
 
 		if (isFromBag)
 		{
-			spendTime(2 * 1000);
+			spendTime(Design.TIME_TO_EQUIPMENT);
 			endMyTurn();
 			removeItemFromBag(equipment);
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("equip_on");
@@ -1120,7 +1120,7 @@ public abstract class Character : Actor, IRewardGiver
 			return false;
 		}
 
-		spendTime(2 * 1000);
+		spendTime(Design.TIME_TO_EQUIPMENT);
 		endMyTurn();
         GLog.i(displayName + " took off " + equipment.displayName);
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("equip_off");
@@ -1225,7 +1225,7 @@ public abstract class Character : Actor, IRewardGiver
 	public virtual void makeHologramFrom(Character src)
 	{
 		isHologram = true;
-		holoGramTicker = 15 * 1000;
+		holoGramTicker = 15 * R.TIME_UNIT;
 
 		hp = Mathf.RoundToInt(src.hp * 0.3f);
 		setBaseMaxHP(Mathf.RoundToInt(src.MaxHP * 0.3f));

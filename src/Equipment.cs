@@ -70,13 +70,13 @@ public class Equipment : Item {
 	public void OnOwnerDamage(BaseObject attacker, Damage dmg){
 		if (attacker != null) {
 			if (this.bodyPart != Character.BodyPart.Hand1)
-				this.decreaseDurability (2);
+				this.decreaseDurability (Design.DURABILITY_LOSS_DEFEND);
 		}
 	}
 
 	protected override void onThrowComplete(Actor who, bool interact){
 		base.onThrowComplete (who, interact);
-		decreaseDurability (1);
+		decreaseDurability (Design.DURABILITY_LOSS_THROW_TO_GROUND);
 	}
 
 	public bool equipFromBag(){

@@ -240,7 +240,7 @@ public class Hero : Character
         if (isDoingOtherAction())
             return;
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("restATurn");
     }
@@ -648,7 +648,7 @@ public class Hero : Character
             int pickedNums = pickUpItems(pos);
             if (pickedNums > 0)
             {
-                spendTime(1000 * pickedNums);
+                spendTime(Design.TIME_TO_PICK_UP * pickedNums);
             }
         }
         endMyTurn();
@@ -662,7 +662,7 @@ public class Hero : Character
         bool close = world.getLevel().adjacent(pos, target.getPos());
         if (close)
         {
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             setDirToCell(target.getPos());
             charSpriteObj.transform.DOShakeScale(0.1f, 0.5f, 2, 30, true).OnComplete(() =>
             {
@@ -719,7 +719,7 @@ public class Hero : Character
     public void onItemInBagUsed()
     {
         interrupt();
-        spendTime(1000);
+        spendTime(Design.TIME_TO_USE_ITEM);
         endMyTurn();
     }
     public void interrupt()
@@ -741,7 +741,7 @@ public class Hero : Character
     {
         if (moveSpeed() <= 0)
         {
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             setDirToCell(target);
             charSpriteObj.transform.DOShakeScale(0.1f, 0.5f, 2, 30, true);
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("restATurn");
@@ -774,7 +774,7 @@ public class Hero : Character
                     string soundEffectName = "unlock_door";
                     step = -1;
                     isMovingToTarget = false;
-                    spendTime(1000);
+                    spendTime(R.TIME_UNIT);
                     // use key
                     Item key = findItemInBag(keyName);
                     if (key != null && key.use(this, null))
@@ -865,7 +865,7 @@ public class Hero : Character
                             int pickedNums = pickUpItems(pos);
                             if (pickedNums > 0)
                             {
-                                spendTime(1000 * pickedNums);
+                                spendTime(Design.TIME_TO_PICK_UP * pickedNums);
                             }
                         }
 
@@ -878,7 +878,7 @@ public class Hero : Character
                                 var bindEventParam = new Dictionary<string, object>()
                                 {
                                     {"fromDepth", world.Depth},
-                                    {"turnsUsed", turnManager.getWorldTime()/1000},
+                                    {"turnsUsed", turnManager.getWorldTime()/R.TIME_UNIT},
                                 };
                                 Analytics.CustomEvent(eventName, bindEventParam);
                                 world.descend();
@@ -889,7 +889,7 @@ public class Hero : Character
                                 var bindEventParam2 = new Dictionary<string, object>()
                                 {
                                     {"fromDepth", world.Depth},
-                                    {"turnsUsed", turnManager.getWorldTime()/1000},
+                                    {"turnsUsed", turnManager.getWorldTime()/R.TIME_UNIT},
                                 };
                                 Analytics.CustomEvent(eventName2, bindEventParam2);
                                 world.ascend();
@@ -909,7 +909,7 @@ public class Hero : Character
                             int pickedNums = pickUpItems(pos);
                             if (pickedNums > 0)
                             {
-                                spendTime(1000 * pickedNums);
+                                spendTime(Design.TIME_TO_PICK_UP * pickedNums);
                             }
                         }
                         curAction = null;
@@ -1124,7 +1124,7 @@ public class Hero : Character
     #region SANITY
     private int getHealthyInfection()
     {
-        return Mathf.RoundToInt(maxInfectionABS * 0.5f);
+        return Mathf.RoundToInt(maxInfectionABS * InfectionHealthyPercentage);
     }
     private int getZombieInfection()
     {
@@ -1342,7 +1342,7 @@ public class Hero : Character
         {
             s.cooldown(99999000);
         }
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
     }
     /// <summary>
@@ -1352,7 +1352,7 @@ public class Hero : Character
     private void increaseInfectionByTime(int time)
     {
         changeInfection(0.5f * time / 1000f);
-        if (myTime - lastInfectApplyTime >= 4000)
+        if (myTime - lastInfectApplyTime >= Design.TIME_TO_APPLY_INFECTION)
         {
             float infectionDmg = maxHP * getHPRestoreRate() * (myTime - lastInfectApplyTime) / 1000; //HP restore rate is a negative value
             if (heroForm == HeroForm.Zombie)

@@ -164,7 +164,7 @@ public class Weapon : Equipment
                 success = false;
             }
 
-            bool br = decreaseDurability(6f);
+            bool br = decreaseDurability(Design.DURABILITY_LOSS_THROW_TO_ACTOR);
             if (br && !success)
             {
                 bounceOnGround();
