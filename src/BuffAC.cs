@@ -14,7 +14,7 @@ public class BuffAC : Buff
 	public override void setupFromBuffDesc(BuffDesc desc)
 	{
 		base.setupFromBuffDesc (desc);
-		this.deltaAC = (int)Mathf.RoundToInt(desc.param1);
+		this.deltaAC = Mathf.RoundToInt(desc.param1);
 	}
 	
 	public override void apply()

@@ -13,7 +13,7 @@ public class BuffHP : Buff
 	public override void setupFromBuffDesc(BuffDesc desc)
 	{
 		base.setupFromBuffDesc (desc);
-		this.deltaHP = (int)Mathf.RoundToInt(desc.param1);
+		this.deltaHP = Mathf.RoundToInt(desc.param1);
 	}
 	
 	public override void apply()

@@ -827,8 +827,8 @@ public class Hero : Character
         Vector3 newPos = World.TileToWorldPos(step);
 
         float moveAnimationTime = 0.2f;
-        base.transform.DOComplete(true);
-        base.transform.DOMove(newPos, moveAnimationTime, false)
+        transform.DOComplete(true);
+        transform.DOMove(newPos, moveAnimationTime, false)
             .OnComplete(() =>
             {
                 onMoveComplete(fromPos);
@@ -1388,7 +1388,7 @@ public class Hero : Character
         infection = Mathf.Clamp(infection, 0, maxInfectionABS);
         if (Mathf.Abs(oldInfection - infection) > 5)
         {
-            world.effects.popEffectText(new Vector2(transform.position.x, transform.position.y + 0.16f), ("" + Mathf.RoundToInt((infection - oldInfection)).ToString("+#;-#;0")) + "%", oldInfection > infection ? new Color(0.17f, 0.58f, 0.9f, 1f) : new Color(1f, 0f, 1f, 1f));
+            world.effects.popEffectText(new Vector2(transform.position.x, transform.position.y + 0.16f), Mathf.RoundToInt(infection - oldInfection).ToString("+#;-#;0") + "%", oldInfection > infection ? new Color(0.17f, 0.58f, 0.9f, 1f) : new Color(1f, 0f, 1f, 1f));
             GLog.i("Your infection " + ((oldInfection > infection) ? " decreased " : "increased ") + Mathf.RoundToInt(Mathf.Abs(oldInfection - infection)) + "%");
         }
         updateEnegyBar();

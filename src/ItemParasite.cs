@@ -7,7 +7,7 @@ public class ItemParasite : MiscItem {
 			Actor ch = world.findActor (this.pos);
 			if (ch != null && ch is Character && ch != who) {
 				float damest = 0.5f;
-				if ((ch as Character) is MobBoss) {
+				if (ch is MobBoss) {
 					damest = 0.01f;
 				}
 

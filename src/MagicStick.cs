@@ -24,7 +24,7 @@ public class MagicStick : Wand {
 			case 2:
 				{
 					Buff bf = chr.addBuff (Buff.BuffType.Stun);
-					(bf as BuffStun).duration = 5000;
+					bf.duration = 5000;
 					bf.apply ();
 				}
 				break;

@@ -26,7 +26,7 @@ public class RangedWeapon : Weapon
 
     public void fireBullet(BaseObject target)//开火!
     {
-        GameObject bullet = UnityEngine.Object.Instantiate(this.bulletPrefab) as GameObject;//生成一个子弹
+        GameObject bullet = UnityEngine.Object.Instantiate(this.bulletPrefab);//生成一个子弹
         bullet.transform.position = this.owner.transform.position + upOffset;//子弹位置
         Vector3 targetPosition = target.gameObject.transform.position + upOffset;//目标位置
         bullet.transform.rotation = Quaternion.LookRotation(Vector3.forward, targetPosition - bullet.transform.position);//子弹旋转定向

@@ -60,7 +60,7 @@ public abstract class Wand : Equipment
     public void fireBullet(int cell)
     {
 
-        GameObject bullet = UnityEngine.Object.Instantiate(this.bulletPrefab) as GameObject;
+        GameObject bullet = UnityEngine.Object.Instantiate(this.bulletPrefab);
         bullet.transform.position = owner.transform.position;
         Vector3 targetPosition = World.TileToWorldPos(cell);
         bullet.transform.rotation = Quaternion.LookRotation(Vector3.forward, targetPosition - bullet.transform.position);

@@ -27,20 +27,20 @@ public class DamageFormular
 
     public int rollDamage()
     {
-        int damage = (0);
-        for (int i = (0); i < (damageRolls); i++)
+        int damage = 0;
+        for (int i = 0; i < damageRolls; i++)
         {
-            damage += (UnityEngine.Random.Range(1, damageDiceSize + 1));
+            damage += UnityEngine.Random.Range(1, damageDiceSize + 1);
         }
         return damage;
     }
 
     public string getDesc()
     {
-        string desc = (damageRolls + "d" + damageDiceSize);
+        string desc = damageRolls + "d" + damageDiceSize;
         if (damageBonus > 0)
         {
-            desc += (" +" + damageBonus);
+            desc += " +" + damageBonus;
         }
         return desc;
     }
@@ -118,7 +118,7 @@ public class Weapon : Equipment
         WeaponEffect[] wes = GetComponentsInChildren<WeaponEffect>();
         foreach (WeaponEffect we in wes)
         {
-            msg = msg + ("\n" + we.getFullDesc());
+            msg += "\n" + we.getFullDesc();
         }
         return GLog.format("DAMAGE: " + damageFormular.getDesc(), GLog.TextStyle.Important) +
                     "\nATTACK SPEED:\t" + getSpeed().ToString("P0") +
