@@ -26,13 +26,13 @@ public class BombMolotov : BombTrap
 			buff.apply();
 		}
 		
-		BuffSpeed buff1 = ch.addBuff(Buff.BuffType.Speed) as BuffSpeed;
-		if (buff1 != null)
+		BuffSpeed speedBuff = ch.addBuff(Buff.BuffType.Speed) as BuffSpeed;
+		if (speedBuff != null)
 		{
-			buff1.duration = bombDesign.time;
-			buff1.deltaSpeedRate = -speedRate;
+			speedBuff.duration = bombDesign.time;
+			speedBuff.deltaSpeedRate = -speedRate;
 
-			buff1.apply();
+			speedBuff.apply();
 		}
 
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("debuff");

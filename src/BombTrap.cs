@@ -68,12 +68,12 @@ public class BombTrap : Bomb
             buff.apply();
         }
 
-        BuffStun buff1 = ch.addBuff(Buff.BuffType.Stun) as BuffStun;
-        if (buff1 != null)
+        BuffStun stunBuff = ch.addBuff(Buff.BuffType.Stun) as BuffStun;
+        if (stunBuff != null)
         {
-            buff1.duration = Mathf.RoundToInt(bombDesign.time * 0.5f);
+            stunBuff.duration = Mathf.RoundToInt(bombDesign.time * 0.5f);
 
-            buff1.apply();
+            stunBuff.apply();
         }
 		
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("debuff");

@@ -723,18 +723,18 @@ public abstract class Character : Actor, IRewardGiver
 	// fixed accurracy currentlly
 	public bool hit(Character attacker, BaseObject defender)
 	{
-		float x = 0;
+		float hitChance = 0;
 		int defenderAC = (defender is Character) ? (defender as Character).getArmorClass() : 0;
 
 		if (attacker is Hero)
 		{
-			x = (15 + attacker.getAttackBonus() * 2) * 1.0f / (20 + attacker.getAttackBonus() * 2 + defenderAC);
+			hitChance = (15 + attacker.getAttackBonus() * 2) * 1.0f / (20 + attacker.getAttackBonus() * 2 + defenderAC);
 		} else
 		{
-			x =  (5 + LVL*2) * 1.0f / (7 + LVL*2 + defenderAC);
+			hitChance =  (5 + LVL*2) * 1.0f / (7 + LVL*2 + defenderAC);
 		}
 
-		return Random.Range(0f, 1.0f) < x;
+		return Random.Range(0f, 1.0f) < hitChance;
 	}
 
 	// child class over ride

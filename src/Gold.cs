@@ -40,21 +40,21 @@ public class Gold : PowerupItem
 
     public static int generateGoldAmount(Character owner, AmountType at)
     {
-        int ga = 0;
+        int gold = 0;
         if (owner && owner is Mob)
         {
-            int mbgd = (owner as Mob).getGoldToDrop();
-            ga = Mathf.RoundToInt(RandomExt.variation(mbgd, 0.3f)) * ((int)at + 1);
+            int mobGold = (owner as Mob).getGoldToDrop();
+            gold = Mathf.RoundToInt(RandomExt.variation(mobGold, 0.3f)) * ((int)at + 1);
         }
         else
         {
-            int gam = World.instance.LevelIndex;
-            int gamin = 8 + ((int)at + 1) * (10 + gam);
-            int gamax = 10 + Mathf.RoundToInt(Mathf.Pow((int)at + 1, 2) * (10 + gam));
-            ga = Mathf.RoundToInt(RandomExt.variation(RandomExt.IntRange(gamin, gamax), 0.3f));
+            int levelIndex = World.instance.LevelIndex;
+            int minGold = 8 + ((int)at + 1) * (10 + levelIndex);
+            int maxGold = 10 + Mathf.RoundToInt(Mathf.Pow((int)at + 1, 2) * (10 + levelIndex));
+            gold = Mathf.RoundToInt(RandomExt.variation(RandomExt.IntRange(minGold, maxGold), 0.3f));
         }
-        Debug.Log("g:" + ga);
-        return Mathf.Max(1, ga);
+        Debug.Log("g:" + gold);
+        return Mathf.Max(1, gold);
     }
 
     protected override void Update()

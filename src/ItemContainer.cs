@@ -137,10 +137,10 @@ public class ItemContainer : MonoBehaviour, IComponentSaver {
         int listCount = reader.Read<int>();
         for (int i = 0; i < listCount; i++)
         {
-            string name = reader.Read<string>();
-            int num = reader.Read<int>();
+            string itemName = reader.Read<string>();
+            int amount = reader.Read<int>();
 
-            addSpecialItem(name, num);
+            addSpecialItem(itemName, amount);
         }
     }
 }

@@ -6,12 +6,12 @@ public class ItemParasite : MiscItem {
 		if (interact) {
 			Actor ch = world.findActor (this.pos);
 			if (ch != null && ch is Character && ch != who) {
-				float damest = 0.5f;
+				float damageRate = 0.5f;
 				if (ch is MobBoss) {
-					damest = 0.01f;
+					damageRate = 0.01f;
 				}
 
-				(ch as Character).damage (new Damage ((who as Character).MaxHP * damest, false, Damage.DamageType.Attack), who);
+				(ch as Character).damage (new Damage ((who as Character).MaxHP * damageRate, false, Damage.DamageType.Attack), who);
 				world.removeItem (this);
 				use (who, null);
 				AudioManager.Instance.PlaySE ("hit_bullet");

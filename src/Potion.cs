@@ -68,15 +68,15 @@ public class Potion : Item, IStackable, ICanUseFromBag
             case "randomHP%":
                 if (target != null && target is Character)
                 {
-                    float rhp = (target as Character).MaxHP*number;
-                    float curhp = RandomExt.Float(-rhp/2.0f, rhp);
-                    if (curhp >= 0.0f)
+                    float hpRange = (target as Character).MaxHP*number;
+                    float rolledHP = RandomExt.Float(-hpRange/2.0f, hpRange);
+                    if (rolledHP >= 0.0f)
                     {
-                        (target as Character).addHP(Mathf.Max(2.0f, curhp));
+                        (target as Character).addHP(Mathf.Max(2.0f, rolledHP));
                     }
                     else
                     {
-                        (target as Character).damage(new Damage(Mathf.Max(2.0f, -curhp), false, Damage.DamageType.Bleeding), this);
+                        (target as Character).damage(new Damage(Mathf.Max(2.0f, -rolledHP), false, Damage.DamageType.Bleeding), this);
                         AudioManager.Instance.PlaySE("human_unhealth", false);
                     }
                 }
@@ -152,10 +152,10 @@ public class Potion : Item, IStackable, ICanUseFromBag
             case "stats":
                 if (target != null && target is Hero)
                 {
-                    int tp = RandomExt.chances(new float[] { 20, 10, 10, 10, 3, 1 });
+                    int stat = RandomExt.chances(new float[] { 20, 10, 10, 10, 3, 1 });
                     bool better = RandomExt.Float() < 0.7f;
                     float value = 0;
-                    if (tp == (int)ItemPowerDesign.ItemPowerType.HP)
+                    if (stat == (int)ItemPowerDesign.ItemPowerType.HP)
                     {
                         if (better)
                         {
@@ -166,19 +166,19 @@ public class Potion : Item, IStackable, ICanUseFromBag
                             value = 2 + RandomExt.IntRange(0, 8);
                         }
                     }
-                    else if (tp <= (int)ItemPowerDesign.ItemPowerType.Dex)
+                    else if (stat <= (int)ItemPowerDesign.ItemPowerType.Dex)
                     {
                         value = 1 + RandomExt.chances(new float[] { 60, 30, 10, 1 });
                     }
-                    else if (tp == (int)ItemPowerDesign.ItemPowerType.CriRate)
+                    else if (stat == (int)ItemPowerDesign.ItemPowerType.CriRate)
                     {
                         value = 0.04f*(1 + RandomExt.chances(new float[] { 20, 30, 40, 30, 10 }));
                     }
-                    else if (tp == (int)ItemPowerDesign.ItemPowerType.Infection)
+                    else if (stat == (int)ItemPowerDesign.ItemPowerType.Infection)
                     {
                         value = 1;
                     }
-                    (target as Hero).itemChangeStatPoint(tp, better ? value : -value);
+                    (target as Hero).itemChangeStatPoint(stat, better ? value : -value);
                 }
                 break;
         }

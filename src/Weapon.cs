@@ -16,12 +16,12 @@ public class DamageFormular
 
     public DamageFormular(string formular)
     {
-        string[] temp = formular.Split(new string[]{"d", "+"}, StringSplitOptions.None);
-        damageRolls = int.Parse(temp[0].Trim());
-        damageDiceSize = int.Parse(temp[1].Trim());
-        if (temp.Length > 2)
+        string[] parts = formular.Split(new string[]{"d", "+"}, StringSplitOptions.None);
+        damageRolls = int.Parse(parts[0].Trim());
+        damageDiceSize = int.Parse(parts[1].Trim());
+        if (parts.Length > 2)
         {
-            damageBonus = int.Parse(temp[2].Trim());
+            damageBonus = int.Parse(parts[2].Trim());
         }
     }
 
