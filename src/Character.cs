@@ -804,14 +804,14 @@ public abstract class Character : Actor, IRewardGiver
 
 	public virtual float getDurabilityDropRate()
 	{
-		float deltaDistance = 0;
+		float deltaRate = 0;
 		List<Component> armorEffects;
 		armorEffects = getEffectsInEquipments<ArmorEffectDurabilityDropRate>();
 		foreach (Component comp in armorEffects)
 		{
-			deltaDistance += (comp as ArmorEffectDurabilityDropRate).DeltaRate;
+			deltaRate += (comp as ArmorEffectDurabilityDropRate).DeltaRate;
 		}
-		return durabilityDropRate + deltaDistance;
+		return durabilityDropRate + deltaRate;
 	}
 
 	public virtual int getArmorClass()

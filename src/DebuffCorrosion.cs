@@ -9,10 +9,10 @@ public class DebuffCorrosion : BuffHP
 
 	public override void onDestroy()
 	{
-		destroyFireEffect();
+		destroyEffect();
 	}
 
-	void destroyFireEffect()
+	void destroyEffect()
 	{
 	}
 	
@@ -26,7 +26,7 @@ public class DebuffCorrosion : BuffHP
 	{
 		if(base.check())
 		{
-			destroyFireEffect();
+			destroyEffect();
 			return true;
 		}
 		World.instance.effects.acidDamage(owner.transform);

@@ -951,8 +951,8 @@ public class Hero : Character
         }
         else
         {
-            Weapon knife = equipmentInHand1 as Weapon;
-            weaponDamageBonus = knife.getDamageBonus();
+            Weapon weapon = equipmentInHand1 as Weapon;
+            weaponDamageBonus = weapon.getDamageBonus();
         }
         // infection *0%~+20% dmg
         float infectionEffectRate = 1f + (infection / maxInfectionABS) * 0.2f;
@@ -1286,8 +1286,8 @@ public class Hero : Character
     }
     public int getExpToNextLevel()
     {
-        int curLVL = LVL + 1;
-        return curLVL * (curLVL + 1) * 30;
+        int nextLVL = LVL + 1;
+        return nextLVL * (nextLVL + 1) * 30;
     }
     private void levelUp(bool speak = true)
     {

@@ -164,8 +164,8 @@ public class Weapon : Equipment
                 success = false;
             }
 
-            bool br = decreaseDurability(Design.DURABILITY_LOSS_THROW_TO_ACTOR);
-            if (br && !success)
+            bool intact = decreaseDurability(Design.DURABILITY_LOSS_THROW_TO_ACTOR);
+            if (intact && !success)
             {
                 bounceOnGround();
                 world.effects.popEffectText(new Vector2(target.transform.position.x, target.transform.position.y + 0.16f), "miss", GameColors.uiOrange, false);

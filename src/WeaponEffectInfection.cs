@@ -9,8 +9,8 @@ public class WeaponEffectInfection : WeaponEffect
     {
         if (base.OnAttackApply(src, dest, damage) && src is Hero)
         {
-            float hpReturn = infectionChangePerDamage*damage.points;
-            (src as Hero).changeInfection(hpReturn);
+            float infectionChange = infectionChangePerDamage*damage.points;
+            (src as Hero).changeInfection(infectionChange);
             return true;
         }
         return false;
