@@ -98,8 +98,7 @@ public abstract class Character : Actor, IRewardGiver
 		get
 		{
 			int deltaStealth = 0;
-			List<Component> stealthArmorEffects;
-			stealthArmorEffects = getEffectsInEquipments<ArmorEffectStealth>();
+			List<Component> stealthArmorEffects = getEffectsInEquipments<ArmorEffectStealth>();
 			foreach (Component comp in stealthArmorEffects)
 			{
 				deltaStealth += (comp as ArmorEffectStealth).DeltaStealth;
@@ -123,8 +122,7 @@ public abstract class Character : Actor, IRewardGiver
 		{
 			float maxHPPercentage = 1f;
 			int maxHPFlat = 0;
-			List<Component> maxHPArmorEffects;
-			maxHPArmorEffects = getEffectsInEquipments<ArmorEffectMaxHP>();
+			List<Component> maxHPArmorEffects = getEffectsInEquipments<ArmorEffectMaxHP>();
 			foreach (Component comp in maxHPArmorEffects)
 			{
 				maxHPPercentage += (comp as ArmorEffectMaxHP).DeltaMaxHPPercentage;
@@ -316,8 +314,7 @@ public abstract class Character : Actor, IRewardGiver
 	public virtual float attackSpeed()
 	{
 		float deltaRate = 0;
-		List<Component> attackSpeedArmorEffects;
-		attackSpeedArmorEffects = getEffectsInEquipments<ArmorEffectAttackSpeed>();
+		List<Component> attackSpeedArmorEffects = getEffectsInEquipments<ArmorEffectAttackSpeed>();
 		foreach (Component comp in attackSpeedArmorEffects)
 		{
 			deltaRate += (comp as ArmorEffectAttackSpeed).DeltaRate;
@@ -793,8 +790,7 @@ public abstract class Character : Actor, IRewardGiver
 	public virtual int getViewDistance()
 	{
 		int deltaDistance = 0;
-		List<Component> viewDistanceArmorEffects;
-		viewDistanceArmorEffects = getEffectsInEquipments<ArmorEffectCharViewDistance>();
+		List<Component> viewDistanceArmorEffects = getEffectsInEquipments<ArmorEffectCharViewDistance>();
 		foreach (Component comp in viewDistanceArmorEffects)
 		{
 			deltaDistance += (comp as ArmorEffectCharViewDistance).DeltaDistance;
@@ -805,8 +801,7 @@ public abstract class Character : Actor, IRewardGiver
 	public virtual float getDurabilityDropRate()
 	{
 		float deltaRate = 0;
-		List<Component> armorEffects;
-		armorEffects = getEffectsInEquipments<ArmorEffectDurabilityDropRate>();
+		List<Component> armorEffects = getEffectsInEquipments<ArmorEffectDurabilityDropRate>();
 		foreach (Component comp in armorEffects)
 		{
 			deltaRate += (comp as ArmorEffectDurabilityDropRate).DeltaRate;
@@ -818,8 +813,7 @@ public abstract class Character : Actor, IRewardGiver
 	{
 		float AC_percentage = 1f;
 		int AC_flat = 0;
-		List<Component> armorEffects;
-		armorEffects = getEffectsInEquipments<ArmorEffectAC>();
+		List<Component> armorEffects = getEffectsInEquipments<ArmorEffectAC>();
 		foreach (Component comp in armorEffects)
 		{
 			AC_percentage += (comp as ArmorEffectAC).DeltaACPercentage;
@@ -961,8 +955,7 @@ public abstract class Character : Actor, IRewardGiver
 
 	public virtual bool removeItemFromBag(Item item)
 	{
-		bool result = bagItems.Remove(item);
-		return result;
+		return bagItems.Remove(item);
 	}
 
 	public virtual bool addItemToBag(Item item, bool showPickupLog)

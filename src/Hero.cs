@@ -842,10 +842,10 @@ public class Hero : Character
     private void onInteractComplete(BaseObject actor)
     {
         actor.interact(this);
-        Component interactableImp = actor.GetComponent<Interactable>();
-        if (interactableImp != null)
+        Interactable interactable = actor.GetComponent<Interactable>();
+        if (interactable != null)
         {
-            (interactableImp as Interactable).Interact(this);
+            interactable.Interact(this);
         }
         curAction = null;
         endMyTurn();
