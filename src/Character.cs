@@ -353,7 +353,7 @@ public abstract class Character : Actor, IRewardGiver
 	// health argument from 0 to 1
 	public virtual void eatAddHP(float hpRestoreRate)
 	{
-		float hpIncreamentThisTime = Mathf.Max(1, (MaxHP * hpRestoreRate));
+		float hpIncreamentThisTime = Mathf.Max(1, MaxHP * hpRestoreRate);
 		addHP(hpIncreamentThisTime);
 	}
 	
