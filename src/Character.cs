@@ -98,8 +98,7 @@ public abstract class Character : Actor, IRewardGiver
 		get
 		{
 			int deltaStealth = 0;
-			List<Component> stealthArmorEffects;
-			stealthArmorEffects = getEffectsInEquipments<ArmorEffectStealth>();
+			List<Component> stealthArmorEffects = getEffectsInEquipments<ArmorEffectStealth>();
 			foreach (Component comp in stealthArmorEffects)
 			{
 				deltaStealth += (comp as ArmorEffectStealth).DeltaStealth;
@@ -123,8 +122,7 @@ public abstract class Character : Actor, IRewardGiver
 		{
 			float maxHPPercentage = 1f;
 			int maxHPFlat = 0;
-			List<Component> maxHPArmorEffects;
-			maxHPArmorEffects = getEffectsInEquipments<ArmorEffectMaxHP>();
+			List<Component> maxHPArmorEffects = getEffectsInEquipments<ArmorEffectMaxHP>();
 			foreach (Component comp in maxHPArmorEffects)
 			{
 				maxHPPercentage += (comp as ArmorEffectMaxHP).DeltaMaxHPPercentage;
@@ -308,16 +306,15 @@ public abstract class Character : Actor, IRewardGiver
 	public int moveTime()
 	{
 		if (moveSpeed() <= 0)
-			return 1000;
-		return Mathf.RoundToInt(1 * 1f / moveSpeed() * 1000);
+			return Design.TIME_TO_MOVE;
+		return Mathf.RoundToInt(1f / moveSpeed() * Design.TIME_TO_MOVE);
 	}
 	
 	
 	public virtual float attackSpeed()
 	{
 		float deltaRate = 0;
-		List<Component> attackSpeedArmorEffects;
-		attackSpeedArmorEffects = getEffectsInEquipments<ArmorEffectAttackSpeed>();
+		List<Component> attackSpeedArmorEffects = getEffectsInEquipments<ArmorEffectAttackSpeed>();
 		foreach (Component comp in attackSpeedArmorEffects)
 		{
 			deltaRate += (comp as ArmorEffectAttackSpeed).DeltaRate;
@@ -356,7 +353,7 @@ public abstract class Character : Actor, IRewardGiver
 	// health argument from 0 to 1
 	public virtual void eatAddHP(float hpRestoreRate)
 	{
-		float hpIncreamentThisTime = Mathf.Max(1, (MaxHP * hpRestoreRate));
+		float hpIncreamentThisTime = Mathf.Max(1, MaxHP * hpRestoreRate);
 		addHP(hpIncreamentThisTime);
 	}
 	
@@ -437,7 +434,7 @@ public abstract class Character : Actor, IRewardGiver
 			Buff b = findBuff(Buff.BuffType.Stun);
 			if (b != null)
 			{
-				spendTime(1000);
+				spendTime(R.TIME_UNIT);
 				endMyTurn();
 				ret = false;
 			}
@@ -514,7 +511,7 @@ public abstract class Character : Actor, IRewardGiver
 
 	protected virtual int attackTime ()
 	{
-		return Mathf.RoundToInt (1 * 1f / attackSpeed() * 1000);
+		return Mathf.RoundToInt (1f / attackSpeed() * Design.TIME_TO_ATTACK);
 	}
 
 	// add now for subclass invoke
@@ -534,7 +531,7 @@ public abstract class Character : Actor, IRewardGiver
 
 	public virtual void onThrowComplete(Item item)
 	{
-		spendTime (1 * 1000);
+		spendTime (Design.TIME_TO_THROW);
 		endMyTurn ();
 	}
 
@@ -625,7 +622,7 @@ public abstract class Character : Actor, IRewardGiver
 		spriteTransform.DOComplete(true);
 		spriteTransform.DOShakeScale(0.1f, 0.5f, 2, 30, true);
 		eatable.Interact(this);
-		spendTime(1 * 1000);
+		spendTime(R.TIME_UNIT);
 		endMyTurn();
 		return true;
 	}
@@ -695,7 +692,7 @@ public abstract class Character : Actor, IRewardGiver
 		if (weapon != null)
 		{
 			if ((weapon is MeleeWeapon && attacked) || weapon is RangedWeapon)
-				weapon.decreaseDurability(2);
+				weapon.decreaseDurability(Design.DURABILITY_LOSS_ATTACK);
 		}
 
 		// fight back for esily been killed object
@@ -723,18 +720,18 @@ public abstract class Character : Actor, IRewardGiver
 	// fixed accurracy currentlly
 	public bool hit(Character attacker, BaseObject defender)
 	{
-		float x = 0;
+		float hitChance = 0;
 		int defenderAC = (defender is Character) ? (defender as Character).getArmorClass() : 0;
 
 		if (attacker is Hero)
 		{
-			x = (15 + attacker.getAttackBonus() * 2) * 1.0f / (20 + attacker.getAttackBonus() * 2 + defenderAC);
+			hitChance = (15 + attacker.getAttackBonus() * 2) * 1.0f / (20 + attacker.getAttackBonus() * 2 + defenderAC);
 		} else
 		{
-			x =  (5 + LVL*2) * 1.0f / (7 + LVL*2 + defenderAC);
+			hitChance =  (5 + LVL*2) * 1.0f / (7 + LVL*2 + defenderAC);
 		}
 
-		return Random.Range(0f, 1.0f) < x;
+		return Random.Range(0f, 1.0f) < hitChance;
 	}
 
 	// child class over ride
@@ -793,8 +790,7 @@ public abstract class Character : Actor, IRewardGiver
 	public virtual int getViewDistance()
 	{
 		int deltaDistance = 0;
-		List<Component> viewDistanceArmorEffects;
-		viewDistanceArmorEffects = getEffectsInEquipments<ArmorEffectCharViewDistance>();
+		List<Component> viewDistanceArmorEffects = getEffectsInEquipments<ArmorEffectCharViewDistance>();
 		foreach (Component comp in viewDistanceArmorEffects)
 		{
 			deltaDistance += (comp as ArmorEffectCharViewDistance).DeltaDistance;
@@ -804,22 +800,20 @@ public abstract class Character : Actor, IRewardGiver
 
 	public virtual float getDurabilityDropRate()
 	{
-		float deltaDistance = 0;
-		List<Component> armorEffects;
-		armorEffects = getEffectsInEquipments<ArmorEffectDurabilityDropRate>();
+		float deltaRate = 0;
+		List<Component> armorEffects = getEffectsInEquipments<ArmorEffectDurabilityDropRate>();
 		foreach (Component comp in armorEffects)
 		{
-			deltaDistance += (comp as ArmorEffectDurabilityDropRate).DeltaRate;
+			deltaRate += (comp as ArmorEffectDurabilityDropRate).DeltaRate;
 		}
-		return durabilityDropRate + deltaDistance;
+		return durabilityDropRate + deltaRate;
 	}
 
 	public virtual int getArmorClass()
 	{
 		float AC_percentage = 1f;
 		int AC_flat = 0;
-		List<Component> armorEffects;
-		armorEffects = getEffectsInEquipments<ArmorEffectAC>();
+		List<Component> armorEffects = getEffectsInEquipments<ArmorEffectAC>();
 		foreach (Component comp in armorEffects)
 		{
 			AC_percentage += (comp as ArmorEffectAC).DeltaACPercentage;
@@ -961,8 +955,7 @@ public abstract class Character : Actor, IRewardGiver
 
 	public virtual bool removeItemFromBag(Item item)
 	{
-		bool result = bagItems.Remove(item);
-		return result;
+		return bagItems.Remove(item);
 	}
 
 	public virtual bool addItemToBag(Item item, bool showPickupLog)
@@ -990,7 +983,7 @@ public abstract class Character : Actor, IRewardGiver
 		else
 		{
 			// put into bag, till has space...
-			if (bagItems.Count >= 47)
+			if (bagItems.Count >= Design.BagCapacity)
 			{
 				item.showHideSelf(true);
 				// drop it for npc
@@ -1068,7 +1061,7 @@ public abstract class Character : Actor, IRewardGiver
 
 		if (isFromBag)
 		{
-			spendTime(2 * 1000);
+			spendTime(Design.TIME_TO_EQUIPMENT);
 			endMyTurn();
 			removeItemFromBag(equipment);
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("equip_on");
@@ -1120,7 +1113,7 @@ public abstract class Character : Actor, IRewardGiver
 			return false;
 		}
 
-		spendTime(2 * 1000);
+		spendTime(Design.TIME_TO_EQUIPMENT);
 		endMyTurn();
         GLog.i(displayName + " took off " + equipment.displayName);
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("equip_off");
@@ -1225,7 +1218,7 @@ public abstract class Character : Actor, IRewardGiver
 	public virtual void makeHologramFrom(Character src)
 	{
 		isHologram = true;
-		holoGramTicker = 15 * 1000;
+		holoGramTicker = 15 * R.TIME_UNIT;
 
 		hp = Mathf.RoundToInt(src.hp * 0.3f);
 		setBaseMaxHP(Mathf.RoundToInt(src.MaxHP * 0.3f));

@@ -240,7 +240,7 @@ public class Hero : Character
         if (isDoingOtherAction())
             return;
 
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("restATurn");
     }
@@ -648,7 +648,7 @@ public class Hero : Character
             int pickedNums = pickUpItems(pos);
             if (pickedNums > 0)
             {
-                spendTime(1000 * pickedNums);
+                spendTime(Design.TIME_TO_PICK_UP * pickedNums);
             }
         }
         endMyTurn();
@@ -662,7 +662,7 @@ public class Hero : Character
         bool close = world.getLevel().adjacent(pos, target.getPos());
         if (close)
         {
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             setDirToCell(target.getPos());
             charSpriteObj.transform.DOShakeScale(0.1f, 0.5f, 2, 30, true).OnComplete(() =>
             {
@@ -719,7 +719,7 @@ public class Hero : Character
     public void onItemInBagUsed()
     {
         interrupt();
-        spendTime(1000);
+        spendTime(Design.TIME_TO_USE_ITEM);
         endMyTurn();
     }
     public void interrupt()
@@ -741,7 +741,7 @@ public class Hero : Character
     {
         if (moveSpeed() <= 0)
         {
-            spendTime(1000);
+            spendTime(R.TIME_UNIT);
             setDirToCell(target);
             charSpriteObj.transform.DOShakeScale(0.1f, 0.5f, 2, 30, true);
             SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("restATurn");
@@ -774,7 +774,7 @@ public class Hero : Character
                     string soundEffectName = "unlock_door";
                     step = -1;
                     isMovingToTarget = false;
-                    spendTime(1000);
+                    spendTime(R.TIME_UNIT);
                     // use key
                     Item key = findItemInBag(keyName);
                     if (key != null && key.use(this, null))
@@ -827,8 +827,8 @@ public class Hero : Character
         Vector3 newPos = World.TileToWorldPos(step);
 
         float moveAnimationTime = 0.2f;
-        base.transform.DOComplete(true);
-        base.transform.DOMove(newPos, moveAnimationTime, false)
+        transform.DOComplete(true);
+        transform.DOMove(newPos, moveAnimationTime, false)
             .OnComplete(() =>
             {
                 onMoveComplete(fromPos);
@@ -842,10 +842,10 @@ public class Hero : Character
     private void onInteractComplete(BaseObject actor)
     {
         actor.interact(this);
-        Component interactableImp = actor.GetComponent<Interactable>();
-        if (interactableImp != null)
+        Interactable interactable = actor.GetComponent<Interactable>();
+        if (interactable != null)
         {
-            (interactableImp as Interactable).Interact(this);
+            interactable.Interact(this);
         }
         curAction = null;
         endMyTurn();
@@ -865,7 +865,7 @@ public class Hero : Character
                             int pickedNums = pickUpItems(pos);
                             if (pickedNums > 0)
                             {
-                                spendTime(1000 * pickedNums);
+                                spendTime(Design.TIME_TO_PICK_UP * pickedNums);
                             }
                         }
 
@@ -878,7 +878,7 @@ public class Hero : Character
                                 var bindEventParam = new Dictionary<string, object>()
                                 {
                                     {"fromDepth", world.Depth},
-                                    {"turnsUsed", turnManager.getWorldTime()/1000},
+                                    {"turnsUsed", turnManager.getWorldTime()/R.TIME_UNIT},
                                 };
                                 Analytics.CustomEvent(eventName, bindEventParam);
                                 world.descend();
@@ -889,7 +889,7 @@ public class Hero : Character
                                 var bindEventParam2 = new Dictionary<string, object>()
                                 {
                                     {"fromDepth", world.Depth},
-                                    {"turnsUsed", turnManager.getWorldTime()/1000},
+                                    {"turnsUsed", turnManager.getWorldTime()/R.TIME_UNIT},
                                 };
                                 Analytics.CustomEvent(eventName2, bindEventParam2);
                                 world.ascend();
@@ -909,7 +909,7 @@ public class Hero : Character
                             int pickedNums = pickUpItems(pos);
                             if (pickedNums > 0)
                             {
-                                spendTime(1000 * pickedNums);
+                                spendTime(Design.TIME_TO_PICK_UP * pickedNums);
                             }
                         }
                         curAction = null;
@@ -951,8 +951,8 @@ public class Hero : Character
         }
         else
         {
-            Weapon knife = equipmentInHand1 as Weapon;
-            weaponDamageBonus = knife.getDamageBonus();
+            Weapon weapon = equipmentInHand1 as Weapon;
+            weaponDamageBonus = weapon.getDamageBonus();
         }
         // infection *0%~+20% dmg
         float infectionEffectRate = 1f + (infection / maxInfectionABS) * 0.2f;
@@ -1124,7 +1124,7 @@ public class Hero : Character
     #region SANITY
     private int getHealthyInfection()
     {
-        return Mathf.RoundToInt(maxInfectionABS * 0.5f);
+        return Mathf.RoundToInt(maxInfectionABS * InfectionHealthyPercentage);
     }
     private int getZombieInfection()
     {
@@ -1286,8 +1286,8 @@ public class Hero : Character
     }
     public int getExpToNextLevel()
     {
-        int curLVL = LVL + 1;
-        return curLVL * (curLVL + 1) * 30;
+        int nextLVL = LVL + 1;
+        return nextLVL * (nextLVL + 1) * 30;
     }
     private void levelUp(bool speak = true)
     {
@@ -1342,7 +1342,7 @@ public class Hero : Character
         {
             s.cooldown(99999000);
         }
-        spendTime(1000);
+        spendTime(R.TIME_UNIT);
         endMyTurn();
     }
     /// <summary>
@@ -1352,7 +1352,7 @@ public class Hero : Character
     private void increaseInfectionByTime(int time)
     {
         changeInfection(0.5f * time / 1000f);
-        if (myTime - lastInfectApplyTime >= 4000)
+        if (myTime - lastInfectApplyTime >= Design.TIME_TO_APPLY_INFECTION)
         {
             float infectionDmg = maxHP * getHPRestoreRate() * (myTime - lastInfectApplyTime) / 1000; //HP restore rate is a negative value
             if (heroForm == HeroForm.Zombie)
@@ -1388,7 +1388,7 @@ public class Hero : Character
         infection = Mathf.Clamp(infection, 0, maxInfectionABS);
         if (Mathf.Abs(oldInfection - infection) > 5)
         {
-            world.effects.popEffectText(new Vector2(transform.position.x, transform.position.y + 0.16f), ("" + Mathf.RoundToInt((infection - oldInfection)).ToString("+#;-#;0")) + "%", oldInfection > infection ? new Color(0.17f, 0.58f, 0.9f, 1f) : new Color(1f, 0f, 1f, 1f));
+            world.effects.popEffectText(new Vector2(transform.position.x, transform.position.y + 0.16f), Mathf.RoundToInt(infection - oldInfection).ToString("+#;-#;0") + "%", oldInfection > infection ? new Color(0.17f, 0.58f, 0.9f, 1f) : new Color(1f, 0f, 1f, 1f));
             GLog.i("Your infection " + ((oldInfection > infection) ? " decreased " : "increased ") + Mathf.RoundToInt(Mathf.Abs(oldInfection - infection)) + "%");
         }
         updateEnegyBar();

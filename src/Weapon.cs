@@ -16,31 +16,31 @@ public class DamageFormular
 
     public DamageFormular(string formular)
     {
-        string[] temp = formular.Split(new string[]{"d", "+"}, StringSplitOptions.None);
-        damageRolls = int.Parse(temp[0].Trim());
-        damageDiceSize = int.Parse(temp[1].Trim());
-        if (temp.Length > 2)
+        string[] parts = formular.Split(new string[]{"d", "+"}, StringSplitOptions.None);
+        damageRolls = int.Parse(parts[0].Trim());
+        damageDiceSize = int.Parse(parts[1].Trim());
+        if (parts.Length > 2)
         {
-            damageBonus = int.Parse(temp[2].Trim());
+            damageBonus = int.Parse(parts[2].Trim());
         }
     }
 
     public int rollDamage()
     {
-        int damage = (0);
-        for (int i = (0); i < (damageRolls); i++)
+        int damage = 0;
+        for (int i = 0; i < damageRolls; i++)
         {
-            damage += (UnityEngine.Random.Range(1, damageDiceSize + 1));
+            damage += UnityEngine.Random.Range(1, damageDiceSize + 1);
         }
         return damage;
     }
 
     public string getDesc()
     {
-        string desc = (damageRolls + "d" + damageDiceSize);
+        string desc = damageRolls + "d" + damageDiceSize;
         if (damageBonus > 0)
         {
-            desc += (" +" + damageBonus);
+            desc += " +" + damageBonus;
         }
         return desc;
     }
@@ -118,7 +118,7 @@ public class Weapon : Equipment
         WeaponEffect[] wes = GetComponentsInChildren<WeaponEffect>();
         foreach (WeaponEffect we in wes)
         {
-            msg = msg + ("\n" + we.getFullDesc());
+            msg += "\n" + we.getFullDesc();
         }
         return GLog.format("DAMAGE: " + damageFormular.getDesc(), GLog.TextStyle.Important) +
                     "\nATTACK SPEED:\t" + getSpeed().ToString("P0") +
@@ -164,8 +164,8 @@ public class Weapon : Equipment
                 success = false;
             }
 
-            bool br = decreaseDurability(6f);
-            if (br && !success)
+            bool intact = decreaseDurability(Design.DURABILITY_LOSS_THROW_TO_ACTOR);
+            if (intact && !success)
             {
                 bounceOnGround();
                 world.effects.popEffectText(new Vector2(target.transform.position.x, target.transform.position.y + 0.16f), "miss", GameColors.uiOrange, false);
