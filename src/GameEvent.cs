@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class GameEvent  {
 	protected int failedToId = -1; //dialog id
